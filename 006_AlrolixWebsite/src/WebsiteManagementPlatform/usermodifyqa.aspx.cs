@@ -1,0 +1,131 @@
+using System;
+using System.Web;
+using System.Data.SqlClient;
+using Alrolix.Website.User;
+using Alrolix.Website.Log;
+using Alrolix.WebControls;
+
+namespace Alrolix.Website.WebsiteManagementPlatform
+{
+	/// <summary>
+	/// usermodifyqa 的摘要说明。
+	/// </summary>
+	public class usermodifyqa : System.Web.UI.Page
+	{
+		protected System.Web.UI.WebControls.TextBox editOldPassword;
+		protected System.Web.UI.WebControls.Literal Literal_UserName;
+		protected System.Web.UI.HtmlControls.HtmlInputButton btnAccept;
+		protected System.Web.UI.WebControls.TextBox editQuestion;
+		protected System.Web.UI.WebControls.TextBox editAnswer;
+		
+		/// <summary>
+		/// 账户操作管理的数据连接类
+		/// </summary>
+		protected Alrolix.Website.User.User UserConnection = null;
+		/// <summary>
+		/// 登陆的用户
+		/// </summary>
+		protected UserInfo LoginUserInfo = null;
+		/// <summary>
+		/// 数据库连接对象
+		/// </summary>
+		protected SqlConnection Connection = Define.CreateConnection();
+		
+		private void Page_Load(object sender, System.EventArgs e)
+		{
+			// 实例操作对象
+			UserConnection = new Alrolix.Website.User.User(Connection);
+			// 判断是否已经登陆
+			if(!User.Identity.IsAuthenticated)
+			{
+				MessageBox.Show("您未登陆或登陆已经超时，请重新登陆。", "", "login.aspx", 0, MessageBox.MessageBoxIcon.错误, "确定");
+				return;
+			}
+			// 打开数据连接
+			Connection.Open();
+			try
+			{
+				LoginUserInfo = UserConnection.CheckLogin(new Guid(User.Identity.Name));
+			}
+			catch(Exception exp)
+			{
+				MessageBox.Show(exp.Message, "", "login.aspx", 0, MessageBox.MessageBoxIcon.错误, "确定");
+				return;
+			}
+			finally
+			{
+				Connection.Close();
+			}
+			UserConnection.UserID = LoginUserInfo.ID;
+			// 如果是第一次访问，初始化视图
+			if(!IsPostBack)
+			{
+				Literal_UserName.Text = LoginUserInfo.UserName;
+				editQuestion.Text = LoginUserInfo.Question;
+			}
+		}
+
+		#region Web 窗体设计器生成的代码
+		protected override void OnInit(EventArgs e)
+		{
+			//
+			// CODEGEN: 该调用是 ASP.NET Web 窗体设计器所必需的。
+			//
+			InitializeComponent();
+			base.OnInit(e);
+		}
+		
+		/// <summary>
+		/// 设计器支持所需的方法 - 不要使用代码编辑器修改
+		/// 此方法的内容。
+		/// </summary>
+		private void InitializeComponent()
+		{    
+			this.btnAccept.ServerClick += new System.EventHandler(this.btnAccept_ServerClick);
+			this.Load += new System.EventHandler(this.Page_Load);
+
+		}
+		#endregion
+
+		/// <summary>
+		/// 设置机密问题和答案
+		/// </summary>
+		private void btnAccept_ServerClick(object sender, System.EventArgs e)
+		{
+			// 判断旧密码是否正确
+			if(Alrolix.Website.User.User.EncryptPassword(editOldPassword.Text) != LoginUserInfo.UserPassword)
+			{
+				Response.Write("<script language=javascript>alert('您输入的密码错误。');</script>");
+				return;
+			}
+
+			// 打开数据库连接
+			Connection.Open();
+
+			try
+			{
+				UserConnection.UserID = Alrolix.Website.User.User.Administrators;
+				try
+				{
+					UserConnection.ModifyQuestionAndAnswer(LoginUserInfo.ID, editQuestion.Text, editAnswer.Text);
+				}
+				finally
+				{
+					UserConnection.UserID = LoginUserInfo.ID;
+				}
+			
+			}
+			catch(Exception exp)
+			{
+				Response.Write("<script language=javascript>alert('设置机密问题和答案失败。" + "原因是：" + exp.Message.Replace("'","\\'") + "');</script>");
+				return;
+			}
+			finally
+			{
+				Connection.Close();
+			}
+			
+			MessageBox.Show("设置机密问题和答案完成。", "", "rbottom.aspx", 0, MessageBox.MessageBoxIcon.成功, "确定");
+		}
+	}
+}
