@@ -54,6 +54,36 @@ namespace Alrolix.Website.WebSetup
 		}
 
 		/// <summary>
+		/// 执行数据库脚本：用向导中填写的数据源、数据库、用户名和密码连接数据库，执行本页旁的 WebSetup.sql
+		/// </summary>
+		private void ExecuteSQL()
+		{
+			string sqlFile = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(this.Request.PhysicalPath), "WebSetup.sql");
+			if (!System.IO.File.Exists(sqlFile))
+			{
+				throw new System.Exception("数据库脚本文件丢失。");
+			}
+			SqlConnectionStringBuilder connectionStringBuilder = new SqlConnectionStringBuilder();
+			connectionStringBuilder.DataSource = this.editDataSource.Text;
+			connectionStringBuilder.InitialCatalog = this.editInitialCatalog.Text;
+			connectionStringBuilder.UserID = this.editUserID.Text;
+			connectionStringBuilder.Password = this.editPassword.Text;
+			this.Connection = new SqlConnection(connectionStringBuilder.ConnectionString);
+			try
+			{
+				this.Connection.Open();
+				SqlCommand command = this.Connection.CreateCommand();
+				command.CommandText = System.IO.File.ReadAllText(sqlFile, System.Text.Encoding.UTF8);
+				command.CommandTimeout = 600;
+				command.ExecuteNonQuery();
+			}
+			finally
+			{
+				this.Connection.Close();
+			}
+		}
+
+		/// <summary>
 		/// 安装完成后删除安装文件
 		/// </summary>
 		private string DeleteSetupFiles()

@@ -319,8 +319,8 @@ namespace Alrolix.Website.WebSetup
                 if (debug)
                 {
                     events = new FastZipEvents();
-                    events.ProcessDirectory = new ProcessDirectoryDelegate(this.ProcessDirectory);
-                    events.ProcessFile = new ProcessFileDelegate(this.ProcessFile);
+                    events.ProcessDirectory += new System.EventHandler<DirectoryEventArgs>(this.ProcessDirectory);
+                    events.ProcessFile = new ProcessFileHandler(this.ProcessFile);
                 }
                 else
                 {
