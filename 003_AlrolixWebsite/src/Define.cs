@@ -162,8 +162,6 @@ namespace Alrolix.Website
 					IPDataBaseFile = Path.GetFullPath(WebStationRootPath + IPDataBaseFile.TrimStart(Path.DirectorySeparatorChar));
 				else
 					IPDataBaseFile = Path.GetFullPath(WebStationInstallPath + IPDataBaseFile);
-				if(!IPDataBaseFile.EndsWith(Path.DirectorySeparatorChar.ToString()))
-					IPDataBaseFile += Path.DirectorySeparatorChar.ToString();
 				return IPDataBaseFile;
 			}
 		}

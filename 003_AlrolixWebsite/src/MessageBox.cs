@@ -92,8 +92,129 @@ namespace Alrolix.Website
 			/// <summary>
 			/// 警告图标
 			/// </summary>
-			Warning=8
+			Warning=8,
+			/// <summary>
+			/// 成功图标（同 Information）
+			/// </summary>
+			Success=Information,
+			/// <summary>
+			/// 成功图标（同 Information）
+			/// </summary>
+			Successfully=Information,
+			/// <summary>
+			/// 成功图标（同 Information）
+			/// </summary>
+			ok=Information,
+			/// <summary>
+			/// 成功图标（同 Information）
+			/// </summary>
+			成功=Information,
+			/// <summary>
+			/// 消息图标（同 Information）
+			/// </summary>
+			Message=Information,
+			/// <summary>
+			/// 错误图标（同 Error）
+			/// </summary>
+			error=Error,
+			/// <summary>
+			/// 错误图标（同 Error）
+			/// </summary>
+			错误=Error,
+			/// <summary>
+			/// 禁止图标（同 Stop）
+			/// </summary>
+			Forbidden=Stop
 		}//public enum MessageBoxIcon
+		/// <summary>
+		/// 消息框按钮（消息框只有一个按钮，其文字由 ButtonText 给出）
+		/// </summary>
+		public enum MessageBoxButtons
+		{
+			/// <summary>
+			/// 确定按钮
+			/// </summary>
+			OK=0,
+			/// <summary>
+			/// 确定按钮（同 OK）
+			/// </summary>
+			Ok=OK,
+			/// <summary>
+			/// 是按钮
+			/// </summary>
+			Yes=1,
+			/// <summary>
+			/// 是、否按钮
+			/// </summary>
+			YesNo=2,
+			/// <summary>
+			/// 重试、取消按钮
+			/// </summary>
+			RetryCancel=3
+		}//public enum MessageBoxButtons
+		/// <summary>
+		/// 消息框按钮
+		/// </summary>
+		public enum MessageBoxButton
+		{
+			/// <summary>
+			/// 确定按钮
+			/// </summary>
+			OK=0
+		}//public enum MessageBoxButton
+		/// <summary>
+		/// 消息框按钮
+		/// </summary>
+		public enum MessageButton
+		{
+			/// <summary>
+			/// 确定按钮
+			/// </summary>
+			OK=0
+		}//public enum MessageButton
+		/// <summary>
+		/// 消息框类型
+		/// </summary>
+		public enum MessageBoxType
+		{
+			/// <summary>
+			/// 确定按钮
+			/// </summary>
+			OK=0
+		}//public enum MessageBoxType
+		/// <summary>
+		/// 消息框的目标窗口（转换为 int 作自动关闭时间时为零，即不自动关闭）
+		/// </summary>
+		public enum TargetType
+		{
+			/// <summary>
+			/// 顶层窗口
+			/// </summary>
+			TopWindow=0,
+			/// <summary>
+			/// 顶层窗口（同 TopWindow）
+			/// </summary>
+			Top=TopWindow
+		}//public enum TargetType
+		/// <summary>
+		/// 消息框显示方式
+		/// </summary>
+		[System.Flags]
+		public enum ShowType
+		{
+			/// <summary>
+			/// 无附加按钮
+			/// </summary>
+			NoButton=0,
+			/// <summary>
+			/// 按钮关闭窗口
+			/// </summary>
+			CloseWindow=1,
+			/// <summary>
+			/// 显示返回按钮
+			/// </summary>
+			ShowBackButton=2
+		}//public enum ShowType
 		#endregion//消息框枚举
 
 		#region 类的构造方法
@@ -207,7 +328,7 @@ function OnButtonClick( )
 			window.history.back();
 			return true;
 		case 'refresh':
-			window.location= '"+JsText(Alrolix.Website.Web.SetUriParameter(System.Web.HttpContext.Current.Request.Url.ToString(),"refreshtime=",System.DateTime.Now.Ticks.ToString()))+@"';
+			window.location= '"+JsText(Alrolix.Web.SetUriParameter(System.Web.HttpContext.Current.Request.Url.ToString(),"refreshtime=",System.DateTime.Now.Ticks.ToString()))+@"';
 			return true;
 		case 'close':
 			window.top.opener=null;
@@ -283,6 +404,63 @@ function OnButtonClick( )
 		/// <param name="boxIcon">消息框的图标</param>
 		public static void Show(string Message,string Subject,string ReturnUrl,int autoCloseTime,MessageBoxIcon boxIcon)
 		{	Show(Message,Subject,ReturnUrl,autoCloseTime,boxIcon,"确定");	}
+		#endregion
+		#region public static void Show(string Message,string Subject,string ReturnUrl,MessageBox.MessageBoxButtons buttons,MessageBox.MessageBoxIcons boxIcon,string ButtonText)
+		/// <summary>
+		/// 显示消息框（只有一个按钮，不自动关闭）
+		/// </summary>
+		/// <param name="Message">消息内容</param>
+		/// <param name="Subject">消息主题</param>
+		/// <param name="ReturnUrl">当用户接受操作后转向的 URL,可以为 back,refresh,close 或 URL.</param>
+		/// <param name="buttons">消息框按钮</param>
+		/// <param name="boxIcon">消息框的图标</param>
+		/// <param name="ButtonText">消息框按钮上的文字</param>
+		public static void Show(string Message,string Subject,string ReturnUrl,MessageBoxButtons buttons,MessageBoxIcon boxIcon,string ButtonText)
+		{	Show(Message,Subject,ReturnUrl,0,boxIcon,ButtonText);	}
+		/// <summary>
+		/// 显示消息框（只有一个按钮，不自动关闭）
+		/// </summary>
+		public static void Show(string Message,string Subject,string ReturnUrl,MessageBoxButtons buttons,MessageBoxIcon boxIcon)
+		{	Show(Message,Subject,ReturnUrl,0,boxIcon,"确定");	}
+		/// <summary>
+		/// 显示消息框（只有一个按钮，不自动关闭）
+		/// </summary>
+		public static void Show(string Message,string Subject,string ReturnUrl,MessageBoxButton buttons,MessageBoxIcon boxIcon,string ButtonText)
+		{	Show(Message,Subject,ReturnUrl,0,boxIcon,ButtonText);	}
+		/// <summary>
+		/// 显示消息框（只有一个按钮，不自动关闭）
+		/// </summary>
+		public static void Show(string Message,string Subject,string ReturnUrl,MessageButton buttons,MessageBoxIcon boxIcon,string ButtonText)
+		{	Show(Message,Subject,ReturnUrl,0,boxIcon,ButtonText);	}
+		/// <summary>
+		/// 显示消息框（只有一个按钮，不自动关闭）
+		/// </summary>
+		public static void Show(string Message,string Subject,string ReturnUrl,MessageBoxType buttons,MessageBoxIcon boxIcon,string ButtonText)
+		{	Show(Message,Subject,ReturnUrl,0,boxIcon,ButtonText);	}
+		/// <summary>
+		/// 显示消息框（只有一个按钮，不自动关闭）
+		/// </summary>
+		public static void Show(string Message,string Subject,string ReturnUrl,ShowType showType,MessageBoxIcon boxIcon,string ButtonText)
+		{	Show(Message,Subject,ReturnUrl,0,boxIcon,ButtonText);	}
+		#endregion
+		#region public static void Show(string Message,string Subject,string ReturnUrl,MessageBox.MessageBoxIcons boxIcon)
+		/// <summary>
+		/// 显示消息框
+		/// </summary>
+		/// <param name="Message">消息内容</param>
+		/// <param name="Subject">消息主题</param>
+		/// <param name="ReturnUrl">当用户接受操作后转向的 URL,可以为 back,refresh,close 或 URL.</param>
+		/// <param name="boxIcon">消息框的图标</param>
+		public static void Show(string Message,string Subject,string ReturnUrl,MessageBoxIcon boxIcon)
+		{	Show(Message,Subject,ReturnUrl,0,boxIcon,"确定");	}
+		/// <summary>
+		/// 显示消息框
+		/// </summary>
+		/// <param name="Message">消息内容</param>
+		/// <param name="Subject">消息主题</param>
+		/// <param name="boxIcon">消息框的图标</param>
+		public static void Show(string Message,string Subject,MessageBoxIcon boxIcon)
+		{	Show(Message,Subject,"",0,boxIcon,"确定");	}
 		#endregion
 		#region public static void Show(string Message,string Subject,string ReturnUrl,int autoCloseTime)
 		/// <summary>

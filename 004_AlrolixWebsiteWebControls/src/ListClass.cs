@@ -4,7 +4,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.Design;
 using System.ComponentModel.Design;
 using System.ComponentModel;
-using Alrolix.Website.Data;
 using Alrolix.Website.News;
 
 namespace Alrolix.Website.WebControls

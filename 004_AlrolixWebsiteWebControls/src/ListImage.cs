@@ -15,7 +15,7 @@ namespace Alrolix.Website.WebControls
 	/// 新闻列表图片列表。
 	/// </summary>
 	[ToolboxData("<{0}:ListImage runat=server></{0}:ListImage>")]
-	[Designer(typeof(Alrolix.Website.WebControls.Design.ListImageDesigner))]
+	[Designer(typeof(Alrolix.Website.WebControls.ListImageDesigner))]
 	public class ListImage : System.Web.UI.WebControls.Table
 	{
 		#region 变量定义...

@@ -121,7 +121,7 @@ namespace Alrolix.Website.WebControls
 		/// 指示新闻是否头条新闻。
 		/// </summary>
 		[NotifyParentProperty(true), Category("Data"), Description("指示新闻是否头条新闻。"), DefaultValue(typeof(TrinomialType), "YesOrNo")]
-		public Alrolix.Website.WebControls.TrinomialType IsTopNews {
+		public Alrolix.Website.TrinomialType IsTopNews {
 			get {
 				return _IsTopNews;
 			}
@@ -129,12 +129,12 @@ namespace Alrolix.Website.WebControls
 				_IsTopNews = value;
 			}
 		}
-		private Alrolix.Website.WebControls.TrinomialType _IsTopNews = Alrolix.Website.WebControls.TrinomialType.YesOrNo;
+		private Alrolix.Website.TrinomialType _IsTopNews = Alrolix.Website.TrinomialType.YesOrNo;
 		/// <summary>
 		/// 指示新闻是否有标题图片。
 		/// </summary>
 		[NotifyParentProperty(true),Category("Data"), Description("指示新闻是否有标题图片。"), DefaultValue(typeof(TrinomialType), "YesOrNo")]
-		public Alrolix.Website.WebControls.TrinomialType IsSubjectImage {
+		public Alrolix.Website.TrinomialType IsSubjectImage {
 			get {
 				return _IsSubjectImage;
 			}
@@ -142,7 +142,7 @@ namespace Alrolix.Website.WebControls
 				_IsSubjectImage = value;
 			}
 		}
-		private Alrolix.Website.WebControls.TrinomialType _IsSubjectImage = Alrolix.Website.WebControls.TrinomialType.YesOrNo;
+		private Alrolix.Website.TrinomialType _IsSubjectImage = Alrolix.Website.TrinomialType.YesOrNo;
 		/// <summary>
 		/// 指示搜索结果按照此字段进行排序。
 		/// </summary>

@@ -417,7 +417,7 @@ namespace Alrolix.Website.WebControls
 					this.Page.Response.Redirect( this.Page.SystemConfigInfo.LoginDefaultURL );
 				// This message box is reached only when no ReturnURL, no query-string ReturnURL
 				// and no LoginDefaultURL apply.
-				global::Alrolix.Website.WebControls.MessageBox.Show( this.Error_Success , "" , "refresh" , global::Alrolix.Website.WebControls.MessageBox.MessageBoxButtons.OK , global::Alrolix.Website.WebControls.MessageBox.MessageBoxIcon.Success , "确定" );
+				global::Alrolix.Website.MessageBox.Show( this.Error_Success , "" , "refresh" , global::Alrolix.Website.MessageBox.MessageBoxButtons.OK , global::Alrolix.Website.MessageBox.MessageBoxIcon.Success , "确定" );
 			}
 		}
 

@@ -12,8 +12,6 @@ using System.Web.Security;
 using System.Web.SessionState;
 using System.Collections.Generic;
 using Alrolix;
-using Alrolix.Data;
-using Alrolix.Security.Cryptography;
 using System.Windows.Forms;
 using System.Security.Principal;
 using Alrolix.Website.Pages;
@@ -223,7 +221,7 @@ namespace Alrolix.Website.WebControls
 			catch(Exception ex)
 			{
 				if(_LogoutError!=null) _LogoutError(this,new ErrorEventArgs(ex.Message));
-				else Alrolix.Website.WebControls.MessageBox.Show(ex.Message,"","",0,MessageBox.MessageBoxIcon.Error,"关闭");
+				else Alrolix.Website.MessageBox.Show(ex.Message,"","",0,MessageBox.MessageBoxIcon.Error,"关闭");
 				return;
 			}
 			// Sign-out comes before LogoutSuccess and any redirect, so handlers and target pages
@@ -246,7 +244,7 @@ namespace Alrolix.Website.WebControls
 			{
 				Page.Response.Redirect(Page.SystemConfigInfo.LogoutDefaultURL);
 			}
-			Alrolix.Website.WebControls.MessageBox.Show(Error_LogoutSuccess,"","close",0,MessageBox.MessageBoxIcon.Information,"关闭");
+			Alrolix.Website.MessageBox.Show(Error_LogoutSuccess,"","close",0,MessageBox.MessageBoxIcon.Information,"关闭");
 		}
 
 		/// <summary>

@@ -12,8 +12,6 @@ using System.Web.Security;
 using System.Web.SessionState;
 using System.Collections.Generic;
 using Alrolix;
-using Alrolix.Data;
-using Alrolix.Security.Cryptography;
 using System.Windows.Forms;
 using System.Security.Principal;
 using Alrolix.Website.Pages;

@@ -1,8 +1,6 @@
 using System;
 using Alrolix.Website.Pages;
-using Alrolix.Website.WebControls.PageForms;
 using Alrolix.Website.User;
-using Alrolix.Website.MessageCenter;
 
 namespace Alrolix.Website.WebControls
 {
@@ -231,13 +229,13 @@ public class PasswordRecovery : System.Web.UI.WebControls.Panel
 		#endregion
 
 		#region NextButton
-		private Alrolix.WebControls.Button NextButton
+		private Alrolix.Website.WebControls.Button NextButton
 		{
 			get
 			{
 				System.Web.UI.Control ctrl = this.FindControl(this.NextButtonID);
-				if (ctrl is Alrolix.WebControls.Button)
-					return (Alrolix.WebControls.Button)ctrl;
+				if (ctrl is Alrolix.Website.WebControls.Button)
+					return (Alrolix.Website.WebControls.Button)ctrl;
 				else
 					return null;
 			}
@@ -258,13 +256,13 @@ public class PasswordRecovery : System.Web.UI.WebControls.Panel
 		#endregion
 
 		#region PreButton
-		private Alrolix.WebControls.Button PreButton
+		private Alrolix.Website.WebControls.Button PreButton
 		{
 			get
 			{
 				System.Web.UI.Control ctrl = this.FindControl(this.PreButtonID);
-				if (ctrl is Alrolix.WebControls.Button)
-					return (Alrolix.WebControls.Button)ctrl;
+				if (ctrl is Alrolix.Website.WebControls.Button)
+					return (Alrolix.Website.WebControls.Button)ctrl;
 				else
 					return null;
 			}
@@ -285,13 +283,13 @@ public class PasswordRecovery : System.Web.UI.WebControls.Panel
 		#endregion
 
 		#region SubmitButton
-		private Alrolix.WebControls.Button SubmitButton
+		private Alrolix.Website.WebControls.Button SubmitButton
 		{
 			get
 			{
 				System.Web.UI.Control ctrl = this.FindControl(this.SubmitButtonID);
-				if (ctrl is Alrolix.WebControls.Button)
-					return (Alrolix.WebControls.Button)ctrl;
+				if (ctrl is Alrolix.Website.WebControls.Button)
+					return (Alrolix.Website.WebControls.Button)ctrl;
 				else
 					return null;
 			}
@@ -408,7 +406,7 @@ public class PasswordRecovery : System.Web.UI.WebControls.Panel
 			if (userInfo == null)
 			{
 				if (this._ForgetPasswordError != null)
-					this._ForgetPasswordError(this, new global::Alrolix.Website.WebControls.PageForms.ErrorEventArgs(this.Error_UserNameError));
+					this._ForgetPasswordError(this, new global::Alrolix.Website.WebControls.ErrorEventArgs(this.Error_UserNameError));
 				else
 					this.ErrorMessageLiteral.Text = this.Error_UserNameError;
 				return;
@@ -492,7 +490,7 @@ public class PasswordRecovery : System.Web.UI.WebControls.Panel
 			if (userInfo == null)
 			{
 				if (this._ForgetPasswordError != null)
-					this._ForgetPasswordError(this, new global::Alrolix.Website.WebControls.PageForms.ErrorEventArgs(this.Error_UserNameError));
+					this._ForgetPasswordError(this, new global::Alrolix.Website.WebControls.ErrorEventArgs(this.Error_UserNameError));
 				else
 					this.ErrorMessageLiteral2.Text = this.Error_UserNameError;
 				return;
@@ -501,7 +499,7 @@ public class PasswordRecovery : System.Web.UI.WebControls.Panel
 			if (global::Alrolix.Website.User.User.EncryptPassword(this.AnswerTextBox.Text) != userInfo.Answer)
 			{
 				if (this._ForgetPasswordError != null)
-					this._ForgetPasswordError(this, new global::Alrolix.Website.WebControls.PageForms.ErrorEventArgs(this.Error_AnswerError));
+					this._ForgetPasswordError(this, new global::Alrolix.Website.WebControls.ErrorEventArgs(this.Error_AnswerError));
 				else
 					this.ErrorMessageLiteral2.Text = this.Error_AnswerError;
 				return;
@@ -540,7 +538,7 @@ public class PasswordRecovery : System.Web.UI.WebControls.Panel
 				catch(System.Exception ex)
 				{
 					if(this._ForgetPasswordError!=null)
-						this._ForgetPasswordError(this, new global::Alrolix.Website.WebControls.PageForms.ErrorEventArgs(ex.Message));
+						this._ForgetPasswordError(this, new global::Alrolix.Website.WebControls.ErrorEventArgs(ex.Message));
 					else
 						this.ErrorMessageLiteral2.Text = this.Page.Server.HtmlEncode(ex.Message);
 				}
@@ -553,9 +551,9 @@ public class PasswordRecovery : System.Web.UI.WebControls.Panel
 				if (this._ForgetPasswordSuccess != null)
 					this._ForgetPasswordSuccess(this, new ForgetPasswordEventArgs(userInfo.UserName, newPassword, true, userInfo.Email));
 				else
-					Alrolix.WebControls.MessageBox.Show("尊敬的用户 " + userInfo.UserName + "，您的新密码已经发送到你的邮箱“" + userInfo.Email + "”中，请注意查收。", "",
+					Alrolix.Website.MessageBox.Show("尊敬的用户 " + userInfo.UserName + "，您的新密码已经发送到你的邮箱“" + userInfo.Email + "”中，请注意查收。", "",
 						this.ReturnURL == "" ? "close" : this.ReturnURL,
-						Alrolix.WebControls.MessageBox.MessageBoxButtons.Ok, Alrolix.WebControls.MessageBox.MessageBoxIcon.Information, "关闭");
+						Alrolix.Website.MessageBox.MessageBoxButtons.Ok, Alrolix.Website.MessageBox.MessageBoxIcon.Information, "关闭");
 			}
 			//	直接显示临时密码
 			else
@@ -564,9 +562,9 @@ public class PasswordRecovery : System.Web.UI.WebControls.Panel
 				if (this._ForgetPasswordSuccess != null)
 					this._ForgetPasswordSuccess(this, new ForgetPasswordEventArgs(userInfo.UserName, newPassword, false, userInfo.Email));
 				else
-					Alrolix.WebControls.MessageBox.Show("尊敬的用户 " + userInfo.UserName + "，您的新密码是“" + newPassword + "”。", "",
+					Alrolix.Website.MessageBox.Show("尊敬的用户 " + userInfo.UserName + "，您的新密码是“" + newPassword + "”。", "",
 						this.ReturnURL == "" ? "close" : this.ReturnURL,
-						Alrolix.WebControls.MessageBox.MessageBoxButtons.Ok, Alrolix.WebControls.MessageBox.MessageBoxIcon.Information, "关闭");
+						Alrolix.Website.MessageBox.MessageBoxButtons.Ok, Alrolix.Website.MessageBox.MessageBoxIcon.Information, "关闭");
 			}
 		}//private void AcceptButton_Click(object sender, System.EventArgs e)
 		#endregion
@@ -592,7 +590,7 @@ public class PasswordRecovery : System.Web.UI.WebControls.Panel
 				if (!this.Page.SystemConfigInfo.AllowGetPassword)
 				{
 					if (this._ForgetPasswordError != null)
-						this._ForgetPasswordError(this, new global::Alrolix.Website.WebControls.PageForms.ErrorEventArgs(this.Error_DisableRecovery));
+						this._ForgetPasswordError(this, new global::Alrolix.Website.WebControls.ErrorEventArgs(this.Error_DisableRecovery));
 					else
 					{
 						output.Write(this.Error_DisableRecovery);

@@ -10,7 +10,6 @@ using Alrolix;
 using Alrolix.Website;
 using Alrolix.Website.News;
 using Alrolix.Website.Pages;
-using Alrolix.Data;
 
 namespace Alrolix.Website.WebControls
 {

@@ -646,7 +646,7 @@ namespace Alrolix.Website.WebControls
             //发出“正在发布”事件请求。
             if (this._Sending != null)
             {
-                CancelEventArgs o = new CancelEventArgs();
+                System.ComponentModel.CancelEventArgs o = new System.ComponentModel.CancelEventArgs();
                 this._Sending(this, o);
                 if (o.Cancel == true)
                 {

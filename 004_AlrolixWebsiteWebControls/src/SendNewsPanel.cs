@@ -7,15 +7,8 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 
-using Alrolix.Collections;
-using Alrolix.Data;
-using Alrolix.Website.DateTimeObject;
-using Alrolix.Website.Controls;
 using Alrolix.Website.Pages;
-using Alrolix.Website.Core;
-using Alrolix.Website.Client;
 using Alrolix.Website.News;
-using Alrolix.Website.Message;
 
 namespace Alrolix.Website.WebControls
 {
@@ -428,7 +421,7 @@ namespace Alrolix.Website.WebControls
 				if(SendError != null)
 					SendError(this,new ErrorEventArgs(ex.Message));
 				else
-					Alrolix.Website.Message.MessageBox.Show(ex.Message, "", "refresh", 0, Alrolix.Website.Message.MessageBox.MessageBoxIcon.Error, "确定");
+					Alrolix.Website.MessageBox.Show(ex.Message, "", "refresh", 0, Alrolix.Website.MessageBox.MessageBoxIcon.Error, "确定");
 				return;
 			}
 			if(SendSuccess != null)
@@ -436,7 +429,7 @@ namespace Alrolix.Website.WebControls
 			if(ReturnURL != "")
 				((System.Web.UI.Page)Page).Response.Redirect(ReturnURL);
 			else
-				Alrolix.Website.Message.MessageBox.Show(Error_Success, "", "refresh", 0, Alrolix.Website.Message.MessageBox.MessageBoxIcon.Success, "确定");
+				Alrolix.Website.MessageBox.Show(Error_Success, "", "refresh", 0, Alrolix.Website.MessageBox.MessageBoxIcon.Success, "确定");
 		}
 		#endregion
 

@@ -331,7 +331,7 @@ namespace Alrolix.Website.WebControls
 			// post even when the fields are blank, and no error is reported.
 			if( _Sending != null )
 			{
-				System.ComponentModel.CancelEventArgs e1 = new CancelEventArgs();
+				CancelEventArgs e1 = new CancelEventArgs();
 				_Sending( this, e1 );
 				if( e1.Cancel )
 				{
@@ -387,7 +387,7 @@ namespace Alrolix.Website.WebControls
 				}
 				else
 				{
-					Alrolix.Website.WebControls.MessageBox.Show( err.Message, "", "refresh", 0, Alrolix.Website.WebControls.MessageBox.MessageBoxIcon.Error, "确定" );
+					Alrolix.Website.MessageBox.Show( err.Message, "", "refresh", 0, Alrolix.Website.MessageBox.MessageBoxIcon.Error, "确定" );
 					return;
 				}
 			}
@@ -404,7 +404,7 @@ namespace Alrolix.Website.WebControls
 			}
 			else
 			{
-				MessageBox.Show( this.Error_Success, "", "refresh", 0, Alrolix.Website.WebControls.MessageBox.MessageBoxIcon.Success, "确定" );
+				MessageBox.Show( this.Error_Success, "", "refresh", 0, Alrolix.Website.MessageBox.MessageBoxIcon.Success, "确定" );
 			}
 		}
 

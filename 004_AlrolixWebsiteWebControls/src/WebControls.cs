@@ -11,7 +11,11 @@ namespace Alrolix.Website.WebControls
 		/// <summary>使用的标签类型
 		///   <para>Alrolix.Website.WebControls.ImageButton</para>
 		/// </summary>
-		ImageButton
+		ImageButton,
+		/// <summary>使用的标签类型（同 ImageButton）
+		///   <para>Alrolix.Website.WebControls.ImageButton</para>
+		/// </summary>
+		Image = ImageButton
 	}
 	#endregion
 

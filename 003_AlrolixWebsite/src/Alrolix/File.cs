@@ -4,7 +4,6 @@ using System.Data.SqlClient;
 using System.Collections;
 using System.IO;
 using System.Drawing;
-using Alrolix.DataValidation;
 using Alrolix.Website;
 
 namespace Alrolix

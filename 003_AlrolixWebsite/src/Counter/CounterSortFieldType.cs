@@ -12,6 +12,8 @@ namespace Alrolix.Website.Counter {
 		/// <summary>CounterName；名称.</summary>
 		CounterName,
 		/// <summary>SiteUrl；域名地址(用于多站点).</summary>
-		SiteUrl
+		SiteUrl,
+		/// <summary>Keyword；按关键字搜索时不排序（同 None）.</summary>
+		Keyword = None
 	}
 }

@@ -13,6 +13,12 @@ namespace Alrolix.Website.Log {
 		/// <summary>Exception；异常操作。</summary>
 		Exception = (int)LogType.Exception,
 		/// <summary>Login；登录操作。</summary>
-		Login = (int)LogType.Login
+		Login = (int)LogType.Login,
+		/// <summary>None；查询全部（同 All）。</summary>
+		None = All,
+		/// <summary>Log；一般操作（同 Normal）。</summary>
+		Log = Normal,
+		/// <summary>SystemException；异常操作（同 Exception）。</summary>
+		SystemException = Exception
 	}
 }

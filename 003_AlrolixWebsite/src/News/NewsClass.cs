@@ -622,7 +622,6 @@ namespace Alrolix.Website.News
 					false,
 					false,
 					false,
-					false,
 					false
 					);
 			}

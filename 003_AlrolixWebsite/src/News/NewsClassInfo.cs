@@ -1,8 +1,6 @@
 using System;
 using System.Web;
 using System.Data.SqlClient;
-using Alrolix.Web;
-using Alrolix.Data;
 
 
 namespace Alrolix.Website.News

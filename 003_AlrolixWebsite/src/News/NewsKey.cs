@@ -1,5 +1,4 @@
 using System;
-using Alrolix.Data;
 using System.Data;
 using System.Collections;
 using System.Data.SqlClient;

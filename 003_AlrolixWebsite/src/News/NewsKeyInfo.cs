@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using Alrolix.Data;
 
 namespace Alrolix.Website.News
 {

@@ -667,7 +667,7 @@ namespace Alrolix.Website.News
 			{
 			// The PickConfig and the News object share this one connection, so it is opened once
 			// here and closed once in the finally block.
-			SqlConnection conn = Alrolix.Website.News.Define.CreateConnection();
+			SqlConnection conn = Alrolix.Website.Define.CreateConnection();
 			PickConfig pc = new PickConfig(conn);
 			News news = new News(conn,Alrolix.Website.User.User._System);
 			PickConfigInfo[] configInfo;

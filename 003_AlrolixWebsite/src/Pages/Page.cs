@@ -950,7 +950,7 @@ namespace Alrolix.Website.Pages
 				throw new Exception("验证码不能为空。");
 			}
 			// The proof code is checked before any credentials are tried.
-			if(!WebControls.ProofCode.ProofCode.IsVerify(ProofCode,ProofCodeControlID))
+			if(!global::Alrolix.WebControls.ProofCode.ProofCode.IsVerify(ProofCode,ProofCodeControlID))
 			{
 				throw new Exception("输入的验证码错误"); // 验证码错误。
 			}

@@ -14,6 +14,8 @@ namespace Alrolix.Website.User {
 		/// <summary>AllowDelete；允许删除该组.</summary>
 		AllowDelete,
 		/// <summary>CreateTime；创建时间.</summary>
-		CreateTime
+		CreateTime,
+		/// <summary>Name；用户组名（同 GroupName）.</summary>
+		Name = GroupName
 	}
 }

@@ -24,6 +24,8 @@ namespace Alrolix.Website.User {
 		/// <summary>Email；电子邮箱.</summary>
 		Email,
 		/// <summary>Question；提示问题.</summary>
-		Question
+		Question,
+		/// <summary>CreateTime；注册时间（同 RegisterTime）.</summary>
+		CreateTime = RegisterTime
 	}
 }

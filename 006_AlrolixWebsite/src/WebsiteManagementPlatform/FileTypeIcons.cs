@@ -35,6 +35,28 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 		string DefaultFolderIcon;
 
 		ArrayList fileTypeIconColl;
+
+		/// <summary>
+		/// 从配置文件读取文件类型图标。配置文件格式：
+		/// &lt;FileTypeIcons RootSrc="图标的URL目录" DefaultFileIcon="默认文件图标" DefaultFolderIcon="文件夹图标"&gt;
+		///   &lt;FileTypeIcon ExtensionName="jpg" IconFile="图标文件名" FileType="文件类型说明" /&gt; …
+		/// &lt;/FileTypeIcons&gt;
+		/// </summary>
+		/// <param name="configXmlFile">配置文件（XML）的物理路径。</param>
+		public FileTypeIcons(string configXmlFile)
+		{
+			System.Xml.XmlDocument doc=new System.Xml.XmlDocument();
+			doc.Load(configXmlFile);
+			System.Xml.XmlElement root=doc.DocumentElement;
+			RootSrc=root.GetAttribute("RootSrc");
+			DefaultFileIcon=new FileTypeIcon("",RootSrc+root.GetAttribute("DefaultFileIcon"),"");
+			DefaultFolderIcon=RootSrc+root.GetAttribute("DefaultFolderIcon");
+			fileTypeIconColl=new ArrayList();
+			foreach(System.Xml.XmlElement item in root.GetElementsByTagName("FileTypeIcon"))
+			{
+				fileTypeIconColl.Add(new FileTypeIcon(item.GetAttribute("ExtensionName").ToUpper().TrimStart('.'),RootSrc+item.GetAttribute("IconFile"),item.GetAttribute("FileType")));
+			}
+		}
 		/// <summary>
 		/// 获取文件图标信息。
 		/// </summary>

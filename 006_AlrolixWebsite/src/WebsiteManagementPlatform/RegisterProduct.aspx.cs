@@ -7,7 +7,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 
 using Alrolix.Website.User;
-using Alrolix.Website.Web;
 
 namespace Alrolix.Website.WebsiteManagementPlatform
 {

@@ -12,10 +12,14 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 		/// <summary>
 		/// 图标
 		/// </summary>
-		Icon = 2,
+		Icon = 0,
 		/// <summary>
 		/// 列表
 		/// </summary>
-		List = 4
+		List = 2,
+		/// <summary>
+		/// 详细信息
+		/// </summary>
+		Details = 3
 	}
 }

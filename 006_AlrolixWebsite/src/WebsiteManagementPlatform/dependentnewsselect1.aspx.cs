@@ -138,7 +138,7 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 					ClassName.Text=newsClassInfo.Name;
 				}
 				//检索指定分类的新闻列表并分页显示(未计精华得分=-1,有计精华得分=0)
-				newsInfoS = news.SearchNewsPage(classid, editSearchText.Text, i_BeginDate, i_EndDate, DateTime.MinValue, DateTime.MaxValue, Alrolix.TrinomialType.Empty,Alrolix.TrinomialType.Ignore,Alrolix.TrinomialType.Empty,Alrolix.TrinomialType.Empty,int.MinValue,int.MaxValue,int.MinValue,int.MaxValue,PageNavigate1.PageIndex, PageNavigate1.PageSize, true, sortfield, order, out RecordsCount, out PagesCount);
+				newsInfoS = news.SearchNewsPage(classid, editSearchText.Text, i_BeginDate, i_EndDate, DateTime.MinValue, DateTime.MaxValue, Alrolix.Website.TrinomialType.Empty,Alrolix.Website.TrinomialType.Ignore,Alrolix.Website.TrinomialType.Empty,Alrolix.Website.TrinomialType.Empty,int.MinValue,int.MaxValue,int.MinValue,int.MaxValue,PageNavigate1.PageIndex, PageNavigate1.PageSize, true, sortfield, order, out RecordsCount, out PagesCount);
 			}
 			catch(Exception E0)
 			{

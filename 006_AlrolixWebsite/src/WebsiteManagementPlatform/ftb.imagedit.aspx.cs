@@ -830,6 +830,33 @@ using System.Web.UI.HtmlControls;
 		}
 		#endregion
 
+		#region 从ListItem还原文本帧
+		/// <summary>
+		/// 从 GetListItem() 生成的 ListItem 还原文本帧。
+		/// </summary>
+		/// <param name="item">ListItem，其 Value 由 GetListItemValue() 生成。</param>
+		public TextFrame(ListItem item)
+		{
+			string[] Values = item.Value.Split(this.SplitChar);
+			// 文本内容可能含拆分字符：前 2 项、后 12 项之间的都是文本。
+			int Last = Values.Length - 12;
+			this.ID = new Guid(Values[0]);
+			this.Text = string.Join(this.SplitChar.ToString(), Values, 2, Last - 2);
+			this.FontName = Values[Last];
+			this.FontColor = Values[Last + 1];
+			this.FontEffect = Font.ParseToEffectType(Values[Last + 2]);
+			this.FontSize = int.Parse(Values[Last + 3]);
+			this.CharacterWidth = int.Parse(Values[Last + 4]);
+			this.X = int.Parse(Values[Last + 5]);
+			this.Y = int.Parse(Values[Last + 6]);
+			this.Bold = bool.Parse(Values[Last + 7]);
+			this.Italic = bool.Parse(Values[Last + 8]);
+			this.Strikeout = bool.Parse(Values[Last + 9]);
+			this.Underline = bool.Parse(Values[Last + 10]);
+			this.DirectionVertical = bool.Parse(Values[Last + 11]);
+		}
+		#endregion
+
 		#region GetListItemValue 获取ListItem中的Value
 		/// <summary>
 		/// 获取ListItem中的Value
@@ -927,6 +954,24 @@ using System.Web.UI.HtmlControls;
 			this.Y = Y;
 			this.Width = Width;
 			this.Height = Height;
+		}
+		#endregion
+
+		#region 从ListItem还原图片帧
+		/// <summary>
+		/// 从 GetListItem() 生成的 ListItem 还原图片帧（图片名称为 ListItem 的 Text）。
+		/// </summary>
+		/// <param name="item">ListItem，其 Value 由 GetListItemValue() 生成。</param>
+		public PictureFrame(ListItem item)
+		{
+			string[] Values = item.Value.Split(this.SplitChar);
+			this.ID = new Guid(Values[0]);
+			this.PictureID = new Guid(Values[2]);
+			this.PictureName = item.Text;
+			this.X = int.Parse(Values[3]);
+			this.Y = int.Parse(Values[4]);
+			this.Width = int.Parse(Values[5]);
+			this.Height = int.Parse(Values[6]);
 		}
 		#endregion
 

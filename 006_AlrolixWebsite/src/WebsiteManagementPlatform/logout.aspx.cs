@@ -9,9 +9,7 @@ using System.Web.UI.WebControls;
 using WebChart;
 using System.Data.SqlClient;
 using Alrolix.Website.User;
-using Alrolix.Website.User.ForeEdit;
 using Alrolix.Website.Log;
-using Alrolix.Website.Register;
 using Alrolix.Website.SystemConfig;
 
 namespace Alrolix.Website.WebsiteManagementPlatform

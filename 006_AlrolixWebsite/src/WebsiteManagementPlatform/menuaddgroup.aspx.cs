@@ -6,7 +6,6 @@ using System.Web.UI.WebControls;
 using WebChart;
 using System.Web.Caching;
 using Alrolix.Website.User;
-using Alrolix.Website.User.ForeEdit;
 using Alrolix.WebControls.Menu2;
 using System.Data.SqlClient;
 

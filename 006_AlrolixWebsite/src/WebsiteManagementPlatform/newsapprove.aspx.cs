@@ -33,7 +33,7 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 			newsClass = new Alrolix.Website.News.NewsClass(this.Connection);
 			if(this.User.Identity.IsAuthenticated == false)
 			{
-				Alrolix.MessageBox.Show("您未登陆或登陆已经超时，请重新登陆。","","login.aspx",Alrolix.MessageBox.MessageBoxButtons.OK,Alrolix.MessageBox.MessageBoxIcon.Warning);
+				Alrolix.Website.MessageBox.Show("您未登陆或登陆已经超时，请重新登陆。","","login.aspx",Alrolix.Website.MessageBox.MessageBoxButtons.OK,Alrolix.Website.MessageBox.MessageBoxIcon.Warning);
 				return;
 			}
 			//验证登陆的合法性。
@@ -46,7 +46,7 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 			}
 			catch(Exception ex)
 			{
-				Alrolix.MessageBox.Show(ex.Message,"","login.aspx",Alrolix.MessageBox.MessageBoxButtons.OK,Alrolix.MessageBox.MessageBoxIcon.Warning);
+				Alrolix.Website.MessageBox.Show(ex.Message,"","login.aspx",Alrolix.Website.MessageBox.MessageBoxButtons.OK,Alrolix.Website.MessageBox.MessageBoxIcon.Warning);
 				return;
 			}
 			finally
@@ -202,7 +202,7 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 			}
 			catch
 			{
-				Alrolix.MessageBox.Show("审核新闻失败。部分已经选中的新闻未通过审核。","","refresh",Alrolix.MessageBox.MessageBoxButtons.OK,Alrolix.MessageBox.MessageBoxIcon.Warning);
+				Alrolix.Website.MessageBox.Show("审核新闻失败。部分已经选中的新闻未通过审核。","","refresh",Alrolix.Website.MessageBox.MessageBoxButtons.OK,Alrolix.Website.MessageBox.MessageBoxIcon.Warning);
 				return;
 			}
 			finally
@@ -224,7 +224,7 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 				}
 				catch(Exception ex)
 				{
-					Alrolix.MessageBox.Show(ex.Message,"","");
+					Alrolix.Website.MessageBox.Show(ex.Message,"","");
 					return;
 				}
 				finally

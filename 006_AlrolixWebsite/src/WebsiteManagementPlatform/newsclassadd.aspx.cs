@@ -38,7 +38,7 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 			LogConnection = new Alrolix.Website.Log.Log(this.Connection);
 			if(this.User.Identity.IsAuthenticated == false)
 			{
-				Alrolix.MessageBox.Show("您未登陆或登陆已经超时，请重新登陆。","","login.aspx",Alrolix.MessageBox.MessageBoxButtons.OK,Alrolix.MessageBox.MessageBoxIcon.Warning);
+				Alrolix.Website.MessageBox.Show("您未登陆或登陆已经超时，请重新登陆。","","login.aspx",Alrolix.Website.MessageBox.MessageBoxButtons.OK,Alrolix.Website.MessageBox.MessageBoxIcon.Warning);
 				return;
 			}
 			//验证登陆的合法性。
@@ -49,7 +49,7 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 			}
 			catch(Exception ex)
 			{
-				Alrolix.MessageBox.Show(ex.Message,"","login.aspx",Alrolix.MessageBox.MessageBoxButtons.OK,Alrolix.MessageBox.MessageBoxIcon.Warning);
+				Alrolix.Website.MessageBox.Show(ex.Message,"","login.aspx",Alrolix.Website.MessageBox.MessageBoxButtons.OK,Alrolix.Website.MessageBox.MessageBoxIcon.Warning);
 				return;
 			}
 			finally
@@ -113,14 +113,14 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 			//检查数据的有效性。
 			if(this.editName.Text.Trim()=="")
 			{
-				Alrolix.MessageBox.Show("必须输入分类名称。","","",Alrolix.MessageBox.MessageBoxButtons.OK,Alrolix.MessageBox.MessageBoxIcon.Warning);
+				Alrolix.Website.MessageBox.Show("必须输入分类名称。","","",Alrolix.Website.MessageBox.MessageBoxButtons.OK,Alrolix.Website.MessageBox.MessageBoxIcon.Warning);
 				return;
 			}
 			// The parent ID comes from hidClassID. On first load it is filled from the "classid"
 			// query value; an empty value means no parent was chosen.
 			if(this.hidClassID.Value == "")
 			{
-				Alrolix.MessageBox.Show("必须选择父级分类。","","",Alrolix.MessageBox.MessageBoxButtons.OK,Alrolix.MessageBox.MessageBoxIcon.Warning);
+				Alrolix.Website.MessageBox.Show("必须选择父级分类。","","",Alrolix.Website.MessageBox.MessageBoxButtons.OK,Alrolix.Website.MessageBox.MessageBoxIcon.Warning);
 				return;
 			}
 			//创建新闻分类
@@ -138,7 +138,7 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 			catch(Exception ex)
 			{
 				this.newsClass.Close();
-				Alrolix.MessageBox.Show(ex.Message,"","",Alrolix.MessageBox.MessageBoxButtons.OK,Alrolix.MessageBox.MessageBoxIcon.Warning);
+				Alrolix.Website.MessageBox.Show(ex.Message,"","",Alrolix.Website.MessageBox.MessageBoxButtons.OK,Alrolix.Website.MessageBox.MessageBoxIcon.Warning);
 				return;
 			}
 			finally

@@ -25,7 +25,7 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 			LogConnection = new Alrolix.Website.Log.Log(this.Connection);
 			if(this.User.Identity.IsAuthenticated == false)
 			{
-				Alrolix.MessageBox.Show("您未登陆或登陆已经超时，请重新登陆。","","login.aspx",Alrolix.MessageBox.MessageBoxButtons.RetryCancel,Alrolix.MessageBox.MessageBoxIcon.Warning);
+				Alrolix.Website.MessageBox.Show("您未登陆或登陆已经超时，请重新登陆。","","login.aspx",Alrolix.Website.MessageBox.MessageBoxButtons.RetryCancel,Alrolix.Website.MessageBox.MessageBoxIcon.Warning);
 				return;
 			}
 			//验证登陆的合法性。
@@ -36,7 +36,7 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 			}
 			catch(Exception ex)
 			{
-				Alrolix.MessageBox.Show(ex.Message,"","login.aspx",Alrolix.MessageBox.MessageBoxButtons.OK,Alrolix.MessageBox.MessageBoxIcon.Warning);
+				Alrolix.Website.MessageBox.Show(ex.Message,"","login.aspx",Alrolix.Website.MessageBox.MessageBoxButtons.OK,Alrolix.Website.MessageBox.MessageBoxIcon.Warning);
 				return;
 			}
 			finally
@@ -186,7 +186,7 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 					}
 					catch(Exception ex)
 					{
-						Alrolix.MessageBox.Show(ex.Message,"","");
+						Alrolix.Website.MessageBox.Show(ex.Message,"","");
 						// On failure the grid is not rebound, so it keeps its current rows.
 						return;
 					}
@@ -204,7 +204,7 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 					}
 					catch(Exception ex)
 					{
-						Alrolix.MessageBox.Show(ex.Message,"","");
+						Alrolix.Website.MessageBox.Show(ex.Message,"","");
 						return;
 					}
 					finally
@@ -232,7 +232,7 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 			}
 			catch(Exception ex)
 			{
-				Alrolix.MessageBox.Show(ex.Message,"","");
+				Alrolix.Website.MessageBox.Show(ex.Message,"","");
 				return;
 			}
 			finally

@@ -42,7 +42,7 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 			LogConnection = new Alrolix.Website.Log.Log(this.Connection);
 			if(this.User.Identity.IsAuthenticated == false)
 			{
-				Alrolix.MessageBox.Show("您未登陆或登陆已经超时，请重新登陆。","","login.aspx",Alrolix.MessageBox.MessageBoxButtons.OK,Alrolix.MessageBox.MessageBoxIcon.Warning);
+				Alrolix.Website.MessageBox.Show("您未登陆或登陆已经超时，请重新登陆。","","login.aspx",Alrolix.Website.MessageBox.MessageBoxButtons.OK,Alrolix.Website.MessageBox.MessageBoxIcon.Warning);
 				return;
 			}
 			//验证登陆的合法性。
@@ -53,7 +53,7 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 			}
 			catch(Exception ex)
 			{
-				Alrolix.MessageBox.Show(ex.Message,"","login.aspx",Alrolix.MessageBox.MessageBoxButtons.OK,Alrolix.MessageBox.MessageBoxIcon.Warning);
+				Alrolix.Website.MessageBox.Show(ex.Message,"","login.aspx",Alrolix.Website.MessageBox.MessageBoxButtons.OK,Alrolix.Website.MessageBox.MessageBoxIcon.Warning);
 				return;
 			}
 			finally
@@ -73,7 +73,7 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 				// parse below and shows the format message.
 				if(UID == null)
 				{
-					Alrolix.MessageBox.Show("没有指定新闻分类，应该指定参数“id”。","","",Alrolix.MessageBox.MessageBoxButtons.OK,Alrolix.MessageBox.MessageBoxIcon.Warning);
+					Alrolix.Website.MessageBox.Show("没有指定新闻分类，应该指定参数“id”。","","",Alrolix.Website.MessageBox.MessageBoxButtons.OK,Alrolix.Website.MessageBox.MessageBoxIcon.Warning);
 					return;
 				}
 				Guid UserGuid;
@@ -83,7 +83,7 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 				}
 				catch
 				{
-					Alrolix.MessageBox.Show("指定的新闻分类编号无效，参数 id　的取值格式为“XXXXXXXX-XXXX-XXXX-XXXX-XXXXXXXXXXXX”。","","",Alrolix.MessageBox.MessageBoxButtons.OK,Alrolix.MessageBox.MessageBoxIcon.Warning);
+					Alrolix.Website.MessageBox.Show("指定的新闻分类编号无效，参数 id　的取值格式为“XXXXXXXX-XXXX-XXXX-XXXX-XXXXXXXXXXXX”。","","",Alrolix.Website.MessageBox.MessageBoxButtons.OK,Alrolix.Website.MessageBox.MessageBoxIcon.Warning);
 					return;
 				}
 				Alrolix.Website.News.NewsClassInfo parentClass = null;
@@ -102,7 +102,7 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 				}
 				catch(Exception ex)
 				{
-					Alrolix.MessageBox.Show(ex.Message,"","",Alrolix.MessageBox.MessageBoxButtons.OK,Alrolix.MessageBox.MessageBoxIcon.Warning);
+					Alrolix.Website.MessageBox.Show(ex.Message,"","",Alrolix.Website.MessageBox.MessageBoxButtons.OK,Alrolix.Website.MessageBox.MessageBoxIcon.Warning);
 					return;
 				}
 				finally
@@ -112,7 +112,7 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 
 				if(this.CurrentNewsClassNode == null)
 				{
-					Alrolix.MessageBox.Show("没有找到指定的分类信息，编号=“" + UserGuid.ToString() + "”","","",Alrolix.MessageBox.MessageBoxButtons.OK,Alrolix.MessageBox.MessageBoxIcon.Warning);
+					Alrolix.Website.MessageBox.Show("没有找到指定的分类信息，编号=“" + UserGuid.ToString() + "”","","",Alrolix.Website.MessageBox.MessageBoxButtons.OK,Alrolix.Website.MessageBox.MessageBoxIcon.Warning);
 					return;
 				}
 				// 给输入对象赋值。
@@ -168,12 +168,12 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 			//检查数据的有效性。
 			if(this.editName.Text.Trim()=="")
 			{
-				Alrolix.MessageBox.Show("必须输入分类名称。","","",Alrolix.MessageBox.MessageBoxButtons.OK,Alrolix.MessageBox.MessageBoxIcon.Warning);
+				Alrolix.Website.MessageBox.Show("必须输入分类名称。","","",Alrolix.Website.MessageBox.MessageBoxButtons.OK,Alrolix.Website.MessageBox.MessageBoxIcon.Warning);
 				return;
 			}
 			if(this.hidClassID.Value == "")
 			{
-				Alrolix.MessageBox.Show("必须选择父级分类。","","",Alrolix.MessageBox.MessageBoxButtons.OK,Alrolix.MessageBox.MessageBoxIcon.Warning);
+				Alrolix.Website.MessageBox.Show("必须选择父级分类。","","",Alrolix.Website.MessageBox.MessageBoxButtons.OK,Alrolix.Website.MessageBox.MessageBoxIcon.Warning);
 				return;
 			}
 			// The category ID is read again from the "id" query value on postback. A missing or
@@ -203,7 +203,7 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 			catch(Exception ex)
 			{
 				this.newsClass.Close();
-				Alrolix.MessageBox.Show(ex.Message,"","",Alrolix.MessageBox.MessageBoxButtons.OK,Alrolix.MessageBox.MessageBoxIcon.Warning);
+				Alrolix.Website.MessageBox.Show(ex.Message,"","",Alrolix.Website.MessageBox.MessageBoxButtons.OK,Alrolix.Website.MessageBox.MessageBoxIcon.Warning);
 				return;
 			}
 			finally
@@ -214,7 +214,7 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 			// user goes back to the manage page with a tick count appended, so each return address
 			// differs.
 			string url = (this.Request["ReturnURL"] == null || this.Request["ReturnURL"] == "" || !this.IsLocalUrl(this.Request["ReturnURL"]))?"newsclassmanage.aspx?refreshtime=" + System.DateTime.Now.Ticks.ToString():this.Request["ReturnURL"];
-			Alrolix.MessageBox.Show("保存修改完成。","",url,Alrolix.MessageBox.MessageBoxButtons.OK,Alrolix.MessageBox.MessageBoxIcon.Success);
+			Alrolix.Website.MessageBox.Show("保存修改完成。","",url,Alrolix.Website.MessageBox.MessageBoxButtons.OK,Alrolix.Website.MessageBox.MessageBoxIcon.Success);
 		}
 		/// <summary>
 		/// 判断返回地址是否为本站地址（相对地址或与当前请求同一主机的 http/https 地址）。

@@ -5,10 +5,10 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using Alrolix;
-using Alrolix.Data;
 using Alrolix.Website;
 using Alrolix.Website.User;
 using Alrolix.Website.News;
+using static Alrolix.Website.MessageBox;
 
 namespace Alrolix.Website.WebsiteManagementPlatform
 {

@@ -7,8 +7,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using Alrolix.Website;
-using Alrolix.Website.CreateHtml;
-using Alrolix.Website.Login;
 using Alrolix.Website.News;
 using Alrolix.Website.User;
 using ListItemType = System.Web.UI.WebControls.ListItemType;
