@@ -87,8 +87,10 @@ http {
 EOF
 nginx -c "$run/nginx.conf" || exit 1
 
-for i in $(seq 60); do
-  curl -s -o /dev/null "http://127.0.0.1:$SITE_PORT/WebsiteManagementPlatform/rbottom.aspx" && break
+# Wait for the first page: the ASP.NET host compiles it on first use.
+for i in $(seq 120); do
+  code=$(curl -s -o /dev/null -w '%{http_code}' "http://127.0.0.1:$SITE_PORT/WebsiteManagementPlatform/rbottom.aspx")
+  [ "$code" != "000" ] && [ "$code" != "502" ] && break
   sleep 1
 done
 echo "The site is at http://127.0.0.1:$SITE_PORT/ (management: http://127.0.0.1:$SITE_PORT/WebsiteManagementPlatform/login.aspx)"

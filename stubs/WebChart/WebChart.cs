@@ -78,6 +78,12 @@ namespace WebChart
 		public Color ForeColor = Color.Black;
 		public StringFormat StringFormat = new StringFormat();
 
+		/// <summary>一行文字的高度。</summary>
+		internal float LineHeight(Graphics g)
+		{
+			return g.MeasureString("Ag国", this.Font).Height + 1;
+		}
+
 		internal void Draw(Graphics g, string text, RectangleF area)
 		{
 			if (text == null || text.Length == 0 || area.Width <= 0 || area.Height <= 0)
@@ -168,11 +174,12 @@ namespace WebChart
 				if (this.HasChartLegend && this.Legend.Position == LegendPosition.Right)
 					legendWidth = this.Legend.Width + 10;
 
-				this.Title.Draw(g, this.Title.Text, new RectangleF(5, 2, width - 10 - legendWidth, this.TopPadding));
+				int titleHeight = (int)Math.Max(this.TopPadding, this.Title.LineHeight(g));
+				this.Title.Draw(g, this.Title.Text, new RectangleF(5, 2, width - 10 - legendWidth, titleHeight));
 
 				// 数据区。
-				int xLabelHeight = this.ShowXValues ? this.XAxisFont.Font.Height + 4 : 0;
-				Rectangle plot = Rectangle.FromLTRB(this.LeftChartPadding, this.TopPadding + 10,
+				int xLabelHeight = this.ShowXValues ? (int)this.XAxisFont.LineHeight(g) + 2 : 0;
+				Rectangle plot = Rectangle.FromLTRB(this.LeftChartPadding, titleHeight + 10,
 					width - 10 - legendWidth, height - this.BottomChartPadding - xLabelHeight);
 
 				if (plot.Width > 0 && plot.Height > 0)
@@ -209,7 +216,7 @@ namespace WebChart
 					if (this.GridLines == GridLines.Horizontal)
 						g.DrawLine(grid, plot.Left, y, plot.Right, y);
 					if (this.ShowYValues)
-						this.YAxisFont.Draw(g, v.ToString(), new RectangleF(0, y - this.YAxisFont.Font.Height / 2, plot.Left - 4, this.YAxisFont.Font.Height + 2));
+						this.YAxisFont.Draw(g, v.ToString(), new RectangleF(0, y - this.YAxisFont.LineHeight(g) / 2, plot.Left - 4, this.YAxisFont.LineHeight(g)));
 				}
 			}
 
@@ -241,7 +248,7 @@ namespace WebChart
 							g.DrawRectangle(line, bar);
 					}
 					if (this.ShowXValues)
-						this.XAxisFont.Draw(g, label, new RectangleF(plot.Left + i * slot, plot.Bottom + 2, slot, this.XAxisFont.Font.Height + 2));
+						this.XAxisFont.Draw(g, label, new RectangleF(plot.Left + i * slot, plot.Bottom + 2, slot, this.XAxisFont.LineHeight(g)));
 				}
 			}
 
@@ -265,9 +272,14 @@ namespace WebChart
 				using (Pen line = chart.Line.CreatePen())
 					g.DrawRectangle(line, mark);
 				y += 12;
-				SizeF size = g.MeasureString(chart.Legend, this.XAxisFont.Font, area.Width);
-				this.XAxisFont.Draw(g, chart.Legend, new RectangleF(area.Left, y, area.Width, size.Height));
-				y += size.Height + 6;
+				// 图例文字只占一行，超出 Legend.Width 的部分被截去。
+				using (StringFormat format = new StringFormat(StringFormatFlags.NoWrap))
+				using (Brush brush = new SolidBrush(this.XAxisFont.ForeColor))
+				{
+					format.Trimming = StringTrimming.Character;
+					g.DrawString(chart.Legend, this.XAxisFont.Font, brush, new RectangleF(area.Left, y, area.Width, this.XAxisFont.LineHeight(g)), format);
+				}
+				y += this.XAxisFont.LineHeight(g) + 6;
 			}
 		}
 
