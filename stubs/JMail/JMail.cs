@@ -4,8 +4,6 @@
 using System;
 using System.Net;
 using System.Net.Mail;
-using System.Net.Mime;
-using System.Text;
 
 namespace Jmail
 {
@@ -18,6 +16,7 @@ namespace Jmail
 		public bool ISOEncodeHeaders = true;
 		public string Charset = "utf-8";
 		public string ContentType = "text/plain";
+		/// <summary>正文的传输编码；由 System.Net.Mail 按字符集选定，此值不再使用。</summary>
 		public string Encoding = "";
 		public string Subject = "";
 		public string Body = "";
@@ -72,11 +71,6 @@ namespace Jmail
 					message.Body = this.Body;
 					message.BodyEncoding = charset;
 					message.IsBodyHtml = this.ContentType != null && this.ContentType.ToLower().IndexOf("html") >= 0;
-					string encoding = this.Encoding == null ? "" : this.Encoding.ToLower();
-					if (encoding == "base64")
-						message.BodyTransferEncoding = TransferEncoding.Base64;
-					else if (encoding == "quoted-printable")
-						message.BodyTransferEncoding = TransferEncoding.QuotedPrintable;
 					message.Priority = this.Priority < 3 ? MailPriority.High : (this.Priority > 3 ? MailPriority.Low : MailPriority.Normal);
 
 					using (SmtpClient client = new SmtpClient(host, port))
