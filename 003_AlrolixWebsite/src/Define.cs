@@ -327,6 +327,9 @@ namespace Alrolix.Website
 					return path;
 				}
 			}
+			// Where physical paths start with "/" (Mono on Unix), a path under the site root is mapped like a drive-letter one.
+			if(WebStationRootPath.StartsWith("/") && path.Replace('\\','/').StartsWith(WebStationRootPath))
+				path = path.Replace('\\','/').Substring(WebStationRootPath.Length - 1);
 			// A leading slash or backslash means the path is relative to the site root, not to the
 			// current page.
 			if(path.StartsWith("/") || path.StartsWith("\\"))

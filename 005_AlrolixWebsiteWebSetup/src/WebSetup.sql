@@ -575,7 +575,9 @@ CREATE OR REPLACE FUNCTION twmp_user_modifyusername(p_actor uuid, p_userid uuid,
 LANGUAGE plpgsql AS $$
 BEGIN
     PERFORM twmp_require_admin(p_actor);
-    PERFORM twmp_user_check_not_fixed(p_userid);
+    IF EXISTS (SELECT 1 FROM twmp_user WHERE id = p_userid AND username IS DISTINCT FROM p_username) THEN
+        PERFORM twmp_user_check_not_fixed(p_userid);
+    END IF;
     PERFORM twmp_user_require_user(p_userid);
     IF coalesce(btrim(p_username), '') = '' THEN
         RAISE EXCEPTION '用户名不能为空。';
@@ -2026,13 +2028,18 @@ BEGIN
      WHERE id = p_newsid;
 END $$;
 
--- TWMP_News_MoveNews <actor>, 'NewsID', 'NewsClassID' (target)
+-- TWMP_News_MoveNews <actor>, 'NewsID', 'NewsClassID' (target); newsmodify calls it on every save,
+-- so staying in the same class needs no right to publish there.
 CREATE OR REPLACE FUNCTION twmp_news_movenews(p_actor uuid, p_newsid uuid, p_newsclassid uuid) RETURNS void
 LANGUAGE plpgsql AS $$
 DECLARE
     r twmp_news := twmp_news_require(p_actor, p_newsid, 'modify');
-    c twmp_newsclass := twmp_news_require_target(p_actor, p_newsclassid);
+    c twmp_newsclass;
 BEGIN
+    IF r.newsclassid = p_newsclassid THEN
+        RETURN;
+    END IF;
+    c := twmp_news_require_target(p_actor, p_newsclassid);
     UPDATE twmp_news SET newsclassid = c.id, newsclassname = c.name WHERE id = r.id;
     UPDATE twmp_newsreview SET newsclassid = c.id WHERE newsid = r.id;
     UPDATE twmp_newsscore SET newsclassid = c.id WHERE newsid = r.id;
@@ -2385,6 +2392,10 @@ CREATE TABLE IF NOT EXISTS news_counter_region (
     regioncount integer   NOT NULL DEFAULT 0,
     PRIMARY KEY (counterid, region)
 );
+
+-- the system's preset counter, number 1: the default CounterID of the site's Counter control
+INSERT INTO news_counter (counterid, countername, siteurl) VALUES (1, '网站', '') ON CONFLICT (counterid) DO NOTHING;
+DO $$ BEGIN PERFORM setval(pg_get_serial_sequence('news_counter', 'counterid'), greatest((SELECT max(counterid) FROM news_counter), 1)); END $$;
 
 -- News_Counter_GetCounter CounterId
 CREATE OR REPLACE FUNCTION news_counter_getcounter(p_counterid integer)

@@ -7,6 +7,9 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Web;
 
+// One site serves every test, and Mono's System.Drawing is not safe across threads: the tests run one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 /// <summary>
 /// A browser of the running site (start.sh; SITE_PORT, 8080 by default): keeps its cookies, follows
 /// redirects, and posts a page's form back with its hidden fields.
@@ -41,7 +44,8 @@ public class Browser
             if (name.Success)
                 all[name.Groups[1].Value] = HttpUtility.HtmlDecode(value.Groups[1].Value);
         }
-        all.Add(fields);
+        foreach (string key in fields)
+            all[key] = fields[key];
         Match action = Regex.Match(Html, "<form[^>]*action=\"([^\"]*)\"", RegexOptions.IgnoreCase);
         return Send(new Uri(Url, HttpUtility.HtmlDecode(action.Groups[1].Value)), all);
     }

@@ -350,6 +350,8 @@ namespace Alrolix.Website.Counter
         /// <param name="SiteUrl">统计器站点Url</param>
         public void ModifySite(int CounterId, String CounterName, String SiteUrl)
         {
+            CounterInfo same = this.GetSiteFromTitle(CounterName);
+            if (same != null && same.CounterId != CounterId) throw new RepeatException("统计站点名称“" + CounterName + "”已经存在。");
             SqlCommand cmd = new SqlCommand();
             cmd.Connection = this.DataBaseConnection;
             cmd.CommandText = "News_Counter_ModifyCounter "

@@ -294,6 +294,10 @@ namespace Alrolix.Website.News
 		/// <param name="Declaration">新闻关键词声明。</param>
 		public void AddNewsKey(string KeyName,string KeyUrl,string Declaration)
 		{
+			// 重名（不区分大小写）的关键词引发 RepeatException，页面据此提示。
+			foreach(NewsKeyInfo Key in GetNewsKey())
+				if(string.Compare(Key.KeyName,KeyName,true)==0)
+					throw new Alrolix.RepeatException("重名关键字已经存在。");
 			SqlCommand Command=new SqlCommand();
 			Command.Connection=DataBaseConnection;
 			// Guid.Empty as UserID is sent as NULL instead of a zero GUID.
@@ -317,6 +321,12 @@ namespace Alrolix.Website.News
 		/// <param name="Declaration">新闻关键词声明。</param>
 		public void ModifyNewsKey(Guid ID,string KeyName,string KeyUrl,string Declaration)
 		{
+			// 关键词已不存在时引发 NotFoundException，与其它关键词重名时引发 RepeatException。
+			if(GetNewsKey(ID)==null)
+				throw new Alrolix.NotFoundException("关键字已经不存在。");
+			foreach(NewsKeyInfo Key in GetNewsKey())
+				if(Key.ID!=ID && string.Compare(Key.KeyName,KeyName,true)==0)
+					throw new Alrolix.RepeatException("重名关键字已经存在。");
 			SqlCommand Command=new SqlCommand();
 			Command.Connection=DataBaseConnection;
 			Command.CommandText="TWMP_NewsKey_ModifyNewsKey "

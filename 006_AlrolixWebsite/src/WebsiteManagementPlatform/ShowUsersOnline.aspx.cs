@@ -128,7 +128,7 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 			this.Connection.Open();
 			try
 			{
-				records = this.UserConnection.SearchUserPage("",TrinomialType.Any,DateTime.MinValue,DateTime.MaxValue,DateTime.MinValue,DateTime.MaxValue,TrinomialType.No,Guid.Empty,this.PageNavigate1.PageIndex,this.PageNavigate1.PageSize,Alrolix.Website.User.UserSortFieldType.LastLoginTime,true,out recordscount,out pagescount);
+				records = this.UserConnection.SearchUserPage("",TrinomialType.Any,DateTime.MinValue,DateTime.MaxValue,DateTime.MinValue,DateTime.MaxValue,TrinomialType.Yes,Guid.Empty,this.PageNavigate1.PageIndex,this.PageNavigate1.PageSize,Alrolix.Website.User.UserSortFieldType.LastLoginTime,true,out recordscount,out pagescount);
 			}
 			catch(Exception ex)
 			{

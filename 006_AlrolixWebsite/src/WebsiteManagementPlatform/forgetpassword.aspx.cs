@@ -174,7 +174,7 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 					Response.Write("<script language=javascript>alert('指定的用户名错误');</script>");
 					return;
 				}
-				if (editAnswer.Text != usr.Answer)
+				if (Alrolix.Website.User.User.EncryptPassword(editAnswer.Text) != usr.Answer)
 				{
 					editProofCode.Text = "";
 					Response.Write("<script language=javascript>alert('机密问题答案错误');</script>");

@@ -110,7 +110,7 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 				order = Boolean.Parse(this.ddlOrder.SelectedValue);
 				// Dates and integers are passed at their type's full range. The search text, page,
 				// page size and sort come from the page; the other filters are fixed.
-				newsInfos = news.SearchNewsPage(Alrolix.Website.News.NewsClass.RootID/*父级分类编号*/,this.editSearchText.Text/*搜索字符串*/,DateTime.MinValue,DateTime.MaxValue,DateTime.MinValue,DateTime.MaxValue,TrinomialType.Indeterminate,TrinomialType.Indeterminate,TrinomialType.False,TrinomialType.False,int.MinValue,int.MaxValue,int.MinValue,int.MaxValue,this.PageNavigate1.PageIndex,this.PageNavigate1.PageSize,true/*是否查询所有下级分类*/,ct/*要检索的字段类型*/,order/*结果排序规则*/,out RecordsCount,out PageCount);
+				newsInfos = news.SearchNewsPage(Alrolix.Website.News.NewsClass.RootID/*父级分类编号*/,this.editSearchText.Text/*搜索字符串*/,DateTime.MinValue,DateTime.MaxValue,DateTime.MinValue,DateTime.MaxValue,TrinomialType.False,TrinomialType.False,TrinomialType.Indeterminate,TrinomialType.Indeterminate,int.MinValue,int.MaxValue,int.MinValue,int.MaxValue,this.PageNavigate1.PageIndex,this.PageNavigate1.PageSize,true/*是否查询所有下级分类*/,ct/*要检索的字段类型*/,order/*结果排序规则*/,out RecordsCount,out PageCount);
 			}
 			finally
 			{

@@ -118,8 +118,8 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 					return;
 				}
 				this.hidClassID.Value = NewsInfo.NewsClassID.ToString();
-				this.ClassName.Text = Server.HtmlEncode(NewsInfo.NewsClassName);
-				this.Subject.Text = Server.HtmlEncode(NewsInfo.Subject);
+				this.ClassName.Text = NewsInfo.NewsClassName;
+				this.Subject.Text = NewsInfo.Subject;
 				this.SubjectColor.Value = System.Drawing.ColorTranslator.ToHtml(NewsInfo.SubjectColor);
 				this.SubjectImage.Text = NewsInfo.SubjectImage;
 				this.SubjectImageInstruction.Text = NewsInfo.SubjectImageInstruction;
@@ -129,7 +129,7 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 				this.CreateTime.Text = NewsInfo.CreateTime.ToString();
 				this.EventTime.DateTime = NewsInfo.EventTime;
 				this.Creator.Text = Server.HtmlEncode(NewsInfo.Creator);
-				this.Author.Text = Server.HtmlEncode(NewsInfo.Author);
+				this.Author.Text = NewsInfo.Author;
 				this.Provenance.Text = NewsInfo.Provenance;
 				this.BrowseCount.Text = NewsInfo.BrowseCount.ToString();
 				this.URL.Text = NewsInfo.URL;

@@ -117,7 +117,7 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 				#endregion
 				news.MoveNewsOfClass(SourceNewsClassID,TargetNewsClassID);
 			}
-			catch(Exception ex)
+			catch(Exception ex) when (!(ex is System.Threading.ThreadAbortException))
 			{
 				MessageBox.Show(ex.Message,"","",MessageBox.MessageBoxButton.OK,MessageBox.MessageBoxIcon.Error,"确定");
 				return;

@@ -234,7 +234,7 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 			if(e.Item.ItemType == ListItemType.Item || e.Item.ItemType == ListItemType.AlternatingItem || e.Item.ItemType == ListItemType.EditItem)
 			{
 				// 为了防止在用户名中输入html代码
-				e.Item.Cells[2].Text = Server.HtmlEncode(e.Item.Cells[2].Text);
+				((HyperLink)e.Item.Cells[2].Controls[0]).Text = Server.HtmlEncode(((HyperLink)e.Item.Cells[2].Controls[0]).Text);
 
 				// 账户是否停用
 				if(bool.Parse(e.Item.Cells[3].Text))

@@ -1,0 +1,234 @@
+using System;
+using System.Collections.Specialized;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Net;
+using System.Reflection;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Web;
+using Xunit;
+
+// M48–M53: the uploaded-file store, its upload and download pages, the folder picker and the image editor.
+public class FileTests
+{
+    const string Wmp = "WebsiteManagementPlatform/";
+    const string Root = "00000000-0000-0000-0000-000000000000";
+
+    // The gallery pages post back with the current folder and selection in hidden fields, as their script sets them.
+    static void Act(Browser b, string folder, string selected, bool isDirectory, string button, string name = "")
+    {
+        NewsSite.Submit(b, "CurrentFolder", folder, "CurrentSelectedFile", selected, "selectedIsDirectory", isDirectory ? "true" : "false",
+            "CreatFolder", name, button, "x");
+    }
+
+    // Posts the page back as multipart/form-data with one file in the field m_file (the browser keeps its cookies).
+    static void Upload(Browser b, NameValueCollection fields, string fileName, byte[] content)
+    {
+        NameValueCollection all = new NameValueCollection();
+        foreach (Match m in Regex.Matches(b.Html, "<input[^>]*type=\"hidden\"[^>]*>"))
+            all[Regex.Match(m.Value, "name=\"([^\"]*)\"").Groups[1].Value] = HttpUtility.HtmlDecode(Regex.Match(m.Value, "value=\"([^\"]*)\"").Groups[1].Value);
+        foreach (string key in fields)
+            all[key] = fields[key];
+        string boundary = "----m39" + Guid.NewGuid().ToString("N");
+        MemoryStream body = new MemoryStream();
+        Action<string> write = text => { byte[] data = Encoding.UTF8.GetBytes(text); body.Write(data, 0, data.Length); };
+        foreach (string key in all)
+            write("--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + key + "\"\r\n\r\n" + all[key] + "\r\n");
+        write("--" + boundary + "\r\nContent-Disposition: form-data; name=\"m_file\"; filename=\"" + fileName + "\"\r\nContent-Type: application/octet-stream\r\n\r\n");
+        body.Write(content, 0, content.Length);
+        write("\r\n--" + boundary + "--\r\n");
+
+        HttpWebRequest request = (HttpWebRequest)WebRequest.Create(b.Url);
+        request.CookieContainer = (CookieContainer)typeof(Browser).GetField("cookies", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(b);
+        request.Method = "POST";
+        request.ContentType = "multipart/form-data; boundary=" + boundary;
+        byte[] bytes = body.ToArray();
+        using (Stream s = request.GetRequestStream())
+            s.Write(bytes, 0, bytes.Length);
+        using (WebResponse response = request.GetResponse())
+        using (StreamReader reader = new StreamReader(response.GetResponseStream(), Encoding.UTF8))
+            b.Html = reader.ReadToEnd();
+    }
+
+    // A small PNG picture of the given size.
+    static byte[] Picture(int width, int height)
+    {
+        using (Bitmap bitmap = new Bitmap(width, height))
+        using (MemoryStream ms = new MemoryStream())
+        {
+            using (Graphics g = Graphics.FromImage(bitmap))
+                g.Clear(Color.SteelBlue);
+            bitmap.Save(ms, ImageFormat.Png);
+            return ms.ToArray();
+        }
+    }
+
+    // Makes a folder in the editor's gallery, opens it and uploads a picture there; returns the picture's id.
+    static string UploadPicture(Browser b, string folder, string fileName, byte[] picture)
+    {
+        b.Get(Wmp + "ftb_imagegallery1.aspx");
+        Act(b, Root, "", false, "btnCreatDirectory", folder);
+        string folderID = FolderID(b, folder);
+        Upload(b, new NameValueCollection { { "CurrentFolder", folderID }, { "UploadImage", "上传" } }, fileName, picture);
+        Assert.Contains("上传文件完成。" + fileName, b.Html);
+        return FileID(b, fileName);
+    }
+
+    static string FileID(Browser b, string name)
+    {
+        return Regex.Match(HttpUtility.HtmlDecode(b.Html), @"divFClick\(this,'([0-9a-f-]{36})','" + name + "'").Groups[1].Value;
+    }
+
+    static string FolderID(Browser b, string name)
+    {
+        return Regex.Match(HttpUtility.HtmlDecode(b.Html), @"divDClick\(this,'([0-9a-f-]{36})', '" + name + "'").Groups[1].Value;
+    }
+
+    // M48: a folder is created, renamed and deleted; empty and invalid names are refused.
+    [Fact]
+    public void AFolderIsCreatedRenamedAndDeleted()
+    {
+        string name = "夹" + Guid.NewGuid().ToString("N").Substring(0, 8);
+        Browser b = ManagementSignInTests.SignIn("admin", "admin");
+        b.Get(Wmp + "filemanage.aspx");
+        Assert.Contains("value=\"＼\"", b.Html);
+        Act(b, Root, "", false, "btnCreatDirectory", name);
+        string id = FolderID(b, name);
+        Assert.NotEqual("", id);
+        Assert.Contains("/aspnet_client/filebrowser/folder.gif", b.Html);
+
+        Act(b, Root, id, true, "btnRename", name + "新");
+        Assert.NotEqual("", FolderID(b, name + "新"));
+        Act(b, Root, id, true, "btnRename", "a/b");
+        Assert.Contains("项目重命名失败：包含一个或多个无效字符。", b.Html);
+        Act(b, Root, "", false, "btnCreatDirectory", " ");
+        Assert.Contains("创建文件夹失败：名称不允许为空。", b.Html);
+
+        Act(b, Root, id, true, "DeleteImage");
+        Assert.DoesNotContain("删除文件夹失败。", b.Html);
+        Assert.Equal("", FolderID(b, name + "新"));
+    }
+
+    // M48: the date folders are made (or reused) and opened; "up" goes back to the month.
+    [Fact]
+    public void DateFoldersAreCreatedAndOpened()
+    {
+        Browser b = ManagementSignInTests.SignIn("admin", "admin");
+        b.Get(Wmp + "filemanage.aspx");
+        Act(b, Root, "", false, "btnCreatDirectoryWithDate");
+        DateTime now = DateTime.Now;
+        Assert.Contains("value=\"＼" + now.ToString("yyyy") + "＼" + now.ToString("MM") + "＼" + now.ToString("dd") + "\"", b.Html);
+        NewsSite.Submit(b, "imgbtnUp.x", "1", "imgbtnUp.y", "1");
+        Assert.Contains("value=\"＼" + now.ToString("yyyy") + "＼" + now.ToString("MM") + "\"", b.Html);
+        Assert.Contains("'" + now.ToString("dd") + "'", HttpUtility.HtmlDecode(b.Html));
+    }
+
+    // M52: a picture is uploaded into a folder of the editor's gallery; a second one of the same name is
+    // refused unless renaming is allowed; a forbidden type is refused.
+    [Fact]
+    public void TheEditorGalleryUploadsPictures()
+    {
+        string folder = "图" + Guid.NewGuid().ToString("N").Substring(0, 8);
+        byte[] picture = Picture(20, 10);
+        Browser b = ManagementSignInTests.SignIn("admin", "admin");
+        string id = UploadPicture(b, folder, "a.png", picture);
+        Assert.NotEqual("", id);
+        string folderID = Regex.Match(b.Html, "name=\"CurrentFolder\"[^>]*value=\"([^\"]*)\"").Groups[1].Value;
+
+        Upload(b, new NameValueCollection { { "CurrentFolder", folderID }, { "UploadImage", "上传" } }, "a.png", picture);
+        Assert.Contains("上传失败！原因是已经存在同名文件。", b.Html);
+        Upload(b, new NameValueCollection { { "CurrentFolder", folderID }, { "cbAllowChangeName", "on" }, { "UploadImage", "上传" } }, "a.png", picture);
+        Assert.Matches("上传文件完成。a\\d+\\.png", b.Html);
+        Upload(b, new NameValueCollection { { "CurrentFolder", folderID }, { "UploadImage", "上传" } }, "a.exe", picture);
+        Assert.Contains("无效的文件类型。", b.Html);
+
+        NewsSite.Submit(b, "CurrentFolder", folderID, "ddlViewType", "1", "__EVENTTARGET", "ddlViewType");
+        Assert.Contains("src=\"" + Browser.Root + Wmp + "fileimport.aspx?id=" + id + "&width=94&height=94\"", HttpUtility.HtmlDecode(b.Html));
+        Assert.Contains("20x10", b.Html);
+    }
+
+    // M50: a stored picture is served as a thumbnail, as a download and by its address; a wrong id and no id are answered.
+    [Fact]
+    public void AStoredFileIsOpenedDownloadedAndThumbnailed()
+    {
+        byte[] picture = Picture(40, 30);
+        Browser b = ManagementSignInTests.SignIn("admin", "admin");
+        string id = UploadPicture(b, "取" + Guid.NewGuid().ToString("N").Substring(0, 8), "b.png", picture);
+
+        Browser visitor = new Browser();
+        visitor.Get(Wmp + "fileimport.aspx?id=" + id + "&width=16&height=16");
+        using (Bitmap thumbnail = new Bitmap(new MemoryStream(visitor.Bytes)))
+            Assert.Equal(ImageFormat.Jpeg.Guid, thumbnail.RawFormat.Guid);
+        visitor.Get(Wmp + "fileimport.aspx?id=" + id + "&download=c.png");
+        Assert.Equal(picture, visitor.Bytes);
+        visitor.Get(Wmp + "fileimport.aspx?id=" + id);
+        Assert.Contains("/uploadfiles/", visitor.Url.AbsolutePath);
+        Assert.Equal(picture, visitor.Bytes);
+
+        Assert.Contains("没有找到指定的文件！", visitor.Get(Wmp + "fileimport.aspx?id=" + Guid.NewGuid()));
+        Assert.Contains("<table", visitor.Get(Wmp + "fileimport.aspx"));
+    }
+
+    // M49: the upload page is for licensed sites only; the licence stand-in refuses, so it offers registration.
+    [Fact]
+    public void TheUploadPageAsksForRegistration()
+    {
+        Browser b = ManagementSignInTests.SignIn("admin", "admin");
+        b.Get(Wmp + "fileupload.aspx?id=" + Root);
+        Assert.Contains("您使用的是试用版", b.Html);
+        Assert.Contains("href=\"RegisterProduct.aspx\"", b.Html);
+        Assert.DoesNotContain("btn_upload", b.Html);
+    }
+
+    // M51: the folder picker lists the user's folders with the root, opens a folder and links back up.
+    [Fact]
+    public void TheFolderPickerListsAndOpensFolders()
+    {
+        string name = "选" + Guid.NewGuid().ToString("N").Substring(0, 8);
+        Browser b = ManagementSignInTests.SignIn("admin", "admin");
+        b.Get(Wmp + "filemanage.aspx");
+        Act(b, Root, "", false, "btnCreatDirectory", name);
+        string id = FolderID(b, name);
+        Act(b, id, "", false, "btnCreatDirectory", name + "子");
+
+        string html = HttpUtility.HtmlDecode(b.Get(Wmp + "fileclassselect2.aspx?showroot=true"));
+        Assert.Contains("selectfileclass('" + Root + "', '[根分类]')", html);
+        Assert.Contains("selectfileclass('" + id + "', '" + name + "')", html);
+        Assert.Contains("fileclassselect2.aspx?showroot=true&fileclassid=" + id, html);
+
+        html = HttpUtility.HtmlDecode(b.Get(Wmp + "fileclassselect2.aspx?fileclassid=" + id));
+        Assert.Contains("value=\"＼" + name + "\"", html);
+        Assert.Contains("'" + name + "子')", html);
+        Assert.DoesNotContain("[根分类]", html);
+        Assert.Contains("href=\"fileclassselect2.aspx?showroot=true&fileclassid=" + Root + "\"", html);
+    }
+
+    // M53: the editor draws its preview, takes a text layer and saves the picture to the store; a name in use is refused.
+    [Fact]
+    public void TheImageEditorSavesAPicture()
+    {
+        string name = "画" + Guid.NewGuid().ToString("N").Substring(0, 8);
+        Browser b = ManagementSignInTests.SignIn("admin", "admin");
+        b.Get(Wmp + "ftb.imagedit.aspx");
+        string preview = Regex.Match(b.Html, "src=\"(ftb\\.imagedit\\.aspx\\?bgid=\\d+)\"").Groups[1].Value;
+        b.Get(Wmp + preview);
+        using (Bitmap picture = new Bitmap(new MemoryStream(b.Bytes)))
+            Assert.Equal(new Size(400, 300), picture.Size);
+        b.Get(Wmp + "ftb.imagedit.aspx");
+
+        NewsSite.Submit(b, "btnAddTextFrame", "添加文字");
+        Assert.Contains("<option selected=\"selected\" value=", b.Html);
+        Assert.Contains("name=\"editText\"", b.Html);
+        NewsSite.Submit(b, "editText", "你好", "editTextX", "10", "editTextY", "20", "SaveFileName", name, "btnAccept", "保存");
+        Assert.Contains("<span id=\"lblSaveCompleted\">保存完成。</span>", b.Html);
+        Assert.DoesNotContain("已经存在同名文件", b.Html);
+        NewsSite.Submit(b, "SaveFileName", name, "btnAccept", "保存");
+        Assert.Contains("已经存在同名文件", b.Html);
+        Assert.DoesNotContain("lblSaveCompleted", b.Html);
+
+        b.Get(Wmp + "filemanage.aspx");
+        Assert.NotEqual("", FileID(b, name + ".png"));
+    }
+}

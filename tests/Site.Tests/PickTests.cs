@@ -1,0 +1,137 @@
+using System;
+using System.Text.RegularExpressions;
+using Xunit;
+
+// M54–M57: news picking sources: add, list, search, modify, delete, run now, and the background picker.
+// A source reads the help page fileimport.aspx writes for a request without an id (a page of this site),
+// taking its first example as a news link; the unique prefix makes each run's link new.
+public class PickTests
+{
+    const string Wmp = "WebsiteManagementPlatform/";
+    // No "<" in it: the site's request validation (ASP.NET 4 mode) refuses form values with markup.
+    const string ListPattern = "(?'url'fileimport\\.aspx\\?id=[0-9a-f-]{36})[^&\\u4e00-\\u9fff]{1,20}(?'subject'以默认的方法打开指定文件)";
+
+    // M55: adds a source through the form and returns its id from the list; the unique name is in its address and prefix.
+    static string AddSource(Browser b, Guid classID, string name)
+    {
+        b.Get(Wmp + "pickconfigadd.aspx");
+        NewsSite.Submit(b, "editURLListBlockRegularExpressions", "", "hidClassID", classID.ToString(), "editFromURL", Browser.Root + Wmp + "fileimport.aspx?pick=" + name,
+            "editURLPrefix", Browser.Root + Wmp + name, "editURLRegularExpressions", ListPattern, "ddlURLOnly", "True", "editIntervalTime", "0", "btnAccept", "添加");
+        Assert.Contains("document.location='pickconfigmanage.aspx'", b.Html);
+        Search(b, name);
+        Match id = Regex.Match(Row(b, name), "pickconfigmodify\\.aspx\\?id=([0-9a-f-]{36})");
+        Assert.True(id.Success, "source " + name + " not listed");
+        return id.Groups[1].Value;
+    }
+
+    // The grid row showing the text, and a click on one of its links (a postback of the grid).
+    static string Row(Browser b, string text)
+    {
+        foreach (Match m in Regex.Matches(b.Html, "<tr[^>]*>.*?</tr>", RegexOptions.Singleline))
+            if (m.Value.Contains(text))
+                return m.Value;
+        return "";
+    }
+
+    static void Click(Browser b, string rowText, string linkText)
+    {
+        Match a = Regex.Match(Row(b, rowText), "__doPostBack\\(&#39;([^&]*)&#39;,&#39;&#39;\\)\"[^>]*>" + linkText + "</a>");
+        Assert.True(a.Success, "no link " + linkText + " in the row of " + rowText);
+        NewsSite.Submit(b, "__EVENTTARGET", a.Groups[1].Value);
+    }
+
+    // The category's news list (its end time widened past the page's load time) shows the picked link.
+    static void AssertPicked(Browser b, Guid classID)
+    {
+        b.Get(Wmp + "newsmanage.aspx?id=" + classID);
+        NewsSite.Submit(b, "btnSearch", "搜索");
+        Assert.Contains("以默认的方法打开指定文件</a>", b.Html);
+    }
+
+    static void Search(Browser b, string text)
+    {
+        b.Get(Wmp + "pickconfigmanage.aspx");
+        NewsSite.Submit(b, "editSearchText", text, "btnSearch", "搜索");
+    }
+
+    // M54, M55: a source is added, found by search with its category, run at once (its page is fetched
+    // and the link becomes a news item of the category), and deleted.
+    [Fact]
+    public void ASourceIsAddedRunAndDeleted()
+    {
+        Browser b = ManagementSignInTests.SignIn("admin", "admin");
+        string className = NewsSite.Unique("采集");
+        Guid classID = NewsSite.CreateClass(b, className, Guid.Empty);
+        string prefix = NewsSite.Unique("pick");
+        AddSource(b, classID, prefix);
+        Assert.Contains(className, Row(b, prefix));
+
+        Click(b, prefix, "立即采集");
+        Assert.Contains("alert('导入操作执行完成！')", b.Html);
+        Assert.Matches("<td>1</td>", Row(b, prefix));
+        AssertPicked(b, classID);
+
+        Search(b, prefix);
+        Click(b, prefix, "删除");
+        Assert.Equal("", Row(b, prefix));
+    }
+
+    // M55: a source needs a category and an address.
+    [Fact]
+    public void ASourceWithoutCategoryOrAddressIsRefused()
+    {
+        Browser b = ManagementSignInTests.SignIn("admin", "admin");
+        b.Get(Wmp + "pickconfigadd.aspx");
+        NewsSite.Submit(b, "editFromURL", Browser.Root, "btnAccept", "添加");
+        Assert.Contains("必须选择新闻分类。", b.Html);
+        b.Get(Wmp + "pickconfigadd.aspx");
+        NewsSite.Submit(b, "hidClassID", Guid.NewGuid().ToString(), "editFromURL", " ", "btnAccept", "添加");
+        Assert.Contains("必须填写新闻来源。", b.Html);
+    }
+
+    // M56: the form shows the stored source; the change is saved; a missing, malformed or unknown id is refused.
+    [Fact]
+    public void ASourceIsModified()
+    {
+        Browser b = ManagementSignInTests.SignIn("admin", "admin");
+        Guid classID = NewsSite.CreateClass(b, NewsSite.Unique("采集"), Guid.Empty);
+        string prefix = NewsSite.Unique("pick");
+        string id = AddSource(b, classID, prefix);
+
+        b.Get(Wmp + "pickconfigmodify.aspx?id=" + id);
+        Assert.Contains("value=\"" + Browser.Root + Wmp + prefix + "\"", b.Html);
+        Assert.Contains("<option selected=\"selected\" value=\"True\">", b.Html);
+        NewsSite.Submit(b, "editIntervalTime", "4321", "ddlURLOnly", "False", "btnAccept", "保存");
+        Assert.Contains("document.location='pickconfigmanage.aspx'", b.Html);
+        Search(b, prefix);
+        Assert.Contains("<td>4321</td>", Row(b, prefix));
+        Assert.Contains("<td>False</td>", Row(b, prefix));
+
+        Assert.Contains("没有指定新闻来源编号", b.Get(Wmp + "pickconfigmodify.aspx"));
+        Assert.Contains("指定的新闻来源编号无效", b.Get(Wmp + "pickconfigmodify.aspx?id=x"));
+        Assert.Contains("未找到指定的新闻来源。", b.Get(Wmp + "pickconfigmodify.aspx?id=" + Guid.NewGuid()));
+
+        Search(b, prefix);
+        Click(b, prefix, "删除");
+    }
+
+    // M57: pick.aspx, requested by anyone, picks the least recently picked source on each request.
+    [Fact]
+    public void TheBackgroundPickerPicksEverySourceInTurn()
+    {
+        Browser b = ManagementSignInTests.SignIn("admin", "admin");
+        Guid classID = NewsSite.CreateClass(b, NewsSite.Unique("采集"), Guid.Empty);
+        string prefix = NewsSite.Unique("pick");
+        AddSource(b, classID, prefix);
+        b.Get(Wmp + "pickconfigmanage.aspx");
+        int sources = int.Parse(Regex.Match(b.Html, "共 (\\d+) 条记录").Groups[1].Value);
+
+        Browser visitor = new Browser();
+        for (int i = 0; i < sources; i++)
+            Assert.DoesNotContain("<", visitor.Get(Wmp + "pick.aspx").Trim());
+        AssertPicked(b, classID);
+
+        Search(b, prefix);
+        Click(b, prefix, "删除");
+    }
+}

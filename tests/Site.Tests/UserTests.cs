@@ -1,0 +1,313 @@
+using System;
+using System.Collections.Specialized;
+using System.Data.SqlClient;
+using System.Text.RegularExpressions;
+using Xunit;
+
+// M2, M3, M7–M9, M29–M32, M38: own account, password recovery, registration and user accounts.
+public class UserTests
+{
+    const string Wmp = "WebsiteManagementPlatform/";
+
+    internal static string Unique(string prefix)
+    {
+        return prefix + Guid.NewGuid().ToString("N").Substring(0, 12);
+    }
+
+    // M30: the administrator creates an account through useradd.aspx.
+    internal static void CreateUser(Browser admin, string name, string password, string email = "", string question = "", string answer = "")
+    {
+        admin.Get(Wmp + "useradd.aspx");
+        admin.PostBack(new NameValueCollection { { "editUserName", name }, { "editPassword", password }, { "editPasswordAgain", password },
+            { "editName", "姓名" + name }, { "editCompany", "" }, { "editEmail", email }, { "editQuestion", question }, { "editAnswer", answer }, { "btnAccept", "创建" } });
+        Assert.Contains("创建账户完成。", admin.Html);
+    }
+
+    // M29: searches usermanage.aspx for a keyword (any registration or login date).
+    internal static void SearchUsers(Browser admin, string keyword, string isDisable = "YesOrNo")
+    {
+        admin.Get(Wmp + "usermanage.aspx");
+        admin.PostBack(new NameValueCollection { { "editSearchKeyword", keyword }, { "ddlIsDisable", isDisable }, { "ddlIsOnline", "YesOrNo" },
+            { "dtpBeginRegisterTime", "" }, { "dtpBeginLastLoginTime", "" }, { "ddlSortFieldType", "UserName" }, { "ddlOrder", "True" }, { "btnSearch", "搜索" } });
+    }
+
+    internal static string UserId(Browser admin, string name)
+    {
+        SearchUsers(admin, name);
+        Match m = Regex.Match(admin.Html, @"usermodify\.aspx\?userid=([0-9a-f-]{36})"">" + name + "</a>");
+        Assert.True(m.Success, admin.Html);
+        return m.Groups[1].Value;
+    }
+
+    // Raises a server event as a __doPostBack link does.
+    internal static void PostEvent(Browser b, string target, string argument = "")
+    {
+        b.Html = b.Html.Replace("name=\"__EVENTTARGET\"", "name=\"__unused1\"").Replace("name=\"__EVENTARGUMENT\"", "name=\"__unused2\"");
+        b.PostBack(new NameValueCollection { { "__EVENTTARGET", target }, { "__EVENTARGUMENT", argument } });
+    }
+
+    // The postback target of the grid link named linkText in the row that shows text.
+    internal static string RowLink(string html, string text, string linkText)
+    {
+        Match m = Regex.Match(html, Regex.Escape(text) + @"</[^\n]*?__doPostBack\(&#39;([^&]+)&#39;,&#39;&#39;\)""[^>]*>" + linkText + "<");
+        Assert.True(m.Success, html);
+        return m.Groups[1].Value;
+    }
+
+    // Walks a paged list forward until it shows the text.
+    internal static bool PagesContain(Browser b, string text)
+    {
+        for (int i = 0; i < 100 && !b.Html.Contains(text); i++)
+        {
+            Match next = Regex.Match(b.Html, @"__doPostBack\(&#39;(PageNavigate1)&#39;,&#39;(\d+)&#39;\)"">下一页<");
+            if (!next.Success)
+                return false;
+            PostEvent(b, next.Groups[1].Value, next.Groups[2].Value);
+        }
+        return b.Html.Contains(text);
+    }
+
+    [Fact]
+    public void AnAccountIsCreatedFoundAndDeletedSinglyOrBySelection()
+    {
+        Browser admin = ManagementSignInTests.SignIn("admin", "admin");
+        string prefix = Unique("u");
+        CreateUser(admin, prefix + "a", "secret1");
+        CreateUser(admin, prefix + "b", "secret1");
+        SearchUsers(admin, prefix);
+        Assert.Contains(">" + prefix + "a</a>", admin.Html);
+        Assert.Contains(">" + prefix + "b</a>", admin.Html);
+
+        PostEvent(admin, RowLink(admin.Html, prefix + "a", "删除"));
+        Assert.DoesNotContain(">" + prefix + "a</a>", admin.Html);
+        Assert.Contains(">" + prefix + "b</a>", admin.Html);
+
+        string box = Regex.Match(admin.Html, @"name=""([^""]+\$cbSelect)""[^\n]*\n\s*</td><td><a [^>]*>" + prefix + "b</a>").Groups[1].Value;
+        admin.PostBack(new NameValueCollection { { box, "on" }, { "btnDeleteSelected", "删除所选" } });
+        SearchUsers(admin, prefix);
+        Assert.Contains("共 0 条记录", admin.Html);
+    }
+
+    [Fact]
+    public void AccountRulesRefuseDuplicatesSelfDeletionAndNonAdministrators()
+    {
+        Browser admin = ManagementSignInTests.SignIn("admin", "admin");
+        string name = Unique("r");
+        CreateUser(admin, name, "secret1");
+        admin.Get(Wmp + "useradd.aspx");
+        admin.PostBack(new NameValueCollection { { "editUserName", name }, { "editPassword", "secret1" }, { "btnAccept", "创建" } });
+        Assert.Contains("用户名“" + name + "”已经存在。", admin.Html);
+
+        SearchUsers(admin, "admin");
+        Assert.Matches(@">admin</a>[^\n]*<a class=""aspNetDisabled"">删除</a>", admin.Html);
+        admin.Get(Wmp + "usermodify.aspx?userid=14969a20-93c7-4b10-92c1-f3c0a029089a");
+        Assert.Contains("value=\"1\"", admin.Html);
+        Assert.Matches(@"id=""cbIsDisable"" type=""checkbox"" disabled", admin.Html);
+        NameValueCollection self = new NameValueCollection { { "editUserName", "admin2" }, { "btnAccept", "保存" } };
+        foreach (string field in new[] { "editName", "editCompany", "editEmail" })
+            self[field] = System.Web.HttpUtility.HtmlDecode(Regex.Match(admin.Html, "value=\"([^\"]*)\" name=\"" + field + "\"").Groups[1].Value);
+        admin.PostBack(self);
+        Assert.Contains("系统内置用户不能删除或改名。", admin.Html);
+        admin.Get(Wmp + "usermodify.aspx?userid=14969a20-93c7-4b10-92c1-f3c0a029089a");
+        self["editUserName"] = "admin";
+        admin.PostBack(self);
+        Assert.Contains("修改账户属性完成。", admin.Html);
+
+        Browser user = ManagementSignInTests.SignIn(name, "secret1");
+        user.Get(Wmp + "useradd.aspx");
+        user.PostBack(new NameValueCollection { { "editUserName", name + "x" }, { "editPassword", "secret1" }, { "btnAccept", "创建" } });
+        Assert.Contains("新建账户失败。权限不足", user.Html);
+    }
+
+    // M31
+    [Fact]
+    public void AnAccountIsRenamedEditedAndDisabled()
+    {
+        Browser admin = ManagementSignInTests.SignIn("admin", "admin");
+        string name = Unique("m");
+        CreateUser(admin, name, "secret1");
+        string id = UserId(admin, name);
+        admin.Get(Wmp + "usermodify.aspx?userid=" + id);
+        admin.PostBack(new NameValueCollection { { "editUserName", name + "x" }, { "editName", "新姓名" }, { "editCompany", "新公司" },
+            { "editEmail", "x@example.com" }, { "cbIsDisable", "on" }, { "btnAccept", "保存" } });
+        Assert.Contains("修改账户属性完成。", admin.Html);
+        Assert.Contains("usermanage.aspx", admin.Html);
+
+        admin.Get(Wmp + "usermodify.aspx?userid=" + id);
+        Assert.Contains("value=\"" + name + "x\"", admin.Html);
+        Assert.Contains("value=\"新公司\"", admin.Html);
+        Assert.Matches(@"id=""cbIsDisable"" type=""checkbox"" checked", admin.Html);
+        SearchUsers(admin, name, "Yes");
+        Assert.Contains(">" + name + "x</a>", admin.Html);
+        Assert.Contains("已被禁用", ManagementSignInTests.SignIn(name + "x", "secret1").Html);
+    }
+
+    // M32
+    [Fact]
+    public void TheAdministratorResetsAPasswordOfSixOrMoreMatchingCharacters()
+    {
+        Browser admin = ManagementSignInTests.SignIn("admin", "admin");
+        string name = Unique("p");
+        CreateUser(admin, name, "secret1");
+        string page = Wmp + "usermodifypassword.aspx?userid=" + UserId(admin, name);
+        admin.Get(page);
+        Assert.Contains(name, admin.Html);
+        admin.PostBack(new NameValueCollection { { "editPassword", "secret2" }, { "editPasswordAgain", "secret3" }, { "btnAccept", "保存" } });
+        Assert.Contains("您两次输入的新密码不同", admin.Html);
+        admin.Get(page);
+        admin.PostBack(new NameValueCollection { { "editPassword", "short" }, { "editPasswordAgain", "short" }, { "btnAccept", "保存" } });
+        Assert.Contains("密码长度不能少于6位。", admin.Html);
+        admin.Get(page);
+        admin.PostBack(new NameValueCollection { { "editPassword", "secret2" }, { "editPasswordAgain", "secret2" }, { "btnAccept", "保存" } });
+        Assert.Contains("设置密码完成。", admin.Html);
+        Assert.EndsWith("/main.aspx", ManagementSignInTests.SignIn(name, "secret2").Url.AbsolutePath);
+    }
+
+    // M7
+    [Fact]
+    public void AUserEditsItsOwnProfile()
+    {
+        Browser admin = ManagementSignInTests.SignIn("admin", "admin");
+        string name = Unique("s");
+        CreateUser(admin, name, "secret1");
+        Browser user = ManagementSignInTests.SignIn(name, "secret1");
+        user.Get(Wmp + "usermodify2.aspx");
+        Assert.Contains(name, user.Html);
+        user.PostBack(new NameValueCollection { { "editName", "我的姓名" }, { "editCompany", "我的公司" }, { "editEmail", "me@example.com" }, { "btnAccept", "保存" } });
+        Assert.Contains("保存完成。", user.Html);
+        Assert.Contains("rbottom.aspx", user.Html);
+        user.Get(Wmp + "usermodify2.aspx");
+        Assert.Contains("value=\"我的公司\"", user.Html);
+        Assert.Contains("value=\"me@example.com\"", user.Html);
+    }
+
+    // M8
+    [Fact]
+    public void AUserChangesItsPasswordAfterGivingTheOldOne()
+    {
+        Browser admin = ManagementSignInTests.SignIn("admin", "admin");
+        string name = Unique("w");
+        CreateUser(admin, name, "secret1");
+        Browser user = ManagementSignInTests.SignIn(name, "secret1");
+        user.Get(Wmp + "usermodifypwd.aspx");
+        user.PostBack(new NameValueCollection { { "editOldPassword", "wrong1" }, { "editPassword", "secret2" }, { "editPasswordAgain", "secret2" }, { "btnAccept", "保存" } });
+        Assert.Contains("您输入的密码错误。", user.Html);
+        user.Get(Wmp + "usermodifypwd.aspx");
+        user.PostBack(new NameValueCollection { { "editOldPassword", "secret1" }, { "editPassword", "secret2" }, { "editPasswordAgain", "secret2" }, { "btnAccept", "保存" } });
+        Assert.Contains("设置密码完成。", user.Html);
+        Assert.Contains("用户名或密码错误", ManagementSignInTests.SignIn(name, "secret1").Html);
+        Assert.EndsWith("/main.aspx", ManagementSignInTests.SignIn(name, "secret2").Url.AbsolutePath);
+    }
+
+    // M9
+    [Fact]
+    public void AUserChangesItsSecretQuestionAfterGivingItsPassword()
+    {
+        Browser admin = ManagementSignInTests.SignIn("admin", "admin");
+        string name = Unique("q");
+        CreateUser(admin, name, "secret1", "", "旧问题", "旧答案");
+        Browser user = ManagementSignInTests.SignIn(name, "secret1");
+        user.Get(Wmp + "usermodifyqa.aspx");
+        Assert.Contains("value=\"旧问题\"", user.Html);
+        user.PostBack(new NameValueCollection { { "editOldPassword", "wrong1" }, { "editQuestion", "新问题" }, { "editAnswer", "新答案" }, { "btnAccept", "保存" } });
+        Assert.Contains("您输入的密码错误。", user.Html);
+        user.Get(Wmp + "usermodifyqa.aspx");
+        user.PostBack(new NameValueCollection { { "editOldPassword", "secret1" }, { "editQuestion", "新问题" }, { "editAnswer", "新答案" }, { "btnAccept", "保存" } });
+        Assert.Contains("设置机密问题和答案完成。", user.Html);
+        user.Get(Wmp + "usermodifyqa.aspx");
+        Assert.Contains("value=\"新问题\"", user.Html);
+    }
+
+    static string ReadCaptcha(Browser b)
+    {
+        string html = b.Html;
+        b.Get(Regex.Match(html, "<img src='([^']*ProofCodeRefreshTime[^']*)'").Groups[1].Value);
+        string code = CaptchaReader.Read(b.Bytes, 6);
+        b.Html = html;
+        return code;
+    }
+
+    // M3
+    [Fact]
+    public void AVisitorChecksANameAndRegistersWithTheCaptcha()
+    {
+        string name = Unique("g");
+        Browser b = new Browser();
+        b.Get(Wmp + "register.aspx");
+        b.PostBack(new NameValueCollection { { "editUserName", "admin" }, { "btnAccess", "检查用户名" } });
+        Assert.Contains("指定的用户名已经被他人使用", b.Html);
+        b.PostBack(new NameValueCollection { { "editUserName", name }, { "btnAccess", "检查用户名" } });
+        Assert.Contains("恭喜您，此用户名有效，可以注册。", b.Html);
+
+        NameValueCollection form = new NameValueCollection { { "editUserName", name }, { "editPassword", "secret1" }, { "editPasswordAgain", "secret1" },
+            { "editEmail", "" }, { "editName", "访客" }, { "editCompany", "" }, { "editQuestion", "问题" }, { "editAnswer", "答案" }, { "editProofCode", "x" }, { "btnAccept", "注册" } };
+        b.PostBack(form);
+        Assert.Contains("您输入的验证码错误", b.Html);
+        form["editProofCode"] = ReadCaptcha(b);
+        b.PostBack(form);
+        Assert.Contains("恭喜您注册成功。", b.Html);
+        Assert.Contains("login.aspx", b.Html);
+        Assert.EndsWith("/main.aspx", ManagementSignInTests.SignIn(name, "secret1").Url.AbsolutePath);
+    }
+
+    static string Setting(string name, string value)
+    {
+        using (SqlConnection c = new SqlConnection("Data Source=127.0.0.1,1433;Initial Catalog=alrolix;User ID=alrolix;Password=alrolix;Pooling=false"))
+        {
+            c.Open();
+            SqlCommand get = new SqlCommand("TWMP_SystemConfig_GetSystemConfig NULL, @Name", c);
+            get.Parameters.AddWithValue("@Name", name);
+            string old = Convert.ToString(get.ExecuteScalar());
+            SqlCommand set = new SqlCommand("TWMP_SystemConfig_SetSystemConfig NULL, @Name, @Value", c);
+            set.Parameters.AddWithValue("@Name", name);
+            set.Parameters.AddWithValue("@Value", value);
+            set.ExecuteNonQuery();
+            return old;
+        }
+    }
+
+    // M2: a user without e-mail gets the new password on the page (with e-mail it goes to the SMTP
+    // server of the settings, which this machine lacks).
+    [Fact]
+    public void AForgottenPasswordIsResetAfterTheSecretAnswer()
+    {
+        Browser admin = ManagementSignInTests.SignIn("admin", "admin");
+        string name = Unique("f");
+        CreateUser(admin, name, "secret1", "", "我的问题", "我的答案");
+        string old = Setting("AllowGetPassword", "True");
+        try
+        {
+            Browser b = new Browser();
+            b.Get(Wmp + "forgetpassword.aspx");
+            b.PostBack(new NameValueCollection { { "editUserName", name }, { "Button1", "下一步" } });
+            Assert.Contains("我的问题", b.Html);
+            NameValueCollection form = new NameValueCollection { { "editAnswer", "错的答案" }, { "editProofCode", ReadCaptcha(b) }, { "btnAccept", "取回密码" } };
+            b.PostBack(form);
+            Assert.Contains("机密问题答案错误", b.Html);
+            form["editAnswer"] = "我的答案";
+            b.PostBack(form);
+            string password = Regex.Match(b.Html, "您的新密码是“([a-z0-9]{8})”").Groups[1].Value;
+            Assert.True(password != "", b.Html);
+            Assert.EndsWith("/main.aspx", ManagementSignInTests.SignIn(name, password).Url.AbsolutePath);
+
+            Setting("AllowGetPassword", "False");
+            Assert.Contains("禁止取回密码操作", new Browser().Get(Wmp + "forgetpassword.aspx"));
+        }
+        finally
+        {
+            Setting("AllowGetPassword", old);
+        }
+    }
+
+    // M38
+    [Fact]
+    public void ASignedInUserIsListedOnline()
+    {
+        Browser admin = ManagementSignInTests.SignIn("admin", "admin");
+        string name = Unique("o");
+        CreateUser(admin, name, "secret1");
+        ManagementSignInTests.SignIn(name, "secret1");
+        admin.Get(Wmp + "ShowUsersOnline.aspx");
+        Assert.True(PagesContain(admin, "<td>" + name + "</td>"), admin.Html);
+    }
+}
