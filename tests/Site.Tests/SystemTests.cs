@@ -16,12 +16,13 @@ public class SystemTests
     {
         Browser b = ManagementSignInTests.SignIn("admin", "admin");
         b.Get(Wmp + "logmanage.aspx");
-        b.PostBack(new NameValueCollection { { "ddlLogType", "2" }, { "btnSearch", "搜索" } });
+        // The list ends at the page's load time, to the second: widen it, so this sign-in is listed.
+        b.PostBack(new NameValueCollection { { "ddlLogType", "2" }, { "editEndTime", "2099-12-31 00:00:00" }, { "btnSearch", "搜索" } });
         Assert.Contains("用户登录，从IP=", b.Html);
         Assert.Contains("登陆日志", b.Html);
         Match row = Regex.Match(b.Html, @"<td>([0-9a-f-]{36})</td><td>\s*<input name=""([^""]*)""");
         Assert.True(row.Success, b.Html);
-        b.PostBack(new NameValueCollection { { "ddlLogType", "2" }, { row.Groups[2].Value, "on" }, { "btnDeleteSelected", "删除选中" } });
+        b.PostBack(new NameValueCollection { { "ddlLogType", "2" }, { "editEndTime", "2099-12-31 00:00:00" }, { row.Groups[2].Value, "on" }, { "btnDeleteSelected", "删除选中" } });
         Assert.Contains("用户登录，从IP=", b.Html);
         Assert.DoesNotContain(row.Groups[1].Value, b.Html);
     }
