@@ -1,41 +1,26 @@
-using System;
-using System.ComponentModel;
-using System.Drawing.Design;
 using System.Windows.Forms;
-using System.Windows.Forms.Design;
 
 namespace Alrolix.Website.WebControls.Design
 {
 	/// <summary>
 	/// 新闻评论模板代码编辑器。
 	/// </summary>
-	public class NewsReviewTemplateTextEditor : System.Drawing.Design.UITypeEditor
+	public class NewsReviewTemplateTextEditor : TextEditorBase
 	{
 		/// <summary>
-		/// 在属性窗口中显示“...”按钮，单击时打开模式对话框。
+		/// 创建带标签菜单的新闻评论模板代码编辑窗体。
 		/// </summary>
-		public override UITypeEditorEditStyle GetEditStyle(ITypeDescriptorContext context)
+		protected override Form CreateForm(string text)
 		{
-			return UITypeEditorEditStyle.Modal;
+			return new formNewsReviewTemplateTextEditor(text);
 		}
 
 		/// <summary>
-		/// 打开编辑窗体；单击“确定”时返回编辑后的文本，否则返回原值。
+		/// 获得窗体中编辑后的文本。
 		/// </summary>
-		public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
+		protected override string GetTemplateText(Form form)
 		{
-			using(formNewsReviewTemplateTextEditor frm = new formNewsReviewTemplateTextEditor(value as string))
-			{
-				// The designer host's service parents the dialog to Visual Studio; without a host
-				// the form is shown on its own.
-				IWindowsFormsEditorService edSvc = provider == null ? null : (IWindowsFormsEditorService)provider.GetService(typeof(IWindowsFormsEditorService));
-				DialogResult result = edSvc != null ? edSvc.ShowDialog(frm) : frm.ShowDialog();
-				if(result == DialogResult.OK)
-				{
-					return frm.TemplateText;
-				}
-			}
-			return value;
+			return ((formNewsReviewTemplateTextEditor)form).TemplateText;
 		}
 	}
 }
