@@ -12,7 +12,7 @@ using System.Web;
 
 /// <summary>
 /// A browser of the running site (start.sh; SITE_PORT, 8080 by default): keeps its cookies, follows
-/// redirects, and posts a page's form back with its hidden fields.
+/// redirects, and posts a page's form back: its hidden fields or the whole form as shown, with a file if need be.
 /// </summary>
 public class Browser
 {
@@ -36,21 +36,75 @@ public class Browser
     /// <summary>Posts the current page's form back: its hidden fields plus the given ones.</summary>
     public string PostBack(NameValueCollection fields)
     {
-        NameValueCollection all = new NameValueCollection();
-        foreach (Match m in Regex.Matches(Html, "<input[^>]*type=\"hidden\"[^>]*>", RegexOptions.IgnoreCase))
-        {
-            Match name = Regex.Match(m.Value, "name=\"([^\"]*)\"");
-            Match value = Regex.Match(m.Value, "value=\"([^\"]*)\"");
-            if (name.Success)
-                all[name.Groups[1].Value] = HttpUtility.HtmlDecode(value.Groups[1].Value);
-        }
-        foreach (string key in fields)
-            all[key] = fields[key];
-        Match action = Regex.Match(Html, "<form[^>]*action=\"([^\"]*)\"", RegexOptions.IgnoreCase);
-        return Send(new Uri(Url, HttpUtility.HtmlDecode(action.Groups[1].Value)), all);
+        return PostForm(Form(true), fields, null, null, null);
     }
 
-    string Send(Uri url, NameValueCollection fields)
+    /// <summary>Posts the current page's form back as PostBack does, as multipart/form-data with one
+    /// file in the field fileField.</summary>
+    public string PostFile(NameValueCollection fields, string fileField, string fileName, byte[] content)
+    {
+        return PostForm(Form(true), fields, fileField, fileName, content);
+    }
+
+    /// <summary>Posts the current page's whole form as a browser does (see Form) with the given fields
+    /// set; a null value drops the field.</summary>
+    public string Submit(NameValueCollection fields)
+    {
+        return PostForm(Form(false), fields, null, null, null);
+    }
+
+    /// <summary>The fields of the current page's form as a browser would post them: every input as
+    /// rendered (ticked boxes and radios only, no buttons), textareas and the chosen options; or
+    /// only its hidden fields.</summary>
+    public NameValueCollection Form(bool hiddenOnly)
+    {
+        NameValueCollection form = new NameValueCollection();
+        string body = Regex.Match(Html, "<form[^>]*>(.*?)</form>", RegexOptions.Singleline | RegexOptions.IgnoreCase).Groups[1].Value;
+        foreach (Match m in Regex.Matches(body, "<input[^>]*>", RegexOptions.IgnoreCase))
+        {
+            string type = Attr(m.Value, "type") ?? "text", name = Attr(m.Value, "name");
+            if (name == null || (hiddenOnly && type != "hidden") || type == "submit" || type == "button" || type == "image"
+                || ((type == "checkbox" || type == "radio") && !Regex.IsMatch(m.Value, "\\schecked", RegexOptions.IgnoreCase)))
+                continue;
+            form[name] = Attr(m.Value, "value") ?? (type == "checkbox" ? "on" : "");
+        }
+        if (hiddenOnly)
+            return form;
+        foreach (Match m in Regex.Matches(body, "<textarea[^>]*>(.*?)</textarea>", RegexOptions.Singleline | RegexOptions.IgnoreCase))
+            // A browser drops the one line break that follows <textarea>.
+            form[Attr(m.Value, "name")] = HttpUtility.HtmlDecode(Regex.Replace(m.Groups[1].Value, "^\r?\n", ""));
+        foreach (Match m in Regex.Matches(body, "<select[^>]*>(.*?)</select>", RegexOptions.Singleline | RegexOptions.IgnoreCase))
+        {
+            Match o = Regex.Match(m.Groups[1].Value, "<option[^>]*selected[^>]*>", RegexOptions.IgnoreCase);
+            if (!o.Success)
+                o = Regex.Match(m.Groups[1].Value, "<option[^>]*>", RegexOptions.IgnoreCase);
+            if (o.Success && !Regex.IsMatch(m.Value, "<select[^>]*multiple", RegexOptions.IgnoreCase))
+                form[Attr(m.Value, "name")] = Attr(o.Value, "value");
+        }
+        return form;
+    }
+
+    /// <summary>An attribute's value in a tag, decoded, or null.</summary>
+    public static string Attr(string tag, string name)
+    {
+        Match m = Regex.Match(tag, "\\s" + name + "=\"([^\"]*)\"", RegexOptions.IgnoreCase);
+        return m.Success ? HttpUtility.HtmlDecode(m.Groups[1].Value) : null;
+    }
+
+    string PostForm(NameValueCollection form, NameValueCollection fields, string fileField, string fileName, byte[] content)
+    {
+        foreach (string key in fields)
+            if (fields[key] == null)
+                form.Remove(key);
+            else
+                form[key] = fields[key];
+        Match action = Regex.Match(Html, "<form[^>]*action=\"([^\"]*)\"", RegexOptions.IgnoreCase);
+        return Send(new Uri(Url, HttpUtility.HtmlDecode(action.Groups[1].Value)), form, fileField, fileName, content);
+    }
+
+    /// <summary>Sends the request (a POST of the fields, as multipart/form-data when fileField is
+    /// given) and follows redirects, keeping the cookies.</summary>
+    string Send(Uri url, NameValueCollection fields, string fileField = null, string fileName = null, byte[] content = null)
     {
         for (int hops = 0; hops < 10; hops++)
         {
@@ -60,12 +114,29 @@ public class Browser
             request.Timeout = 120000;
             if (fields != null)
             {
-                StringBuilder body = new StringBuilder();
-                foreach (string key in fields)
-                    body.Append((body.Length > 0 ? "&" : "") + HttpUtility.UrlEncode(key) + "=" + HttpUtility.UrlEncode(fields[key]));
-                byte[] data = Encoding.UTF8.GetBytes(body.ToString());
+                byte[] data;
+                if (fileField == null)
+                {
+                    StringBuilder body = new StringBuilder();
+                    foreach (string key in fields)
+                        body.Append((body.Length > 0 ? "&" : "") + HttpUtility.UrlEncode(key) + "=" + HttpUtility.UrlEncode(fields[key]));
+                    data = Encoding.UTF8.GetBytes(body.ToString());
+                    request.ContentType = "application/x-www-form-urlencoded";
+                }
+                else
+                {
+                    string boundary = "----" + Guid.NewGuid().ToString("N");
+                    MemoryStream body = new MemoryStream();
+                    Action<string> write = text => { byte[] t = Encoding.UTF8.GetBytes(text); body.Write(t, 0, t.Length); };
+                    foreach (string key in fields)
+                        write("--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + key + "\"\r\n\r\n" + fields[key] + "\r\n");
+                    write("--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + fileField + "\"; filename=\"" + fileName + "\"\r\nContent-Type: application/octet-stream\r\n\r\n");
+                    body.Write(content, 0, content.Length);
+                    write("\r\n--" + boundary + "--\r\n");
+                    data = body.ToArray();
+                    request.ContentType = "multipart/form-data; boundary=" + boundary;
+                }
                 request.Method = "POST";
-                request.ContentType = "application/x-www-form-urlencoded";
                 request.ContentLength = data.Length;
                 using (Stream s = request.GetRequestStream())
                     s.Write(data, 0, data.Length);

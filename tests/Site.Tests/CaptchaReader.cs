@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Text.RegularExpressions;
 
 /// <summary>
 /// Reads the ProofCode picture as a person would: each character cell is compared with the digits
@@ -9,6 +10,19 @@ using System.IO;
 /// </summary>
 public static class CaptchaReader
 {
+    /// <summary>Reads the captcha of the page the browser shows: fetching its picture (the page draws
+    /// it) keeps its code in the session; the browser stays on the page.</summary>
+    public static string Read(Browser b)
+    {
+        string html = b.Html;
+        Uri url = b.Url;
+        b.Get(Regex.Match(html, "<img src='([^']*ProofCodeRefreshTime[^']*)'").Groups[1].Value);
+        string code = Read(b.Bytes, 6);
+        b.Html = html;
+        b.Url = url;
+        return code;
+    }
+
     public static string Read(byte[] jpeg, int length)
     {
         using (Bitmap picture = new Bitmap(new MemoryStream(jpeg)))

@@ -87,7 +87,6 @@ public class CounterTests
         Create(b, name, "");
         string target = Regex.Match(b.Html, @"__doPostBack\(&#39;([^&]*)&#39;|__doPostBack\('([^']*)'").Groups[1].Value;
         Assert.NotEqual("", target);
-        b.Html = b.Html.Replace("name=\"__EVENTTARGET\"", "name=\"__unused\"");
         b.PostBack(new NameValueCollection { { "__EVENTTARGET", target }, { "editSearchText", name } });
         Assert.DoesNotContain(">" + name + "<", b.Html);
         Search(b, name);
@@ -161,7 +160,7 @@ public class CounterTests
     [Fact]
     public void OnlyAnAdministratorCreatesACounter()
     {
-        string name = UserTests.Unique("ct");
+        string name = NewsSite.Unique("ct");
         UserTests.CreateUser(ManagementSignInTests.SignIn("admin", "admin"), name, "pw" + name);
         Browser b = ManagementSignInTests.SignIn(name, "pw" + name);
         b.Get(Counter + "Default.aspx");

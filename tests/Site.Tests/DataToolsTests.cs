@@ -167,7 +167,7 @@ public class DataToolsTests
     [Fact]
     public void TheToolsRefuseVisitorsAndUsersWhoAreNotAdministrators()
     {
-        string name = UserTests.Unique("dt");
+        string name = NewsSite.Unique("dt");
         UserTests.CreateUser(ManagementSignInTests.SignIn("admin", "admin"), name, "pw" + name);
         Browser user = ManagementSignInTests.SignIn(name, "pw" + name);
         Browser visitor = new Browser();

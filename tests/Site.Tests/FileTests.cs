@@ -3,9 +3,6 @@ using System.Collections.Specialized;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
-using System.Net;
-using System.Reflection;
-using System.Text;
 using System.Text.RegularExpressions;
 using System.Web;
 using Xunit;
@@ -21,35 +18,6 @@ public class FileTests
     {
         NewsSite.Submit(b, "CurrentFolder", folder, "CurrentSelectedFile", selected, "selectedIsDirectory", isDirectory ? "true" : "false",
             "CreatFolder", name, button, "x");
-    }
-
-    // Posts the page back as multipart/form-data with one file in the field m_file (the browser keeps its cookies).
-    static void Upload(Browser b, NameValueCollection fields, string fileName, byte[] content)
-    {
-        NameValueCollection all = new NameValueCollection();
-        foreach (Match m in Regex.Matches(b.Html, "<input[^>]*type=\"hidden\"[^>]*>"))
-            all[Regex.Match(m.Value, "name=\"([^\"]*)\"").Groups[1].Value] = HttpUtility.HtmlDecode(Regex.Match(m.Value, "value=\"([^\"]*)\"").Groups[1].Value);
-        foreach (string key in fields)
-            all[key] = fields[key];
-        string boundary = "----m39" + Guid.NewGuid().ToString("N");
-        MemoryStream body = new MemoryStream();
-        Action<string> write = text => { byte[] data = Encoding.UTF8.GetBytes(text); body.Write(data, 0, data.Length); };
-        foreach (string key in all)
-            write("--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + key + "\"\r\n\r\n" + all[key] + "\r\n");
-        write("--" + boundary + "\r\nContent-Disposition: form-data; name=\"m_file\"; filename=\"" + fileName + "\"\r\nContent-Type: application/octet-stream\r\n\r\n");
-        body.Write(content, 0, content.Length);
-        write("\r\n--" + boundary + "--\r\n");
-
-        HttpWebRequest request = (HttpWebRequest)WebRequest.Create(b.Url);
-        request.CookieContainer = (CookieContainer)typeof(Browser).GetField("cookies", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(b);
-        request.Method = "POST";
-        request.ContentType = "multipart/form-data; boundary=" + boundary;
-        byte[] bytes = body.ToArray();
-        using (Stream s = request.GetRequestStream())
-            s.Write(bytes, 0, bytes.Length);
-        using (WebResponse response = request.GetResponse())
-        using (StreamReader reader = new StreamReader(response.GetResponseStream(), Encoding.UTF8))
-            b.Html = reader.ReadToEnd();
     }
 
     // A small PNG picture of the given size.
@@ -71,7 +39,7 @@ public class FileTests
         b.Get(Wmp + "ftb_imagegallery1.aspx");
         Act(b, Root, "", false, "btnCreatDirectory", folder);
         string folderID = FolderID(b, folder);
-        Upload(b, new NameValueCollection { { "CurrentFolder", folderID }, { "UploadImage", "上传" } }, fileName, picture);
+        b.PostFile(new NameValueCollection { { "CurrentFolder", folderID }, { "UploadImage", "上传" } }, "m_file", fileName, picture);
         Assert.Contains("上传文件完成。" + fileName, b.Html);
         return FileID(b, fileName);
     }
@@ -137,11 +105,11 @@ public class FileTests
         Assert.NotEqual("", id);
         string folderID = Regex.Match(b.Html, "name=\"CurrentFolder\"[^>]*value=\"([^\"]*)\"").Groups[1].Value;
 
-        Upload(b, new NameValueCollection { { "CurrentFolder", folderID }, { "UploadImage", "上传" } }, "a.png", picture);
+        b.PostFile(new NameValueCollection { { "CurrentFolder", folderID }, { "UploadImage", "上传" } }, "m_file", "a.png", picture);
         Assert.Contains("上传失败！原因是已经存在同名文件。", b.Html);
-        Upload(b, new NameValueCollection { { "CurrentFolder", folderID }, { "cbAllowChangeName", "on" }, { "UploadImage", "上传" } }, "a.png", picture);
+        b.PostFile(new NameValueCollection { { "CurrentFolder", folderID }, { "cbAllowChangeName", "on" }, { "UploadImage", "上传" } }, "m_file", "a.png", picture);
         Assert.Matches("上传文件完成。a\\d+\\.png", b.Html);
-        Upload(b, new NameValueCollection { { "CurrentFolder", folderID }, { "UploadImage", "上传" } }, "a.exe", picture);
+        b.PostFile(new NameValueCollection { { "CurrentFolder", folderID }, { "UploadImage", "上传" } }, "m_file", "a.exe", picture);
         Assert.Contains("无效的文件类型。", b.Html);
 
         NewsSite.Submit(b, "CurrentFolder", folderID, "ddlViewType", "1", "__EVENTTARGET", "ddlViewType");

@@ -25,12 +25,12 @@ public class GroupTests
     public void AGroupIsCreatedListedAndDeleted()
     {
         Browser admin = ManagementSignInTests.SignIn("admin", "admin");
-        string name = UserTests.Unique("组");
+        string name = NewsSite.Unique("组");
         CreateGroup(admin, name, "说明" + name);
         Assert.EndsWith("/groupmanage.aspx", admin.Url.AbsolutePath);
         admin.Get(Wmp + "groupmanage.aspx");
         Assert.True(UserTests.PagesContain(admin, "<td>" + name + "</td><td>说明" + name + "</td>"), admin.Html);
-        UserTests.PostEvent(admin, UserTests.RowLink(admin.Html, name, "删除"));
+        NewsSite.ClickInRow(admin, name, "删除");
         Assert.DoesNotContain("<td>" + name + "</td>", admin.Html);
         admin.Get(Wmp + "groupmanage.aspx");
         Assert.False(UserTests.PagesContain(admin, "<td>" + name + "</td>"));
@@ -41,10 +41,10 @@ public class GroupTests
     {
         Browser admin = ManagementSignInTests.SignIn("admin", "admin");
         admin.Get(Wmp + "groupmanage.aspx");
-        UserTests.PostEvent(admin, UserTests.RowLink(admin.Html, "Administrators", "删除"));
+        NewsSite.ClickInRow(admin, "Administrators", "删除");
         Assert.Contains("该组是系统内置组，不允许删除。", admin.Html);
 
-        string name = UserTests.Unique("组");
+        string name = NewsSite.Unique("组");
         CreateGroup(admin, name);
         CreateGroup(admin, name);
         Assert.Contains("组名“" + name + "”已经存在。", admin.Html);
@@ -55,7 +55,7 @@ public class GroupTests
     public void AGroupIsRenamed()
     {
         Browser admin = ManagementSignInTests.SignIn("admin", "admin");
-        string name = UserTests.Unique("组");
+        string name = NewsSite.Unique("组");
         CreateGroup(admin, name);
         string id = GroupId(admin, name);
         admin.Get(Wmp + "groupmodify.aspx?id=" + id);
@@ -72,10 +72,10 @@ public class GroupTests
     public void MembersAreAddedByNameAndRemovedSinglyOrBySelection()
     {
         Browser admin = ManagementSignInTests.SignIn("admin", "admin");
-        string name = UserTests.Unique("组");
+        string name = NewsSite.Unique("组");
         CreateGroup(admin, name);
         string page = Wmp + "groupuser.aspx?id=" + GroupId(admin, name);
-        string a = UserTests.Unique("ma"), c = UserTests.Unique("mc");
+        string a = NewsSite.Unique("ma"), c = NewsSite.Unique("mc");
         UserTests.CreateUser(admin, a, "secret1");
         UserTests.CreateUser(admin, c, "secret1");
 
@@ -88,7 +88,7 @@ public class GroupTests
         Assert.Contains("<td>" + a + "</td>", admin.Html);
         Assert.Contains("<td>" + c + "</td>", admin.Html);
 
-        UserTests.PostEvent(admin, UserTests.RowLink(admin.Html, a, "移出"));
+        NewsSite.ClickInRow(admin, a, "移出");
         Assert.DoesNotContain("<td>" + a + "</td>", admin.Html);
         string box = Regex.Match(admin.Html, @"name=""([^""]+\$cbSelect)""[^\n]*\n\s*</td><td>" + c + "</td>").Groups[1].Value;
         admin.PostBack(new NameValueCollection { { box, "on" }, { "btnDeleteSelected", "移出所选" } });
@@ -100,7 +100,7 @@ public class GroupTests
     public void AUserJoinsAndLeavesAGroupByName()
     {
         Browser admin = ManagementSignInTests.SignIn("admin", "admin");
-        string name = UserTests.Unique("组"), user = UserTests.Unique("j");
+        string name = NewsSite.Unique("组"), user = NewsSite.Unique("j");
         CreateGroup(admin, name);
         UserTests.CreateUser(admin, user, "secret1");
         admin.Get(Wmp + "usergroup.aspx?userid=" + UserTests.UserId(admin, user));
@@ -110,7 +110,7 @@ public class GroupTests
         Assert.Contains("没有找到指定的用户组", admin.Html);
         admin.PostBack(new NameValueCollection { { "editGroupName", name }, { "btnAddGroup", "加入该组" } });
         Assert.Contains("<td>" + name + "</td>", admin.Html);
-        UserTests.PostEvent(admin, UserTests.RowLink(admin.Html, name, "移出"));
+        NewsSite.ClickInRow(admin, name, "移出");
         Assert.DoesNotContain("<td>" + name + "</td>", admin.Html);
         Assert.Contains("<td>Users</td>", admin.Html);
     }

@@ -1,5 +1,4 @@
 using System.Collections.Specialized;
-using System.Text.RegularExpressions;
 using Xunit;
 
 // M1, M4, M5, M6: signing in to the management platform, its frameset and menu, and signing out.
@@ -9,10 +8,7 @@ public class ManagementSignInTests
     {
         Browser b = new Browser();
         b.Get("WebsiteManagementPlatform/login.aspx");
-        // The captcha picture comes from the page itself; reading it keeps its code in the session.
-        string picture = Regex.Match(b.Html, "<img src='([^']*ProofCodeRefreshTime[^']*)'").Groups[1].Value;
-        b.Get(picture);
-        string code = CaptchaReader.Read(b.Bytes, 6);
+        string code = CaptchaReader.Read(b);
         b.Post("login.aspx", new NameValueCollection { { "UserName", userName }, { "Password", password }, { "ProofCode", code } });
         return b;
     }

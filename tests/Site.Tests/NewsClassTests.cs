@@ -20,7 +20,7 @@ public class NewsClassTests
         string parent = NewsSite.Unique("父分类"), child = NewsSite.Unique("子分类");
         Guid parentId = NewsSite.CreateClass(b, parent, Guid.Empty);
         b.Get(NewsSite.Dir + "newsclassadd.aspx?classid=" + parentId);
-        Assert.Equal(parent, NewsSite.Attr(Regex.Match(b.Html, "<input[^>]*name=\"ClassName\"[^>]*>").Value, "value"));
+        Assert.Equal(parent, Browser.Attr(Regex.Match(b.Html, "<input[^>]*name=\"ClassName\"[^>]*>").Value, "value"));
         Guid childId = NewsSite.CreateClass(b, child, parentId, "cbAllowReview", "on");
 
         b.Get(NewsSite.Dir + "newsclassmanage.aspx");
@@ -44,13 +44,13 @@ public class NewsClassTests
         string renamed = NewsSite.Unique("改名");
 
         b.Get(NewsSite.Dir + "newsclassmodify.aspx?id=" + child);
-        Assert.Equal(first.ToString(), NewsSite.Attr(Regex.Match(b.Html, "<input[^>]*name=\"hidClassID\"[^>]*>").Value, "value"));
+        Assert.Equal(first.ToString(), Browser.Attr(Regex.Match(b.Html, "<input[^>]*name=\"hidClassID\"[^>]*>").Value, "value"));
         NewsSite.Submit(b, "editName", renamed, "hidClassID", second.ToString(), "cbHidden", "on", "Submit1", "保存");
         Assert.Contains("保存修改完成。", b.Html);
 
         b.Get(NewsSite.Dir + "newsclassmodify.aspx?id=" + child);
-        Assert.Equal(second.ToString(), NewsSite.Attr(Regex.Match(b.Html, "<input[^>]*name=\"hidClassID\"[^>]*>").Value, "value"));
-        Assert.Equal(renamed, NewsSite.Attr(Regex.Match(b.Html, "<input[^>]*name=\"editName\"[^>]*>").Value, "value"));
+        Assert.Equal(second.ToString(), Browser.Attr(Regex.Match(b.Html, "<input[^>]*name=\"hidClassID\"[^>]*>").Value, "value"));
+        Assert.Equal(renamed, Browser.Attr(Regex.Match(b.Html, "<input[^>]*name=\"editName\"[^>]*>").Value, "value"));
         Assert.Contains("checked", Regex.Match(b.Html, "<input[^>]*name=\"cbHidden\"[^>]*>").Value);
     }
 

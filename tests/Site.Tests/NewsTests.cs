@@ -14,46 +14,18 @@ public static class NewsSite
 {
     public const string Dir = "WebsiteManagementPlatform/";
 
-    /// <summary>The form's fields as a browser would post them, then the given name/value pairs
-    /// (a null value drops the field).</summary>
+    /// <summary>The form's fields as a browser would post them (Browser.Submit), then the given
+    /// name/value pairs (a null value drops the field).</summary>
     public static string Submit(Browser b, params string[] pairs)
     {
-        NameValueCollection form = new NameValueCollection();
-        Match f = Regex.Match(b.Html, "<form[^>]*>(.*?)</form>", RegexOptions.Singleline | RegexOptions.IgnoreCase);
-        string body = f.Groups[1].Value;
-        foreach (Match m in Regex.Matches(body, "<input[^>]*>", RegexOptions.IgnoreCase))
-        {
-            string type = Attr(m.Value, "type") ?? "text", name = Attr(m.Value, "name");
-            if (name == null || type == "submit" || type == "button" || type == "image"
-                || ((type == "checkbox" || type == "radio") && !Regex.IsMatch(m.Value, "\\schecked", RegexOptions.IgnoreCase)))
-                continue;
-            form[name] = Attr(m.Value, "value") ?? (type == "checkbox" ? "on" : "");
-        }
-        foreach (Match m in Regex.Matches(body, "<textarea[^>]*>(.*?)</textarea>", RegexOptions.Singleline | RegexOptions.IgnoreCase))
-            // A browser drops the one line break that follows <textarea>.
-            form[Attr(m.Value, "name")] = HttpUtility.HtmlDecode(Regex.Replace(m.Groups[1].Value, "^\r?\n", ""));
-        foreach (Match m in Regex.Matches(body, "<select[^>]*>(.*?)</select>", RegexOptions.Singleline | RegexOptions.IgnoreCase))
-        {
-            Match o = Regex.Match(m.Groups[1].Value, "<option[^>]*selected[^>]*>", RegexOptions.IgnoreCase);
-            if (!o.Success)
-                o = Regex.Match(m.Groups[1].Value, "<option[^>]*>", RegexOptions.IgnoreCase);
-            if (o.Success && !Regex.IsMatch(m.Value, "<select[^>]*multiple", RegexOptions.IgnoreCase))
-                form[Attr(m.Value, "name")] = Attr(o.Value, "value");
-        }
+        NameValueCollection fields = new NameValueCollection();
         // A list's end date is the page's load time, which the field shows to the second only:
         // widen it, as a user would, so rows made within that second stay listed.
-        if (form["editEndTime"] != null)
-            form["editEndTime"] = "2099-12-31";
+        if (b.Form(false)["editEndTime"] != null)
+            fields["editEndTime"] = "2099-12-31";
         for (int i = 0; i + 1 < pairs.Length; i += 2)
-        {
-            string name = Name(b.Html, pairs[i]);
-            if (pairs[i + 1] == null)
-                form.Remove(name);
-            else
-                form[name] = pairs[i + 1];
-        }
-        string action = HttpUtility.HtmlDecode(Attr(Regex.Match(b.Html, "<form[^>]*>", RegexOptions.IgnoreCase).Value, "action"));
-        return b.Post(action, form);
+            fields[Name(b.Html, pairs[i])] = pairs[i + 1];
+        return b.Submit(fields);
     }
 
     /// <summary>Posts the form back as the click on a grid row's link (its __doPostBack target).</summary>
@@ -67,14 +39,14 @@ public static class NewsSite
     /// <summary>The name of the checkbox in a grid row.</summary>
     public static string RowCheckBox(Browser b, string rowText)
     {
-        return Attr(Regex.Match(Row(b.Html, rowText), "<input[^>]*type=\"checkbox\"[^>]*>").Value, "name");
+        return Browser.Attr(Regex.Match(Row(b.Html, rowText), "<input[^>]*type=\"checkbox\"[^>]*>").Value, "name");
     }
 
-    /// <summary>The table row showing the text (not only in a form field).</summary>
+    /// <summary>The table row showing the text in its cells (not only in a form field or a link's address).</summary>
     public static string Row(string html, string text)
     {
         foreach (Match m in Regex.Matches(html, "<tr[^>]*>.*?</tr>", RegexOptions.Singleline))
-            if (Regex.IsMatch(m.Value, "(>|&nbsp;)" + Regex.Escape(text)))
+            if (Regex.IsMatch(m.Value, ">[^<]*" + Regex.Escape(text)))
                 return m.Value;
         return "";
     }
@@ -85,12 +57,6 @@ public static class NewsSite
     {
         Match m = Regex.Match(html, "name=\"([^\"]*[$:_]" + Regex.Escape(id) + ")\"");
         return Regex.IsMatch(html, "name=\"" + Regex.Escape(id) + "\"") || !m.Success ? id : m.Groups[1].Value;
-    }
-
-    public static string Attr(string tag, string name)
-    {
-        Match m = Regex.Match(tag, "\\s" + name + "=\"([^\"]*)\"", RegexOptions.IgnoreCase);
-        return m.Success ? HttpUtility.HtmlDecode(m.Groups[1].Value) : null;
     }
 
     public static string Unique(string prefix)
@@ -211,8 +177,8 @@ public class NewsTests
         Assert.Contains("保存完成。", b.Html);
 
         b.Get(NewsSite.Dir + "newsmodify.aspx?id=" + id);
-        Assert.Equal(changed, NewsSite.Attr(Regex.Match(b.Html, "<input[^>]*name=\"Subject\"[^>]*>").Value, "value"));
-        Assert.Equal("作者&编辑", NewsSite.Attr(Regex.Match(b.Html, "<input[^>]*name=\"Author\"[^>]*>").Value, "value"));
+        Assert.Equal(changed, Browser.Attr(Regex.Match(b.Html, "<input[^>]*name=\"Subject\"[^>]*>").Value, "value"));
+        Assert.Equal("作者&编辑", Browser.Attr(Regex.Match(b.Html, "<input[^>]*name=\"Author\"[^>]*>").Value, "value"));
         Assert.Contains("checked", Regex.Match(b.Html, "<input[^>]*name=\"cbIsTopNews\"[^>]*>").Value);
     }
 

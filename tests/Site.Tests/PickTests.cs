@@ -19,25 +19,9 @@ public class PickTests
             "editURLPrefix", Browser.Root + Wmp + name, "editURLRegularExpressions", ListPattern, "ddlURLOnly", "True", "editIntervalTime", "0", "btnAccept", "添加");
         Assert.Contains("document.location='pickconfigmanage.aspx'", b.Html);
         Search(b, name);
-        Match id = Regex.Match(Row(b, name), "pickconfigmodify\\.aspx\\?id=([0-9a-f-]{36})");
+        Match id = Regex.Match(NewsSite.Row(b.Html, name), "pickconfigmodify\\.aspx\\?id=([0-9a-f-]{36})");
         Assert.True(id.Success, "source " + name + " not listed");
         return id.Groups[1].Value;
-    }
-
-    // The grid row showing the text, and a click on one of its links (a postback of the grid).
-    static string Row(Browser b, string text)
-    {
-        foreach (Match m in Regex.Matches(b.Html, "<tr[^>]*>.*?</tr>", RegexOptions.Singleline))
-            if (m.Value.Contains(text))
-                return m.Value;
-        return "";
-    }
-
-    static void Click(Browser b, string rowText, string linkText)
-    {
-        Match a = Regex.Match(Row(b, rowText), "__doPostBack\\(&#39;([^&]*)&#39;,&#39;&#39;\\)\"[^>]*>" + linkText + "</a>");
-        Assert.True(a.Success, "no link " + linkText + " in the row of " + rowText);
-        NewsSite.Submit(b, "__EVENTTARGET", a.Groups[1].Value);
     }
 
     // The category's news list (its end time widened past the page's load time) shows the picked link.
@@ -64,16 +48,16 @@ public class PickTests
         Guid classID = NewsSite.CreateClass(b, className, Guid.Empty);
         string prefix = NewsSite.Unique("pick");
         AddSource(b, classID, prefix);
-        Assert.Contains(className, Row(b, prefix));
+        Assert.Contains(className, NewsSite.Row(b.Html, prefix));
 
-        Click(b, prefix, "立即采集");
+        NewsSite.ClickInRow(b, prefix, "立即采集");
         Assert.Contains("alert('导入操作执行完成！')", b.Html);
-        Assert.Matches("<td>1</td>", Row(b, prefix));
+        Assert.Matches("<td>1</td>", NewsSite.Row(b.Html, prefix));
         AssertPicked(b, classID);
 
         Search(b, prefix);
-        Click(b, prefix, "删除");
-        Assert.Equal("", Row(b, prefix));
+        NewsSite.ClickInRow(b, prefix, "删除");
+        Assert.Equal("", NewsSite.Row(b.Html, prefix));
     }
 
     // M55: a source needs a category and an address.
@@ -104,15 +88,15 @@ public class PickTests
         NewsSite.Submit(b, "editIntervalTime", "4321", "ddlURLOnly", "False", "btnAccept", "保存");
         Assert.Contains("document.location='pickconfigmanage.aspx'", b.Html);
         Search(b, prefix);
-        Assert.Contains("<td>4321</td>", Row(b, prefix));
-        Assert.Contains("<td>False</td>", Row(b, prefix));
+        Assert.Contains("<td>4321</td>", NewsSite.Row(b.Html, prefix));
+        Assert.Contains("<td>False</td>", NewsSite.Row(b.Html, prefix));
 
         Assert.Contains("没有指定新闻来源编号", b.Get(Wmp + "pickconfigmodify.aspx"));
         Assert.Contains("指定的新闻来源编号无效", b.Get(Wmp + "pickconfigmodify.aspx?id=x"));
         Assert.Contains("未找到指定的新闻来源。", b.Get(Wmp + "pickconfigmodify.aspx?id=" + Guid.NewGuid()));
 
         Search(b, prefix);
-        Click(b, prefix, "删除");
+        NewsSite.ClickInRow(b, prefix, "删除");
     }
 
     // M57: pick.aspx, requested by anyone, picks the least recently picked source on each request.
@@ -132,6 +116,6 @@ public class PickTests
         AssertPicked(b, classID);
 
         Search(b, prefix);
-        Click(b, prefix, "删除");
+        NewsSite.ClickInRow(b, prefix, "删除");
     }
 }

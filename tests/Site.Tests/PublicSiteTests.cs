@@ -27,18 +27,6 @@ public class PublicSiteTests
         Assert.True(b.Html.Contains(text), "no " + text + " in " + b.Url + "\n" + b.Html);
     }
 
-    // Reads the page's captcha (the page itself draws it) so the session holds its code.
-    static string Captcha(Browser b)
-    {
-        string html = b.Html;
-        Uri url = b.Url;
-        b.Get(Regex.Match(html, "<img src='([^']*ProofCodeRefreshTime[^']*)'").Groups[1].Value);
-        string code = CaptchaReader.Read(b.Bytes, 6);
-        b.Html = html;
-        b.Url = url;
-        return code;
-    }
-
     // P9: a visitor registers an account (after checking the name is free).
     public static Browser Register(string name, string password, string question = "问题", string answer = "答案")
     {
@@ -49,7 +37,7 @@ public class PublicSiteTests
         b.Get("register.aspx");
         Click(b, "创建用户", new NameValueCollection { { "Register_UserName", name }, { "Register_Password", password },
             { "Register_PasswordAgain", password }, { "Register_Email", "" }, { "Register_Question", question },
-            { "Register_Answer", answer }, { "Register_Name", "" }, { "Register_Company", "" }, { "Register_ProofCode", Captcha(b) } });
+            { "Register_Answer", answer }, { "Register_Name", "" }, { "Register_Company", "" }, { "Register_ProofCode", CaptchaReader.Read(b) } });
         Has(b, "恭喜您注册成功。");
         return b;
     }
@@ -59,7 +47,7 @@ public class PublicSiteTests
     {
         Browser b = new Browser();
         b.Get("login.aspx" + query);
-        Click(b, "登录", new NameValueCollection { { "Login_UserName", name }, { "Login_Password", password }, { "Login_ProofCode", Captcha(b) } });
+        Click(b, "登录", new NameValueCollection { { "Login_UserName", name }, { "Login_Password", password }, { "Login_ProofCode", CaptchaReader.Read(b) } });
         return b;
     }
 
@@ -104,7 +92,7 @@ public class PublicSiteTests
         Has(b, "“密码”和“确认密码”必须匹配。");
         b.Get("register.aspx");
         Click(b, "创建用户", new NameValueCollection { { "Register_UserName", "admin" }, { "Register_Password", "a" },
-            { "Register_PasswordAgain", "a" }, { "Register_Question", "q" }, { "Register_Answer", "a" }, { "Register_ProofCode", Captcha(b) } });
+            { "Register_PasswordAgain", "a" }, { "Register_Question", "q" }, { "Register_Answer", "a" }, { "Register_ProofCode", CaptchaReader.Read(b) } });
         Has(b, "注册失败，原因是：指定的用户名已经被他人使用。");
     }
 
@@ -332,35 +320,6 @@ public class PublicSiteTests
         Has(b, "指定的新闻已经不存在。");
     }
 
-    // Posts the page's form back as multipart/form-data with one file (Browser posts plain forms
-    // only), with the browser's cookies.
-    static void PostWithFile(Browser b, NameValueCollection fields, string fileField, string fileName, byte[] file)
-    {
-        foreach (Match m in Regex.Matches(b.Html, "<input type=\"hidden\" name=\"([^\"]*)\" id=\"[^\"]*\" value=\"([^\"]*)\""))
-            fields[m.Groups[1].Value] = System.Web.HttpUtility.HtmlDecode(m.Groups[2].Value);
-        string boundary = "----" + Guid.NewGuid().ToString("N");
-        var body = new System.IO.MemoryStream();
-        Action<string> write = text => { byte[] t = System.Text.Encoding.UTF8.GetBytes(text); body.Write(t, 0, t.Length); };
-        foreach (string key in fields)
-            write("--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + key + "\"\r\n\r\n" + fields[key] + "\r\n");
-        write("--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + fileField + "\"; filename=\"" + fileName + "\"\r\nContent-Type: application/octet-stream\r\n\r\n");
-        body.Write(file, 0, file.Length);
-        write("\r\n--" + boundary + "--\r\n");
-        var request = (System.Net.HttpWebRequest)System.Net.WebRequest.Create(b.Url);
-        request.CookieContainer = (System.Net.CookieContainer)typeof(Browser).GetField("cookies", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(b);
-        request.Method = "POST";
-        request.ContentType = "multipart/form-data; boundary=" + boundary;
-        byte[] data = body.ToArray();
-        using (var s = request.GetRequestStream())
-            s.Write(data, 0, data.Length);
-        System.Net.WebResponse response;
-        try { response = request.GetResponse(); }
-        catch (System.Net.WebException ex) { response = ex.Response; }
-        using (response)
-        using (var reader = new System.IO.StreamReader(response.GetResponseStream()))
-            b.Html = reader.ReadToEnd();
-    }
-
     // P17: a designed form with an attachment is stored as a news item: the inputs become their
     // values and the attachment a download link.
     [Fact]
@@ -372,7 +331,7 @@ public class PublicSiteTests
         admin.Get("list.aspx?classid=" + classId);
         admin.Get(Regex.Match(admin.Html, "href=\"(sendnews\\.aspx\\?classid=[^\"]*)\"").Groups[1].Value);
         Has(admin, "enctype=\"multipart/form-data\"");
-        PostWithFile(admin, new NameValueCollection { { "News_Subject", subject }, { "News_Author", "填表人" }, { "News_Phone", "010-12345678" },
+        admin.PostFile(new NameValueCollection { { "News_Subject", subject }, { "News_Author", "填表人" }, { "News_Phone", "010-12345678" },
             { "News_Body", "表单正文" }, { ButtonName(admin, "发布"), "发布" } }, "file", "附件.txt", System.Text.Encoding.UTF8.GetBytes("附件内容"));
         Has(admin, "发布新闻成功。");
 
@@ -413,29 +372,13 @@ public class PublicSiteTests
 [Collection("SystemConfig")]
 public class PublicPasswordRecoveryTests
 {
-    static string Setting(string name, string value)
-    {
-        using (var c = new System.Data.SqlClient.SqlConnection("Data Source=127.0.0.1,1433;Initial Catalog=alrolix;User ID=alrolix;Password=alrolix;Pooling=false"))
-        {
-            c.Open();
-            var get = new System.Data.SqlClient.SqlCommand("TWMP_SystemConfig_GetSystemConfig NULL, @Name", c);
-            get.Parameters.AddWithValue("@Name", name);
-            string old = Convert.ToString(get.ExecuteScalar());
-            var set = new System.Data.SqlClient.SqlCommand("TWMP_SystemConfig_SetSystemConfig NULL, @Name, @Value", c);
-            set.Parameters.AddWithValue("@Name", name);
-            set.Parameters.AddWithValue("@Value", value);
-            set.ExecuteNonQuery();
-            return old;
-        }
-    }
-
     // A visitor without e-mail answers the secret question and is shown a new password.
     [Fact]
     public void AVisitorRecoversThePasswordWithTheSecretAnswer()
     {
         string name = NewsSite.Unique("rec");
         PublicSiteTests.Register(name, "pw1", "我的问题", "我的答案");
-        string old = Setting("AllowGetPassword", "True");
+        string old = UserTests.Setting("AllowGetPassword", "True");
         try
         {
             Browser b = new Browser();
@@ -451,13 +394,13 @@ public class PublicPasswordRecoveryTests
             Assert.True(password != "", b.Html);
             PublicSiteTests.Has(PublicSiteTests.SignIn(name, password), "登录成功。");
 
-            Setting("AllowGetPassword", "False");
+            UserTests.Setting("AllowGetPassword", "False");
             b.Get("passwordrecovery.aspx");
             PublicSiteTests.Has(b, "禁止取回密码。");
         }
         finally
         {
-            Setting("AllowGetPassword", old);
+            UserTests.Setting("AllowGetPassword", old);
         }
     }
 }

@@ -179,7 +179,7 @@ public class SystemTests
     [Fact]
     public void OtherUsersAreRefusedTheAdministratorsPages()
     {
-        string name = UserTests.Unique("sys");
+        string name = NewsSite.Unique("sys");
         UserTests.CreateUser(ManagementSignInTests.SignIn("admin", "admin"), name, "secret1");
         Browser b = ManagementSignInTests.SignIn(name, "secret1");
         foreach (string page in new[] { "menuaddgroup.aspx", "menuadd.aspx", "RegisterProduct.aspx" })

@@ -9,11 +9,6 @@ public class UserTests
 {
     const string Wmp = "WebsiteManagementPlatform/";
 
-    internal static string Unique(string prefix)
-    {
-        return prefix + Guid.NewGuid().ToString("N").Substring(0, 12);
-    }
-
     // M30: the administrator creates an account through useradd.aspx.
     internal static void CreateUser(Browser admin, string name, string password, string email = "", string question = "", string answer = "")
     {
@@ -39,21 +34,6 @@ public class UserTests
         return m.Groups[1].Value;
     }
 
-    // Raises a server event as a __doPostBack link does.
-    internal static void PostEvent(Browser b, string target, string argument = "")
-    {
-        b.Html = b.Html.Replace("name=\"__EVENTTARGET\"", "name=\"__unused1\"").Replace("name=\"__EVENTARGUMENT\"", "name=\"__unused2\"");
-        b.PostBack(new NameValueCollection { { "__EVENTTARGET", target }, { "__EVENTARGUMENT", argument } });
-    }
-
-    // The postback target of the grid link named linkText in the row that shows text.
-    internal static string RowLink(string html, string text, string linkText)
-    {
-        Match m = Regex.Match(html, Regex.Escape(text) + @"</[^\n]*?__doPostBack\(&#39;([^&]+)&#39;,&#39;&#39;\)""[^>]*>" + linkText + "<");
-        Assert.True(m.Success, html);
-        return m.Groups[1].Value;
-    }
-
     // Walks a paged list forward until it shows the text.
     internal static bool PagesContain(Browser b, string text)
     {
@@ -62,7 +42,7 @@ public class UserTests
             Match next = Regex.Match(b.Html, @"__doPostBack\(&#39;(PageNavigate1)&#39;,&#39;(\d+)&#39;\)"">下一页<");
             if (!next.Success)
                 return false;
-            PostEvent(b, next.Groups[1].Value, next.Groups[2].Value);
+            NewsSite.Submit(b, "__EVENTTARGET", next.Groups[1].Value, "__EVENTARGUMENT", next.Groups[2].Value);
         }
         return b.Html.Contains(text);
     }
@@ -71,14 +51,14 @@ public class UserTests
     public void AnAccountIsCreatedFoundAndDeletedSinglyOrBySelection()
     {
         Browser admin = ManagementSignInTests.SignIn("admin", "admin");
-        string prefix = Unique("u");
+        string prefix = NewsSite.Unique("u");
         CreateUser(admin, prefix + "a", "secret1");
         CreateUser(admin, prefix + "b", "secret1");
         SearchUsers(admin, prefix);
         Assert.Contains(">" + prefix + "a</a>", admin.Html);
         Assert.Contains(">" + prefix + "b</a>", admin.Html);
 
-        PostEvent(admin, RowLink(admin.Html, prefix + "a", "删除"));
+        NewsSite.ClickInRow(admin, prefix + "a", "删除");
         Assert.DoesNotContain(">" + prefix + "a</a>", admin.Html);
         Assert.Contains(">" + prefix + "b</a>", admin.Html);
 
@@ -92,7 +72,7 @@ public class UserTests
     public void AccountRulesRefuseDuplicatesSelfDeletionAndNonAdministrators()
     {
         Browser admin = ManagementSignInTests.SignIn("admin", "admin");
-        string name = Unique("r");
+        string name = NewsSite.Unique("r");
         CreateUser(admin, name, "secret1");
         admin.Get(Wmp + "useradd.aspx");
         admin.PostBack(new NameValueCollection { { "editUserName", name }, { "editPassword", "secret1" }, { "btnAccept", "创建" } });
@@ -124,7 +104,7 @@ public class UserTests
     public void AnAccountIsRenamedEditedAndDisabled()
     {
         Browser admin = ManagementSignInTests.SignIn("admin", "admin");
-        string name = Unique("m");
+        string name = NewsSite.Unique("m");
         CreateUser(admin, name, "secret1");
         string id = UserId(admin, name);
         admin.Get(Wmp + "usermodify.aspx?userid=" + id);
@@ -147,7 +127,7 @@ public class UserTests
     public void TheAdministratorResetsAPasswordOfSixOrMoreMatchingCharacters()
     {
         Browser admin = ManagementSignInTests.SignIn("admin", "admin");
-        string name = Unique("p");
+        string name = NewsSite.Unique("p");
         CreateUser(admin, name, "secret1");
         string page = Wmp + "usermodifypassword.aspx?userid=" + UserId(admin, name);
         admin.Get(page);
@@ -168,7 +148,7 @@ public class UserTests
     public void AUserEditsItsOwnProfile()
     {
         Browser admin = ManagementSignInTests.SignIn("admin", "admin");
-        string name = Unique("s");
+        string name = NewsSite.Unique("s");
         CreateUser(admin, name, "secret1");
         Browser user = ManagementSignInTests.SignIn(name, "secret1");
         user.Get(Wmp + "usermodify2.aspx");
@@ -186,7 +166,7 @@ public class UserTests
     public void AUserChangesItsPasswordAfterGivingTheOldOne()
     {
         Browser admin = ManagementSignInTests.SignIn("admin", "admin");
-        string name = Unique("w");
+        string name = NewsSite.Unique("w");
         CreateUser(admin, name, "secret1");
         Browser user = ManagementSignInTests.SignIn(name, "secret1");
         user.Get(Wmp + "usermodifypwd.aspx");
@@ -204,7 +184,7 @@ public class UserTests
     public void AUserChangesItsSecretQuestionAfterGivingItsPassword()
     {
         Browser admin = ManagementSignInTests.SignIn("admin", "admin");
-        string name = Unique("q");
+        string name = NewsSite.Unique("q");
         CreateUser(admin, name, "secret1", "", "旧问题", "旧答案");
         Browser user = ManagementSignInTests.SignIn(name, "secret1");
         user.Get(Wmp + "usermodifyqa.aspx");
@@ -218,20 +198,11 @@ public class UserTests
         Assert.Contains("value=\"新问题\"", user.Html);
     }
 
-    static string ReadCaptcha(Browser b)
-    {
-        string html = b.Html;
-        b.Get(Regex.Match(html, "<img src='([^']*ProofCodeRefreshTime[^']*)'").Groups[1].Value);
-        string code = CaptchaReader.Read(b.Bytes, 6);
-        b.Html = html;
-        return code;
-    }
-
     // M3
     [Fact]
     public void AVisitorChecksANameAndRegistersWithTheCaptcha()
     {
-        string name = Unique("g");
+        string name = NewsSite.Unique("g");
         Browser b = new Browser();
         b.Get(Wmp + "register.aspx");
         b.PostBack(new NameValueCollection { { "editUserName", "admin" }, { "btnAccess", "检查用户名" } });
@@ -243,14 +214,15 @@ public class UserTests
             { "editEmail", "" }, { "editName", "访客" }, { "editCompany", "" }, { "editQuestion", "问题" }, { "editAnswer", "答案" }, { "editProofCode", "x" }, { "btnAccept", "注册" } };
         b.PostBack(form);
         Assert.Contains("您输入的验证码错误", b.Html);
-        form["editProofCode"] = ReadCaptcha(b);
+        form["editProofCode"] = CaptchaReader.Read(b);
         b.PostBack(form);
         Assert.Contains("恭喜您注册成功。", b.Html);
         Assert.Contains("login.aspx", b.Html);
         Assert.EndsWith("/main.aspx", ManagementSignInTests.SignIn(name, "secret1").Url.AbsolutePath);
     }
 
-    static string Setting(string name, string value)
+    // Sets a site setting in the database; returns its old value.
+    internal static string Setting(string name, string value)
     {
         using (SqlConnection c = new SqlConnection("Data Source=127.0.0.1,1433;Initial Catalog=alrolix;User ID=alrolix;Password=alrolix;Pooling=false"))
         {
@@ -272,7 +244,7 @@ public class UserTests
     public void AForgottenPasswordIsResetAfterTheSecretAnswer()
     {
         Browser admin = ManagementSignInTests.SignIn("admin", "admin");
-        string name = Unique("f");
+        string name = NewsSite.Unique("f");
         CreateUser(admin, name, "secret1", "", "我的问题", "我的答案");
         string old = Setting("AllowGetPassword", "True");
         try
@@ -281,7 +253,7 @@ public class UserTests
             b.Get(Wmp + "forgetpassword.aspx");
             b.PostBack(new NameValueCollection { { "editUserName", name }, { "Button1", "下一步" } });
             Assert.Contains("我的问题", b.Html);
-            NameValueCollection form = new NameValueCollection { { "editAnswer", "错的答案" }, { "editProofCode", ReadCaptcha(b) }, { "btnAccept", "取回密码" } };
+            NameValueCollection form = new NameValueCollection { { "editAnswer", "错的答案" }, { "editProofCode", CaptchaReader.Read(b) }, { "btnAccept", "取回密码" } };
             b.PostBack(form);
             Assert.Contains("机密问题答案错误", b.Html);
             form["editAnswer"] = "我的答案";
@@ -304,7 +276,7 @@ public class UserTests
     public void ASignedInUserIsListedOnline()
     {
         Browser admin = ManagementSignInTests.SignIn("admin", "admin");
-        string name = Unique("o");
+        string name = NewsSite.Unique("o");
         CreateUser(admin, name, "secret1");
         ManagementSignInTests.SignIn(name, "secret1");
         admin.Get(Wmp + "ShowUsersOnline.aspx");
