@@ -10,44 +10,13 @@ namespace Alrolix.Website.Pages
 	/// 标签：{ID}（选项 N、D、B、P）；{Subject}（选项：最多字符数）；{URL}（“show.aspx?id=新闻ID”）；
 	/// {CreateTime}（选项：时间格式）；{OrderNumber}（选项：Desc，或 Asc|Desc,数字格式）。不认识的标签按原样保留。
 	/// </remarks>
-	public class ResolverDependentNewsInfo
+	public class ResolverDependentNewsInfo : ResolverOrderNumber
 	{
-		/// <summary>
-		/// 正序编号，由 1 开始。
-		/// </summary>
-		private int _OrderNumber = 1;
-		/// <summary>
-		/// 倒序编号。
-		/// </summary>
-		private int _DescOrderNumber = 0;
-		/// <summary>
-		/// 获取或设置倒序编号（当前记录的倒序编号）。设置时从第一条记录重新编号，通常设为要显示的记录数。
-		/// </summary>
-		public int DescOrderNumber
-		{
-			get
-			{
-				return this._DescOrderNumber;
-			}
-			set
-			{
-				this._DescOrderNumber = value;
-				this._OrderNumber = 1;
-			}
-		}
 		/// <summary>
 		/// 初始化 ResolverDependentNewsInfo 类的新实例。
 		/// </summary>
 		public ResolverDependentNewsInfo()
 		{
-		}
-		/// <summary>
-		/// 转到下一条记录的编号。每显示一条记录后调用。
-		/// </summary>
-		public void NextOrderNumber()
-		{
-			this._OrderNumber++;
-			this._DescOrderNumber--;
 		}
 		/// <summary>
 		/// 解析相关新闻模板。
@@ -62,7 +31,7 @@ namespace Alrolix.Website.Pages
 				switch(name)
 				{
 					case "OrderNumber":
-						return TemplateTag.OrderNumber(this._OrderNumber,this._DescOrderNumber,option);
+						return this.OrderNumber(option);
 					case "ID":
 						return TemplateTag.Guid(info.ID,option);
 					case "Subject":

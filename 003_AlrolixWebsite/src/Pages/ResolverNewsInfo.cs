@@ -14,33 +14,8 @@ namespace Alrolix.Website.Pages
 	/// {CreateTime} {EventTime}（选项：时间格式）；{BrowseCount} {Score}（选项：数字格式）；
 	/// {OrderNumber}（选项：Desc，或 Asc|Desc,数字格式）。不认识的标签按原样保留。
 	/// </remarks>
-	public class ResolverNewsInfo
+	public class ResolverNewsInfo : ResolverOrderNumber
 	{
-		/// <summary>
-		/// 正序编号，由 1 开始。
-		/// </summary>
-		private int _OrderNumber = 1;
-		/// <summary>
-		/// 倒序编号。
-		/// </summary>
-		private int _DescOrderNumber = 0;
-		/// <summary>
-		/// 获取或设置倒序编号（当前记录的倒序编号）。设置时从第一条记录重新编号，通常设为要显示的记录数。
-		/// </summary>
-		public int DescOrderNumber
-		{
-			get
-			{
-				return this._DescOrderNumber;
-			}
-			set
-			{
-				// One resolver may serve several lists in turn, so setting the count starts
-				// both numberings again.
-				this._DescOrderNumber = value;
-				this._OrderNumber = 1;
-			}
-		}
 		/// <summary>
 		/// 记录总数。
 		/// </summary>
@@ -50,14 +25,6 @@ namespace Alrolix.Website.Pages
 		/// </summary>
 		public ResolverNewsInfo()
 		{
-		}
-		/// <summary>
-		/// 转到下一条记录的编号。每显示一条记录后调用。
-		/// </summary>
-		public void NextOrderNumber()
-		{
-			this._OrderNumber++;
-			this._DescOrderNumber--;
 		}
 		/// <summary>
 		/// 解析新闻模板。
@@ -72,7 +39,7 @@ namespace Alrolix.Website.Pages
 				switch(name)
 				{
 					case "OrderNumber":
-						return TemplateTag.OrderNumber(this._OrderNumber,this._DescOrderNumber,option);
+						return this.OrderNumber(option);
 					case "ID":
 						return TemplateTag.Guid(newsInfo.ID,option);
 					case "NewsClassID":

@@ -12,44 +12,13 @@ namespace Alrolix.Website.Pages
 	/// {URL}（所评论的新闻“show.aspx?id=新闻ID”）；{OrderNumber}（选项：Desc，或 Asc|Desc,数字格式，如“第{OrderNumber:Desc,00}楼”）。
 	/// 不认识的标签按原样保留。
 	/// </remarks>
-	public class ResolverNewsReviewInfo
+	public class ResolverNewsReviewInfo : ResolverOrderNumber
 	{
-		/// <summary>
-		/// 正序编号，由 1 开始。
-		/// </summary>
-		private int _OrderNumber = 1;
-		/// <summary>
-		/// 倒序编号。
-		/// </summary>
-		private int _DescOrderNumber = 0;
-		/// <summary>
-		/// 获取或设置倒序编号（当前记录的倒序编号）。设置时从第一条记录重新编号，通常设为要显示的记录数。
-		/// </summary>
-		public int DescOrderNumber
-		{
-			get
-			{
-				return this._DescOrderNumber;
-			}
-			set
-			{
-				this._DescOrderNumber = value;
-				this._OrderNumber = 1;
-			}
-		}
 		/// <summary>
 		/// 初始化 ResolverNewsReviewInfo 类的新实例。
 		/// </summary>
 		public ResolverNewsReviewInfo()
 		{
-		}
-		/// <summary>
-		/// 转到下一条记录的编号。每显示一条记录后调用。
-		/// </summary>
-		public void NextOrderNumber()
-		{
-			this._OrderNumber++;
-			this._DescOrderNumber--;
 		}
 		/// <summary>
 		/// 解析新闻评论模板。
@@ -64,7 +33,7 @@ namespace Alrolix.Website.Pages
 				switch(name)
 				{
 					case "OrderNumber":
-						return TemplateTag.OrderNumber(this._OrderNumber,this._DescOrderNumber,option);
+						return this.OrderNumber(option);
 					case "ID":
 						return TemplateTag.Guid(newsReviewInfo.ID,option);
 					case "NewsID":
