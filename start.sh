@@ -52,8 +52,12 @@ SQLSERVER_PORT=$SQLSERVER_PORT PGHOST=127.0.0.1 PGPORT=5432 \
   nohup dotnet "$run/sqlserver/SqlServer.dll" >"$run/sqlserver.log" 2>&1 &
 echo $! >"$run/sqlserver.pid"
 
-# The ASP.NET host, serving site/ over FastCGI.
-nohup fastcgi-mono-server4 --applications=/:"$root/site" --socket=tcp:127.0.0.1:$FASTCGI_PORT \
+# The ASP.NET host, serving site/ over FastCGI. Mono unloads the site the moment Web.config changes
+# (the setup wizard writes it before it runs the database script): without the watcher, settings
+# written to Web.config take effect at the next start. Mono reads "/path" as an absolute file URI
+# where .NET reads a relative one.
+MONO_MANAGED_WATCHER=disabled MONO_URI_DOTNETRELATIVEORABSOLUTE=true \
+  nohup fastcgi-mono-server4 --applications=/:"$root/site" --socket=tcp:127.0.0.1:$FASTCGI_PORT \
   >"$run/fastcgi.log" 2>&1 &
 echo $! >"$run/fastcgi.pid"
 
@@ -75,6 +79,7 @@ http {
     listen 127.0.0.1:$SITE_PORT;
     root $root/site;
     index default.aspx;
+    charset utf-8;
     location / {
       include /etc/nginx/fastcgi_params;
       fastcgi_index default.aspx;

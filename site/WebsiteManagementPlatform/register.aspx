@@ -12,7 +12,8 @@
 <table>
 <tr><td>用户名：</td><td><asp:TextBox id="editUserName" runat="server" /> <input type="submit" id="btnAccess" runat="server" value="检查用户名" /></td></tr>
 <tr><td>密码：</td><td><asp:TextBox id="editPassword" runat="server" TextMode="Password" /></td></tr>
-<tr><td>确认密码：</td><td><asp:TextBox id="editPasswordAgain" runat="server" TextMode="Password" /></td></tr>
+<tr><td>确认密码：</td><td><asp:TextBox id="editPasswordAgain" runat="server" TextMode="Password" />
+<asp:CompareValidator id="CompareValidator1" runat="server" ControlToCompare="editPassword" ControlToValidate="editPasswordAgain" Display="Dynamic" ErrorMessage="“密码”和“确认密码”必须匹配。" /></td></tr>
 <tr><td>电子邮件：</td><td><asp:TextBox id="editEmail" runat="server" /></td></tr>
 <tr><td>姓名：</td><td><asp:TextBox id="editName" runat="server" /></td></tr>
 <tr><td>公司或学校：</td><td><asp:TextBox id="editCompany" runat="server" /></td></tr>

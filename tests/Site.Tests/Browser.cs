@@ -20,6 +20,7 @@ public class Browser
     readonly CookieContainer cookies = new CookieContainer();
     public Uri Url;
     public string Html;
+    public string ContentType;
     public byte[] Bytes;
 
     public string Get(string url)
@@ -158,6 +159,7 @@ public class Browser
                 response.GetResponseStream().CopyTo(ms);
                 Bytes = ms.ToArray();
                 Url = url;
+                ContentType = response.ContentType;
                 Html = Encoding.UTF8.GetString(Bytes);
                 int status = (int)response.StatusCode;
                 if (status >= 300 && status < 400 && response.Headers["Location"] != null)

@@ -30,6 +30,11 @@ public class ManagementSignInTests
         Assert.EndsWith("/WebsiteManagementPlatform/login.aspx", b.Url.AbsolutePath);
         b.Get("WebsiteManagementPlatform/main.aspx");
         Assert.Contains("您未登陆或登陆已经超时", b.Html);
+
+        // A root-relative return address of the site is followed.
+        b = SignIn("admin", "admin");
+        b.Get("WebsiteManagementPlatform/logout.aspx?ReturnUrl=/WebsiteManagementPlatform/rbottom.aspx");
+        Assert.EndsWith("/WebsiteManagementPlatform/rbottom.aspx", b.Url.AbsolutePath);
     }
 
     [Fact]

@@ -249,8 +249,10 @@ public class PublicSiteTests
         b.Get("list.aspx?classid=" + classId);
         string firstLink = NewsLink(b, first), secondLink = NewsLink(b, second);
         admin.Get(NewsSite.Dir + "news" + secondLink.Replace("show.aspx", "modify.aspx"));
+        // The page's script adds the related item to ddlDependentNews, a value the server did not render.
+        string firstId = firstLink.Substring("show.aspx?id=".Length);
         NewsSite.Submit(admin, "SubjectImage", "images/1.gif", "SubjectImageInstruction", "说明" + second,
-            "hidDependentNews", firstLink.Substring("show.aspx?id=".Length), "btnSave", "保存");
+            "ddlDependentNews", firstId, "hidDependentNews", firstId, "btnSave", "保存");
         Has(admin, "保存完成。");
 
         b.Get("list.aspx?classid=" + classId);

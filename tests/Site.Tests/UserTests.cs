@@ -16,6 +16,8 @@ public class UserTests
         admin.PostBack(new NameValueCollection { { "editUserName", name }, { "editPassword", password }, { "editPasswordAgain", password },
             { "editName", "姓名" + name }, { "editCompany", "" }, { "editEmail", email }, { "editQuestion", question }, { "editAnswer", answer }, { "btnAccept", "创建" } });
         Assert.Contains("创建账户完成。", admin.Html);
+        // The message box declares gb2312 in a meta tag: the header names the encoding it is sent in.
+        Assert.Contains("charset=utf-8", admin.ContentType);
     }
 
     // M29: searches usermanage.aspx for a keyword (any registration or login date).
@@ -212,6 +214,11 @@ public class UserTests
 
         NameValueCollection form = new NameValueCollection { { "editUserName", name }, { "editPassword", "secret1" }, { "editPasswordAgain", "secret1" },
             { "editEmail", "" }, { "editName", "访客" }, { "editCompany", "" }, { "editQuestion", "问题" }, { "editAnswer", "答案" }, { "editProofCode", "x" }, { "btnAccept", "注册" } };
+        form["editPasswordAgain"] = "secret2";
+        b.PostBack(form);
+        Assert.Contains("“密码”和“确认密码”必须匹配。", b.Html);
+        Assert.DoesNotContain("您输入的验证码错误", b.Html);
+        form["editPasswordAgain"] = "secret1";
         b.PostBack(form);
         Assert.Contains("您输入的验证码错误", b.Html);
         form["editProofCode"] = CaptchaReader.Read(b);
