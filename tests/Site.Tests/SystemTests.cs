@@ -113,6 +113,8 @@ public class SystemTests
             item["editAccess"] = "admin";
             b.PostBack(item);
             Assert.EndsWith("/menumanage.aspx", b.Url.AbsolutePath);
+            string group = Regex.Match(b.Html, "<h4>组" + name + "（ID：" + name + "）</h4>.*?</table>", RegexOptions.Singleline).Value;
+            Assert.Contains("<tr><td>i" + name + "</td><td>项" + name + "</td><td>detect.aspx</td><td>rbottom</td></tr>", group);
             b.Get(Wmp + "left.aspx");
             Assert.Contains("组" + name, b.Html);
             Assert.Contains("项" + name, b.Html);
@@ -182,7 +184,7 @@ public class SystemTests
         string name = NewsSite.Unique("sys");
         UserTests.CreateUser(ManagementSignInTests.SignIn("admin", "admin"), name, "secret1");
         Browser b = ManagementSignInTests.SignIn(name, "secret1");
-        foreach (string page in new[] { "menuaddgroup.aspx", "menuadd.aspx", "RegisterProduct.aspx" })
+        foreach (string page in new[] { "menuaddgroup.aspx", "menuadd.aspx", "menumanage.aspx", "RegisterProduct.aspx" })
             Assert.Contains("只有“系统管理员”组用户才能访问此页。", b.Get(Wmp + page));
         Assert.Contains("您不是“系统管理员组”用户，所以禁止访问此页面。", b.Get(Wmp + "update.aspx"));
         Assert.Contains("只有“系统管理员”组用户允许访问此页。", b.Get(Wmp + "detect.aspx"));
