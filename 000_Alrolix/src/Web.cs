@@ -117,11 +117,11 @@ namespace Alrolix
         }
 
         /// <summary>
-        /// 把纯文本转换为HTML文本。
+        /// 把纯文本转换为HTML文本；空白文本为空字符串。
         /// </summary>
         public static string TextToHtml(string text)
         {
-            if (text == null)
+            if (text == null || text.Trim() == "")
                 return "";
             text = HttpUtility.HtmlEncode(text);
             text = text.Replace("\r\n", "\n").Replace("\r", "\n");

@@ -1209,10 +1209,13 @@ LANGUAGE sql STABLE AS $$
     SELECT p.* FROM twmp_newspickconfig p ORDER BY p.createtime, p.id;
 $$;
 
--- TWMP_PickConfig_GetConfigWithLastPickTime: every configuration, least recently picked first
+-- TWMP_PickConfig_GetConfigWithLastPickTime: the configurations due for picking (IntervalTime in minutes,
+-- 0 for picking by hand only), least recently picked first
 CREATE OR REPLACE FUNCTION twmp_pickconfig_getconfigwithlastpicktime() RETURNS SETOF twmp_newspickconfig
 LANGUAGE sql STABLE AS $$
-    SELECT p.* FROM twmp_newspickconfig p ORDER BY p.lastpicktime, p.id;
+    SELECT p.* FROM twmp_newspickconfig p
+     WHERE p.intervaltime > 0 AND p.lastpicktime <= localtimestamp - make_interval(mins => p.intervaltime)
+     ORDER BY p.lastpicktime, p.id;
 $$;
 
 CREATE OR REPLACE FUNCTION twmp_pickconfig_filter(p_keyword text) RETURNS SETOF twmp_newspickconfig

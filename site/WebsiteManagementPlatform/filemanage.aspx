@@ -53,7 +53,7 @@ function askName(text, value) {
 <asp:Button id="DeleteImage" runat="server" Text="删除" OnClientClick="return window.confirm('真的要删除选中的项目吗？');" />
 <a href="javascript:void(0)" onclick="window.open('fileupload.aspx?id=' + document.getElementById('CurrentFolder').value, 'fileupload');">上传文件</a>
 </p>
-<asp:Label id="ResultsMessage" runat="server" />
+<asp:Label id="ResultsMessage" runat="server" EnableViewState="false" />
 <asp:Panel id="GalleryPanel" runat="server" EnableViewState="false" />
 </form>
 </body>

@@ -38,8 +38,9 @@ function selectPicture() {
 <asp:Button id="btnDeleteFrame" runat="server" Text="删除" />
 <asp:Button id="btnSendToPre" runat="server" Text="上移" />
 <asp:Button id="btnSendToBack" runat="server" Text="下移" /></p>
+<%-- The text box stands outside the panel: Mono indents what a panel holds, and a text area takes the indent into its text. --%>
+<% if (PanelText.Visible) { %><p>文字：<asp:TextBox id="editText" runat="server" TextMode="MultiLine" Rows="3" /></p><% } %>
 <asp:Panel id="PanelText" runat="server" Visible="false">
-<p>文字：<asp:TextBox id="editText" runat="server" TextMode="MultiLine" Rows="3" /></p>
 <p>字体：<asp:DropDownList id="ddlFont" runat="server" AutoPostBack="true" />
 大小：<asp:TextBox id="editFontSize" runat="server" Columns="4" />
 颜色：<asp:TextBox id="Color" runat="server" Text="#000000" Columns="8" />

@@ -59,7 +59,7 @@ function askName(text, value) {
 </p>
 <p><input type="file" name="m_file" /> <input type="checkbox" id="cbAllowChangeName" runat="server" /><label for="cbAllowChangeName">自动更名</label>
 <asp:Button id="UploadImage" runat="server" Text="上传" /></p>
-<asp:Label id="ResultsMessage" runat="server" />
+<asp:Label id="ResultsMessage" runat="server" EnableViewState="false" />
 <asp:Panel id="GalleryPanel" runat="server" EnableViewState="false" />
 </form>
 </body>

@@ -9,6 +9,10 @@
 <script type="text/javascript">
 function remove() { return confirm('确定要删除这个账户吗？'); }
 </script>
+<script runat="server">
+// The start pickers begin far back, so the first view lists every account (Mono sets no DateTime from an attribute).
+void StartFarBack(object sender, EventArgs e) { ((Alrolix.WebControls.DateTimePicker.DateTimePicker)sender).DateTime = new DateTime(1900, 1, 1); }
+</script>
 </head>
 <body>
 <form runat="server">
@@ -27,8 +31,8 @@ function remove() { return confirm('确定要删除这个账户吗？'); }
 	<asp:ListItem Value="Yes">是</asp:ListItem>
 	<asp:ListItem Value="No">否</asp:ListItem>
 </asp:DropDownList></td></tr>
-<tr><td>注册时间：</td><td><cc2:DateTimePicker id="dtpBeginRegisterTime" runat="server" /> 至 <cc2:DateTimePicker id="dtpEndRegisterTime" runat="server" /></td></tr>
-<tr><td>最后登录时间：</td><td><cc2:DateTimePicker id="dtpBeginLastLoginTime" runat="server" /> 至 <cc2:DateTimePicker id="dtpEndLastLoginTime" runat="server" /></td></tr>
+<tr><td>注册时间：</td><td><cc2:DateTimePicker id="dtpBeginRegisterTime" runat="server" OnInit="StartFarBack" /> 至 <cc2:DateTimePicker id="dtpEndRegisterTime" runat="server" /></td></tr>
+<tr><td>最后登录时间：</td><td><cc2:DateTimePicker id="dtpBeginLastLoginTime" runat="server" OnInit="StartFarBack" /> 至 <cc2:DateTimePicker id="dtpEndLastLoginTime" runat="server" /></td></tr>
 <tr><td>排序：</td><td><asp:DropDownList id="ddlSortFieldType" runat="server">
 	<asp:ListItem Value="RegisterTime">注册时间</asp:ListItem>
 	<asp:ListItem Value="LastLoginTime">最后登录时间</asp:ListItem>
@@ -51,7 +55,7 @@ function remove() { return confirm('确定要删除这个账户吗？'); }
 				<input type="checkbox" id="cbSelect" runat="server" />
 			</ItemTemplate>
 		</asp:TemplateColumn>
-		<asp:HyperLinkColumn HeaderText="用户名" DataTextField="UserName" DataNavigateUrlField="ID" DataNavigateUrlFormatString="usermodify.aspx?userid={0}" />
+		<asp:BoundColumn DataField="UserName" HeaderText="用户名" />
 		<asp:BoundColumn DataField="IsDisable" HeaderText="停用" />
 		<asp:BoundColumn DataField="Name" HeaderText="姓名" />
 		<asp:BoundColumn DataField="RegisterTime" HeaderText="注册时间" />
@@ -59,6 +63,7 @@ function remove() { return confirm('确定要删除这个账户吗？'); }
 		<asp:HyperLinkColumn Text="设置密码" DataNavigateUrlField="ID" DataNavigateUrlFormatString="usermodifypassword.aspx?userid={0}" />
 		<asp:HyperLinkColumn Text="所属组" DataNavigateUrlField="ID" DataNavigateUrlFormatString="usergroup.aspx?userid={0}" />
 		<asp:ButtonColumn Text="删除" CommandName="Delete" ButtonType="LinkButton" />
+		<asp:HyperLinkColumn Text="修改" DataNavigateUrlField="ID" DataNavigateUrlFormatString="usermodify.aspx?userid={0}" />
 	</Columns>
 </asp:DataGrid>
 <cc1:PageNavigate id="PageNavigate1" runat="server" />

@@ -74,8 +74,11 @@ public class FileTests
         Act(b, Root, "", false, "btnCreatDirectory", " ");
         Assert.Contains("创建文件夹失败：名称不允许为空。", b.Html);
 
+        Act(b, Root, "", false, "DeleteImage");
+        Assert.Contains("没有选中文件。", b.Html);
         Act(b, Root, id, true, "DeleteImage");
         Assert.DoesNotContain("删除文件夹失败。", b.Html);
+        Assert.DoesNotContain("没有选中文件。", b.Html);
         Assert.Equal("", FolderID(b, name + "新"));
     }
 
@@ -191,6 +194,7 @@ public class FileTests
         Assert.Contains("name=\"editText\"", b.Html);
         NewsSite.Submit(b, "editText", "你好", "editTextX", "10", "editTextY", "20", "SaveFileName", name, "btnAccept", "保存");
         Assert.Contains("<span id=\"lblSaveCompleted\">保存完成。</span>", b.Html);
+        Assert.Equal("你好", b.Form(false)["editText"]);
         Assert.DoesNotContain("已经存在同名文件", b.Html);
         NewsSite.Submit(b, "SaveFileName", name, "btnAccept", "保存");
         Assert.Contains("已经存在同名文件", b.Html);

@@ -1,4 +1,5 @@
 using System;
+using System.Data.SqlClient;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -11,12 +12,18 @@ public class PickTests
     // No "<" in it: the site's request validation (ASP.NET 4 mode) refuses form values with markup.
     const string ListPattern = "(?'url'fileimport\\.aspx\\?id=[0-9a-f-]{36})[^&\\u4e00-\\u9fff]{1,20}(?'subject'以默认的方法打开指定文件)";
 
-    // M55: adds a source through the form and returns its id from the list; the unique name is in its address and prefix.
-    static string AddSource(Browser b, Guid classID, string name)
+    // M55: posts the add form for a source; the unique name is in its address and prefix.
+    static void PostSource(Browser b, Guid classID, string name, string intervalTime)
     {
         b.Get(Wmp + "pickconfigadd.aspx");
         NewsSite.Submit(b, "editURLListBlockRegularExpressions", "", "hidClassID", classID.ToString(), "editFromURL", Browser.Root + Wmp + "fileimport.aspx?pick=" + name,
-            "editURLPrefix", Browser.Root + Wmp + name, "editURLRegularExpressions", ListPattern, "ddlURLOnly", "True", "editIntervalTime", "0", "btnAccept", "添加");
+            "editURLPrefix", Browser.Root + Wmp + name, "editURLRegularExpressions", ListPattern, "ddlURLOnly", "True", "editIntervalTime", intervalTime, "btnAccept", "添加");
+    }
+
+    // M55: adds a source through the form and returns its id from the list.
+    static string AddSource(Browser b, Guid classID, string name, string intervalTime = "0")
+    {
+        PostSource(b, classID, name, intervalTime);
         Assert.Contains("document.location='pickconfigmanage.aspx'", b.Html);
         Search(b, name);
         Match id = Regex.Match(NewsSite.Row(b.Html, name), "pickconfigmodify\\.aspx\\?id=([0-9a-f-]{36})");
@@ -95,27 +102,57 @@ public class PickTests
         Assert.Contains("指定的新闻来源编号无效", b.Get(Wmp + "pickconfigmodify.aspx?id=x"));
         Assert.Contains("未找到指定的新闻来源。", b.Get(Wmp + "pickconfigmodify.aspx?id=" + Guid.NewGuid()));
 
+        // A second source of the same address is refused, whether added or changed to it.
+        PostSource(b, classID, prefix, "0");
+        Assert.Contains("重名新闻来源已经存在。", b.Html);
+        string other = NewsSite.Unique("pick");
+        string otherID = AddSource(b, classID, other);
+        b.Get(Wmp + "pickconfigmodify.aspx?id=" + otherID);
+        NewsSite.Submit(b, "editFromURL", Browser.Root + Wmp + "fileimport.aspx?pick=" + prefix, "btnAccept", "保存");
+        Assert.Contains("重名新闻来源已经存在。", b.Html);
+
+        Search(b, other);
+        NewsSite.ClickInRow(b, other, "删除");
         Search(b, prefix);
         NewsSite.ClickInRow(b, prefix, "删除");
     }
 
-    // M57: pick.aspx, requested by anyone, picks the least recently picked source on each request.
+    // M57: pick.aspx, requested by anyone, picks the least recently picked source that is due (its
+    // interval in minutes passed since its last pick); a source of interval 0 is picked by hand only.
     [Fact]
-    public void TheBackgroundPickerPicksEverySourceInTurn()
+    public void TheBackgroundPickerPicksTheSourcesThatAreDue()
     {
         Browser b = ManagementSignInTests.SignIn("admin", "admin");
-        Guid classID = NewsSite.CreateClass(b, NewsSite.Unique("采集"), Guid.Empty);
-        string prefix = NewsSite.Unique("pick");
-        AddSource(b, classID, prefix);
-        b.Get(Wmp + "pickconfigmanage.aspx");
-        int sources = int.Parse(Regex.Match(b.Html, "共 (\\d+) 条记录").Groups[1].Value);
-
+        Guid dueClass = NewsSite.CreateClass(b, NewsSite.Unique("采集"), Guid.Empty), byHandClass = NewsSite.CreateClass(b, NewsSite.Unique("采集"), Guid.Empty);
+        string due = NewsSite.Unique("pick"), byHand = NewsSite.Unique("pick");
+        AddSource(b, dueClass, due, "1");
+        AddSource(b, byHandClass, byHand, "0");
         Browser visitor = new Browser();
-        for (int i = 0; i < sources; i++)
-            Assert.DoesNotContain("<", visitor.Get(Wmp + "pick.aspx").Trim());
-        AssertPicked(b, classID);
+        Assert.DoesNotContain("<", visitor.Get(Wmp + "pick.aspx").Trim());
+        b.Get(Wmp + "newsmanage.aspx?id=" + dueClass);
+        NewsSite.Submit(b, "btnSearch", "搜索");
+        Assert.DoesNotContain("以默认的方法打开指定文件</a>", b.Html);
 
-        Search(b, prefix);
-        NewsSite.ClickInRow(b, prefix, "删除");
+        // A day later both are past their interval.
+        using (SqlConnection c = new SqlConnection(DataToolsTests.ConnectionString()))
+        {
+            c.Open();
+            SqlCommand back = new SqlCommand("update twmp_newspickconfig set lastpicktime = lastpicktime - interval '1 day' where urlprefix in (@Due, @ByHand)", c);
+            back.Parameters.AddWithValue("@Due", Browser.Root + Wmp + due);
+            back.Parameters.AddWithValue("@ByHand", Browser.Root + Wmp + byHand);
+            Assert.Equal(2, back.ExecuteNonQuery());
+        }
+        visitor.Get(Wmp + "pick.aspx");
+        visitor.Get(Wmp + "pick.aspx");
+        AssertPicked(b, dueClass);
+        b.Get(Wmp + "newsmanage.aspx?id=" + byHandClass);
+        NewsSite.Submit(b, "btnSearch", "搜索");
+        Assert.DoesNotContain("以默认的方法打开指定文件</a>", b.Html);
+
+        foreach (string name in new[] { due, byHand })
+        {
+            Search(b, name);
+            NewsSite.ClickInRow(b, name, "删除");
+        }
     }
 }

@@ -161,6 +161,9 @@ public class PublicSiteTests
 
         string second = NewsSite.Unique("新闻");
         SendNews(admin, classId, second, "正文" + second);
+        admin.Get("list.aspx?classid=" + classId);
+        Click(admin, "发布", new NameValueCollection { { "News_Subject", "空" + subject }, { "News_Author", "作者" }, { "News_Body", "  \r\n " } });
+        Has(admin, "必须填写“正文”。");
 
         Browser b = new Browser();
         b.Get("list.aspx?classid=" + classId);
@@ -207,7 +210,8 @@ public class PublicSiteTests
         b.Get("list.aspx?classid=" + classId);
         string show = NewsLink(b, subject);
         b.Get(show);
-        Click(b, "发布", new NameValueCollection { { "Review_Creator", "读者" }, { "Review_Body", "" } });
+        // Blanks and line breaks are no text.
+        Click(b, "发布", new NameValueCollection { { "Review_Creator", "读者" }, { "Review_Body", "  \r\n " } });
         Has(b, "必须填写“正文”。");
         string review = NewsSite.Unique("评论");
         Click(b, "发布", new NameValueCollection { { "Review_Creator", "读者" }, { "Review_Body", review } });

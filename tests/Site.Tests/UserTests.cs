@@ -31,7 +31,7 @@ public class UserTests
     internal static string UserId(Browser admin, string name)
     {
         SearchUsers(admin, name);
-        Match m = Regex.Match(admin.Html, @"usermodify\.aspx\?userid=([0-9a-f-]{36})"">" + name + "</a>");
+        Match m = Regex.Match(admin.Html, "<td>" + name + @"</td>[^\n]*usermodify\.aspx\?userid=([0-9a-f-]{36})");
         Assert.True(m.Success, admin.Html);
         return m.Groups[1].Value;
     }
@@ -56,18 +56,34 @@ public class UserTests
         string prefix = NewsSite.Unique("u");
         CreateUser(admin, prefix + "a", "secret1");
         CreateUser(admin, prefix + "b", "secret1");
+        // The first view of the list starts far back: an account from days ago is listed.
+        using (SqlConnection c = new SqlConnection(DataToolsTests.ConnectionString()))
+        {
+            c.Open();
+            SqlCommand back = new SqlCommand("update twmp_user set registertime = registertime - interval '3 days', lastlogintime = lastlogintime - interval '3 days' where username = @Name", c);
+            back.Parameters.AddWithValue("@Name", prefix + "b");
+            Assert.Equal(1, back.ExecuteNonQuery());
+        }
+        admin.Get(Wmp + "usermanage.aspx");
+        Assert.True(PagesContain(admin, "<td>" + prefix + "b</td>"));
         SearchUsers(admin, prefix);
-        Assert.Contains(">" + prefix + "a</a>", admin.Html);
-        Assert.Contains(">" + prefix + "b</a>", admin.Html);
+        Assert.Contains("<td>" + prefix + "a</td>", admin.Html);
+        Assert.Contains("<td>" + prefix + "b</td>", admin.Html);
 
         NewsSite.ClickInRow(admin, prefix + "a", "删除");
-        Assert.DoesNotContain(">" + prefix + "a</a>", admin.Html);
-        Assert.Contains(">" + prefix + "b</a>", admin.Html);
+        Assert.DoesNotContain("<td>" + prefix + "a</td>", admin.Html);
+        Assert.Contains("<td>" + prefix + "b</td>", admin.Html);
 
-        string box = Regex.Match(admin.Html, @"name=""([^""]+\$cbSelect)""[^\n]*\n\s*</td><td><a [^>]*>" + prefix + "b</a>").Groups[1].Value;
+        string box = Regex.Match(admin.Html, @"name=""([^""]+\$cbSelect)""[^\n]*\n\s*</td><td>" + prefix + "b</td>").Groups[1].Value;
         admin.PostBack(new NameValueCollection { { box, "on" }, { "btnDeleteSelected", "删除所选" } });
         SearchUsers(admin, prefix);
         Assert.Contains("共 0 条记录", admin.Html);
+
+        // The log names each deleted account.
+        admin.Get(Wmp + "logmanage.aspx");
+        admin.PostBack(new NameValueCollection { { "ddlLogType", "0" }, { "editEndTime", "2099-12-31 00:00:00" }, { "btnSearch", "搜索" } });
+        Assert.Contains("；账号=" + prefix + "a", admin.Html);
+        Assert.Contains("；账号=" + prefix + "b；", admin.Html);
     }
 
     [Fact]
@@ -81,7 +97,7 @@ public class UserTests
         Assert.Contains("用户名“" + name + "”已经存在。", admin.Html);
 
         SearchUsers(admin, "admin");
-        Assert.Matches(@">admin</a>[^\n]*<a class=""aspNetDisabled"">删除</a>", admin.Html);
+        Assert.Matches(@"<td>admin</td>[^\n]*<a class=""aspNetDisabled"">删除</a>", admin.Html);
         admin.Get(Wmp + "usermodify.aspx?userid=14969a20-93c7-4b10-92c1-f3c0a029089a");
         Assert.Contains("value=\"1\"", admin.Html);
         Assert.Matches(@"id=""cbIsDisable"" type=""checkbox"" disabled", admin.Html);
@@ -120,7 +136,7 @@ public class UserTests
         Assert.Contains("value=\"新公司\"", admin.Html);
         Assert.Matches(@"id=""cbIsDisable"" type=""checkbox"" checked", admin.Html);
         SearchUsers(admin, name, "Yes");
-        Assert.Contains(">" + name + "x</a>", admin.Html);
+        Assert.Contains("<td>" + name + "x</td>", admin.Html);
         Assert.Contains("已被禁用", ManagementSignInTests.SignIn(name + "x", "secret1").Html);
     }
 

@@ -218,7 +218,7 @@ namespace Alrolix.Website.News
 		#endregion
 		#region GetConfigWithLastPickTime 获取所有采集配置信息按最后采集时间排序（TWMP_PickConfig_GetConfigWithLastPickTime）
 		/// <summary>
-		/// Returns every configuration in last-pick-time order. The run uses this order, so with a
+		/// Returns the configurations due for picking in last-pick-time order. The run uses this order, so with a
 		/// cap on the number of sources, the ones at the front of the list are the ones picked.
 		/// </summary>
 		private PickConfigInfo[] GetConfigWithLastPickTime()
@@ -445,6 +445,10 @@ namespace Alrolix.Website.News
 			string ProvenanceRegularExpressions,string DefaultAuthor,
 			string DefaultProvenance,bool URLOnly,int IntervalTime)
 		{
+			// 新闻来源重复时引发 RepeatException，页面据此提示。
+			foreach(PickConfigInfo Info in GetConfig())
+				if(string.Compare(Info.FromURL,FromURL,true)==0)
+					throw new Alrolix.RepeatException("重名新闻来源已经存在。");
 			SqlCommand cmd=new SqlCommand();
 			cmd.Connection=DataBaseConnection;
 			cmd.CommandText="TWMP_PickConfig_AddPickConfig " +
@@ -489,6 +493,10 @@ namespace Alrolix.Website.News
 			string ProvenanceRegularExpressions,string DefaultAuthor,
 			string DefaultProvenance,bool URLOnly,int IntervalTime)
 		{
+			// 与其它配置的新闻来源重复时引发 RepeatException，页面据此提示。
+			foreach(PickConfigInfo Info in GetConfig())
+				if(Info.ID!=ID && string.Compare(Info.FromURL,FromURL,true)==0)
+					throw new Alrolix.RepeatException("重名新闻来源已经存在。");
 			SqlCommand cmd=new SqlCommand();
 			cmd.Connection=DataBaseConnection;
 			cmd.CommandText="TWMP_PickConfig_ModifyPickConfig " +

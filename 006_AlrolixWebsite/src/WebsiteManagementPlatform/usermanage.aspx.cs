@@ -234,7 +234,7 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 			if(e.Item.ItemType == ListItemType.Item || e.Item.ItemType == ListItemType.AlternatingItem || e.Item.ItemType == ListItemType.EditItem)
 			{
 				// 为了防止在用户名中输入html代码
-				((HyperLink)e.Item.Cells[2].Controls[0]).Text = Server.HtmlEncode(((HyperLink)e.Item.Cells[2].Controls[0]).Text);
+				e.Item.Cells[2].Text = Server.HtmlEncode(e.Item.Cells[2].Text);
 
 				// 账户是否停用
 				if(bool.Parse(e.Item.Cells[3].Text))
@@ -338,7 +338,7 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 						// 删除多个账户
 						UserConnection.RemoveUser(new Guid(item.Cells[0].Text));
 						// 记录删除用户信息
-						removeUserDesc += "ID=" + item.Cells[0].Text + "；账号=" + Alrolix.Web.RemoveHtmlLable(((HyperLink)item.Cells[2].Controls[0]).Text).Replace("&nbsp;", "") + "；";
+						removeUserDesc += "ID=" + item.Cells[0].Text + "；账号=" + Alrolix.Web.RemoveHtmlLable(item.Cells[2].Text).Replace("&nbsp;", "") + "；";
 					}
 				}
 				// 保存日志
