@@ -43,7 +43,7 @@ function askName(text, value) {
 <p>当前位置：<asp:TextBox id="editCurrentPath" runat="server" ReadOnly="true" Columns="40" />
 <input type="image" id="imgbtnUp" runat="server" src="images/top.gif" alt="上一级" />
 查看：<asp:DropDownList id="ddlViewType" runat="server" AutoPostBack="true">
-<asp:ListItem Value="0">图标</asp:ListItem><asp:ListItem Value="1">缩略图</asp:ListItem><asp:ListItem Value="2">列表</asp:ListItem>
+<asp:ListItem Value="2">图标</asp:ListItem><asp:ListItem Value="1">缩略图</asp:ListItem><asp:ListItem Value="4">列表</asp:ListItem>
 </asp:DropDownList></p>
 <p>
 <input type="submit" id="Refresh" runat="server" value="刷新" />

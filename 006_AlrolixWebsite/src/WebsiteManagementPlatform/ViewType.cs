@@ -12,14 +12,10 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 		/// <summary>
 		/// 图标
 		/// </summary>
-		Icon = 0,
+		Icon = 2,
 		/// <summary>
 		/// 列表
 		/// </summary>
-		List = 2,
-		/// <summary>
-		/// 详细信息
-		/// </summary>
-		Details = 3
+		List = 4
 	}
 }

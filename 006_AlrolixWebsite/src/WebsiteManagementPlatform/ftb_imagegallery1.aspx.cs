@@ -50,6 +50,28 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 		/// </summary>
 		private FileTypeIcons FileTypeIconsConfiger=new FileTypeIcons(Define.WebStationRootPath+@"aspnet_client\filebrowser\FileTypeIcons.xml");
 		protected SqlConnection Connection=Define.CreateConnection();
+		/// <summary>
+		/// 视图类型
+		/// </summary>
+		private enum ViewType
+		{
+			/// <summary>
+			/// 图标
+			/// </summary>
+			Icon=0,
+			/// <summary>
+			/// 缩略图
+			/// </summary>
+			ThumbnailImage=1,
+			/// <summary>
+			/// 列表
+			/// </summary>
+			List=2,
+			/// <summary>
+			/// 详细信息
+			/// </summary>
+			Details=3,
+		}
 		#region Web 窗体设计器生成的代码
 		protected override void OnInit(EventArgs e)
 		{
