@@ -10,7 +10,6 @@ using Alrolix;
 using Alrolix.Website;
 using Alrolix.Website.User;
 using Alrolix.Website.News;
-using static Alrolix.Website.MessageBox;
 
 namespace Alrolix.Website.WebsiteManagementPlatform
 {
@@ -61,7 +60,7 @@ namespace Alrolix.Website.WebsiteManagementPlatform
             // and the rest of the load is skipped.
             if (!User.Identity.IsAuthenticated)
             {
-                MessageBox.Show("您未登陆或登陆已经超时，请重新登陆。", "", "login.aspx", (MessageBoxButtons)9, MessageBoxIcon.Stop, "确定");
+                MessageBox.Show("您未登陆或登陆已经超时，请重新登陆。", "", "login.aspx", (MessageBox.MessageBoxButtons)9, MessageBox.MessageBoxIcon.Stop, "确定");
                 return;
             }
            
@@ -81,7 +80,7 @@ namespace Alrolix.Website.WebsiteManagementPlatform
             }
             catch (Exception ex)
             {
-                MessageBox.Show(ex.Message, "", "login.aspx", MessageBoxButtons.OK, MessageBoxIcon.Stop, "确定");
+                MessageBox.Show(ex.Message, "", "login.aspx", MessageBox.MessageBoxButtons.OK, MessageBox.MessageBoxIcon.Stop, "确定");
                 return;
             }
             finally
@@ -109,7 +108,7 @@ namespace Alrolix.Website.WebsiteManagementPlatform
                 string nid = Request["id"];
                 if (nid == null || nid == "")
                 {
-                    MessageBox.Show("没有指定新闻分类，应该指定参数“id”。", "", "", MessageBoxButtons.OK, MessageBoxIcon.Stop, "确定");
+                    MessageBox.Show("没有指定新闻分类，应该指定参数“id”。", "", "", MessageBox.MessageBoxButtons.OK, MessageBox.MessageBoxIcon.Stop, "确定");
                     return;
                 }
                 try
@@ -120,7 +119,7 @@ namespace Alrolix.Website.WebsiteManagementPlatform
                 }
                 catch
                 {
-                    MessageBox.Show("指定的新闻分类编号无效，参数 id　的取值格式为“XXXXXXXX-XXXX-XXXX-XXXX-XXXXXXXXXXXX”。", "", "", MessageBoxButtons.OK, MessageBoxIcon.Stop, "确定");
+                    MessageBox.Show("指定的新闻分类编号无效，参数 id　的取值格式为“XXXXXXXX-XXXX-XXXX-XXXX-XXXXXXXXXXXX”。", "", "", MessageBox.MessageBoxButtons.OK, MessageBox.MessageBoxIcon.Stop, "确定");
                     return;
                 }
                 NewsClassInfo nci = null;
@@ -133,7 +132,7 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 				}
 				catch(Exception ex)
 				{
-					MessageBox.Show(ex.Message,"","",MessageBoxButtons.OK,MessageBoxIcon.Stop,"确定");
+					MessageBox.Show(ex.Message,"","",MessageBox.MessageBoxButtons.OK,MessageBox.MessageBoxIcon.Stop,"确定");
 					return;
 				}
 				finally
@@ -210,7 +209,7 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 			}
 			catch(Exception ex)
 			{
-				MessageBox.Show(ex.Message,"","",MessageBoxButtons.OK,MessageBoxIcon.Stop,"确定");
+				MessageBox.Show(ex.Message,"","",MessageBox.MessageBoxButtons.OK,MessageBox.MessageBoxIcon.Stop,"确定");
 				return;
 			}
 			finally
@@ -289,7 +288,7 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 				{
                     //隐藏安全权限编辑项
                     this.SecurityPanel.Visible = false;
-                    MessageBox.Show("系统错误，无法加载安全配置。", "", "back", MessageBoxButtons.OK, MessageBoxIcon.Stop, "确定");
+                    MessageBox.Show("系统错误，无法加载安全配置。", "", "back", MessageBox.MessageBoxButtons.OK, MessageBox.MessageBoxIcon.Stop, "确定");
 					return;
 				}
 			}
@@ -333,7 +332,7 @@ namespace Alrolix.Website.WebsiteManagementPlatform
                 }
                 catch (Exception ex)
                 {
-                    MessageBox.Show(ex.Message, "", "", MessageBoxButtons.OK, MessageBoxIcon.Stop, "确定");
+                    MessageBox.Show(ex.Message, "", "", MessageBox.MessageBoxButtons.OK, MessageBox.MessageBoxIcon.Stop, "确定");
                     return;
                 }
                 finally
@@ -374,7 +373,7 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 				}
 				catch(Exception ex)
 				{
-					MessageBox.Show(ex.Message,"","",MessageBoxButtons.OK,MessageBoxIcon.Stop,"确定");
+					MessageBox.Show(ex.Message,"","",MessageBox.MessageBoxButtons.OK,MessageBox.MessageBoxIcon.Stop,"确定");
 					return;
 				}
 				//如果名词无法对应为用户，则尝试对应为组
@@ -389,7 +388,7 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 					}
 					catch(Exception ex)
 					{
-						MessageBox.Show(ex.Message,"","",MessageBoxButtons.OK,MessageBoxIcon.Stop,"确定");
+						MessageBox.Show(ex.Message,"","",MessageBox.MessageBoxButtons.OK,MessageBox.MessageBoxIcon.Stop,"确定");
 						return;
 					}
 				}
@@ -402,7 +401,7 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 					}
 					catch(Exception ex)
 					{
-						MessageBox.Show(ex.Message,"","",MessageBoxButtons.OK,MessageBoxIcon.Stop,"确定");
+						MessageBox.Show(ex.Message,"","",MessageBox.MessageBoxButtons.OK,MessageBox.MessageBoxIcon.Stop,"确定");
 						return;
 					}
 					if(gi!=null)
@@ -413,13 +412,13 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 						}
 						catch(Exception ex)
 						{
-							MessageBox.Show(ex.Message,"","",MessageBoxButtons.OK,MessageBoxIcon.Stop,"确定");
+							MessageBox.Show(ex.Message,"","",MessageBox.MessageBoxButtons.OK,MessageBox.MessageBoxIcon.Stop,"确定");
 							return;
 						}
 					}
 					else
 					{
-						MessageBox.Show("没有找到此用户/组！","","",MessageBoxButtons.OK,MessageBoxIcon.Stop,"确定");
+						MessageBox.Show("没有找到此用户/组！","","",MessageBox.MessageBoxButtons.OK,MessageBox.MessageBoxIcon.Stop,"确定");
 						return;
 					}
 				}
@@ -470,7 +469,7 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 				}
 				catch(Exception ex)
 				{
-					MessageBox.Show(ex.Message,"","",MessageBoxButtons.OK,MessageBoxIcon.Stop,"确定");
+					MessageBox.Show(ex.Message,"","",MessageBox.MessageBoxButtons.OK,MessageBox.MessageBoxIcon.Stop,"确定");
 					return;
 				}
 				finally

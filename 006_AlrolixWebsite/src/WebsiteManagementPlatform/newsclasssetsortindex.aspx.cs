@@ -8,7 +8,6 @@ using Alrolix;
 using Alrolix.Website;
 using Alrolix.Website.User;
 using Alrolix.Website.News;
-using static Alrolix.Website.MessageBox;
 
 namespace Alrolix.Website.WebsiteManagementPlatform
 {
@@ -39,7 +38,7 @@ namespace Alrolix.Website.WebsiteManagementPlatform
             
             if (!User.Identity.IsAuthenticated)
             {
-                MessageBox.Show("您未登陆或登陆已经超时，请重新登陆。", "", "login.aspx", (MessageBoxButtons)9, MessageBoxIcon.Stop, "确定");
+                MessageBox.Show("您未登陆或登陆已经超时，请重新登陆。", "", "login.aspx", (MessageBox.MessageBoxButtons)9, MessageBox.MessageBoxIcon.Stop, "确定");
                 return;
             }
             //检查当前用户ＩＤ是否和数据库中一致。
@@ -50,7 +49,7 @@ namespace Alrolix.Website.WebsiteManagementPlatform
             }
             catch (Exception ex)
             {
-                MessageBox.Show(ex.Message, "", "login.aspx", MessageBoxButtons.OK, MessageBoxIcon.Stop, "确定");
+                MessageBox.Show(ex.Message, "", "login.aspx", MessageBox.MessageBoxButtons.OK, MessageBox.MessageBoxIcon.Stop, "确定");
                 return;
             }
             finally
@@ -182,7 +181,7 @@ namespace Alrolix.Website.WebsiteManagementPlatform
             }
             catch (Exception ex)
             {
-                MessageBox.Show(ex.Message, "", "", MessageBoxButtons.OK, MessageBoxIcon.Stop, "确定");
+                MessageBox.Show(ex.Message, "", "", MessageBox.MessageBoxButtons.OK, MessageBox.MessageBoxIcon.Stop, "确定");
                 return;
             }
             finally
@@ -191,7 +190,7 @@ namespace Alrolix.Website.WebsiteManagementPlatform
             }
             ReDatabind();
             // The tick count makes each return URL different.
-            MessageBox.Show("保存完成。", "", "newsclassmanage.aspx?refreshtime=" + DateTime.Now.Ticks.ToString(), MessageBoxButtons.OK, MessageBoxIcon.Information, "确定");
+            MessageBox.Show("保存完成。", "", "newsclassmanage.aspx?refreshtime=" + DateTime.Now.Ticks.ToString(), MessageBox.MessageBoxButtons.OK, MessageBox.MessageBoxIcon.Information, "确定");
         }
 	}
 }

@@ -8,7 +8,6 @@ using Alrolix;
 using Alrolix.Website.User;
 using Alrolix.Website.News;
 using Alrolix.Website.Log;
-using static Alrolix.Website.MessageBox;
 
 namespace Alrolix.Website.WebsiteManagementPlatform
 {
@@ -41,7 +40,7 @@ namespace Alrolix.Website.WebsiteManagementPlatform
             
             if (!User.Identity.IsAuthenticated)
             {
-                MessageBox.Show("您未登陆或登陆已经超时，请重新登陆。", "", "login.aspx", MessageBoxButtons.OK, MessageBoxIcon.Stop, "确定");
+                MessageBox.Show("您未登陆或登陆已经超时，请重新登陆。", "", "login.aspx", MessageBox.MessageBoxButtons.OK, MessageBox.MessageBoxIcon.Stop, "确定");
                 return;
             }
             Connection.Open();
@@ -51,7 +50,7 @@ namespace Alrolix.Website.WebsiteManagementPlatform
             }
             catch (Exception ex)
             {
-                MessageBox.Show(ex.Message, "", "login.aspx", MessageBoxButtons.OK, MessageBoxIcon.Stop, "确定");
+                MessageBox.Show(ex.Message, "", "login.aspx", MessageBox.MessageBoxButtons.OK, MessageBox.MessageBoxIcon.Stop, "确定");
                 return;
             }
             finally
@@ -106,7 +105,7 @@ namespace Alrolix.Website.WebsiteManagementPlatform
                 // Only RepeatException is handled. Close is called on this path and again after a
                 // successful insert.
                 newsKey.Close();
-                MessageBox.Show("重名关键字已经存在。","","",MessageBoxButtons.OK,MessageBoxIcon.Stop,"确定");
+                MessageBox.Show("重名关键字已经存在。","","",MessageBox.MessageBoxButtons.OK,MessageBox.MessageBoxIcon.Stop,"确定");
                 return;
             }
 			newsKey.Close();

@@ -117,7 +117,11 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 				#endregion
 				news.MoveNewsOfClass(SourceNewsClassID,TargetNewsClassID);
 			}
-			catch(Exception ex) when (!(ex is System.Threading.ThreadAbortException))
+			catch(System.Threading.ThreadAbortException)
+			{
+				throw;
+			}
+			catch(Exception ex)
 			{
 				MessageBox.Show(ex.Message,"","",MessageBox.MessageBoxButton.OK,MessageBox.MessageBoxIcon.Error,"确定");
 				return;
