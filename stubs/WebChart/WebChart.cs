@@ -124,11 +124,8 @@ namespace WebChart
 	/// <summary>属于某个 ChartEngine 的一组柱状图。</summary>
 	public class ChartCollection : Collection<ColumnChart>
 	{
-		private ChartEngine owner;
-
 		public ChartCollection(ChartEngine engine)
 		{
-			this.owner = engine;
 		}
 	}
 

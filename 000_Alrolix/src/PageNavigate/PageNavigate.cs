@@ -78,16 +78,6 @@ namespace Alrolix.WebControls.PageNavigate
             get { return (RecordsCount + PageSize - 1) / PageSize; }
         }
 
-        /// <summary>
-        /// 同时显示的页码个数。
-        /// </summary>
-        [Category("Appearance"), DefaultValue(10), Description("同时显示的页码个数。")]
-        public int PageNumbersCount
-        {
-            get { object o = ViewState["PageNumbersCount"]; return o == null ? 10 : (int)o; }
-            set { ViewState["PageNumbersCount"] = value < 1 ? 1 : value; }
-        }
-
         #endregion
 
         #region 事件
@@ -166,6 +156,7 @@ namespace Alrolix.WebControls.PageNavigate
                 return;
             RenderPageItem(writer, 0, "首页", Index > 0);
             RenderPageItem(writer, Index - 1, "上一页", Index > 0);
+            int PageNumbersCount = 10;//同时显示的页码个数。
             int First = Index - PageNumbersCount / 2;
             if (First + PageNumbersCount > Count)
                 First = Count - PageNumbersCount;
