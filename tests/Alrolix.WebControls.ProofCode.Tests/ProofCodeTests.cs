@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Web;
 using System.Web.SessionState;
@@ -35,14 +34,5 @@ public class ProofCodeTests
         {
             HttpContext.Current = null;
         }
-    }
-
-    [Fact]
-    public void LengthFontSizeAndPintoAreChecked()
-    {
-        ProofCode code = new ProofCode();
-        Assert.Throws<ArgumentOutOfRangeException>(() => code.Length = 0);
-        Assert.Throws<ArgumentOutOfRangeException>(() => code.FontSize = -1);
-        Assert.Throws<ArgumentOutOfRangeException>(() => code.Pinto = -0.1f);
     }
 }

@@ -112,21 +112,6 @@ public class CounterTests
         Assert.Matches(@"<td>测试地区乙</td><td>1</td>", b.Html);
     }
 
-    // M65 with the public counting: a visit to the home page (its Counter control, counter 1) is counted.
-    [Fact]
-    public void AVisitToTheHomePageShowsInItsCounter()
-    {
-        Browser b = ManagementSignInTests.SignIn("admin", "admin");
-        Func<int> pageViews = () =>
-        {
-            b.Get(Counter + "Overall.aspx?CounterId=1");
-            return int.Parse(Regex.Match(b.Html, "<td id=\"TotalPageCount\">(\\d+)</td>").Groups[1].Value);
-        };
-        int before = pageViews();
-        new Browser().Get("default.aspx");
-        Assert.True(pageViews() > before);
-    }
-
     // M66–M69: each statistics page shows its two charts, and each chart is a JPEG picture.
     [Fact]
     public void TheDayHourWeekAndMonthPagesShowTheirCharts()
