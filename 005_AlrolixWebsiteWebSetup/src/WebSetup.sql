@@ -2,12 +2,13 @@
  * WebSetup.sql -- the site's database schema (PostgreSQL 15).
  *
  * The setup's script of part 005: the tables, fixed rows and PL/pgSQL functions
- * that the site's code calls as "stored procedures" (shared/sql-surface.md).
+ * that the site's code calls as "stored procedures" (the data classes of part
+ * 003 that call them are named at the head of each section).
  * WebSetup.aspx sends this file as one batch through SqlConnection (the SQL
  * Server stand-in passes it unchanged to PostgreSQL); the start command loads the
  * same file with psql into a new database.  Plain SQL and PL/pgSQL only.
  *
- * Conventions (shared/sql-surface.md section 1):
+ * Conventions (as those classes call the routines):
  *  - names are unquoted, so they fold to lower case (TWMP_User_Login -> twmp_user_login);
  *  - every procedure is a function taking its arguments in the code's order:
  *    uuid for GUIDs, integer for ints and for the 1/0 booleans, text for strings,
@@ -267,7 +268,7 @@ INSERT INTO twmp_member (id, groupid, userid) VALUES
     ('6a0d2f3e-5b1c-4c7e-9f21-0d8a4b7c1e02', 'c5491975-6d73-4e09-a78d-e897cdfce186', '928a0f0b-06c3-45f0-ae76-ab595a6f8a12')
 ON CONFLICT (id) DO NOTHING;
 
--- site settings (every key of sql-surface.md section 9.2); booleans as "True"/"False"
+-- site settings (every key that 006's newsystemconfig.aspx.cs sets); booleans as "True"/"False"
 INSERT INTO twmp_systemconfig (name, value) VALUES
     ('SiteName',               '我的网站'),
     ('SiteUrl',                ''),
@@ -393,7 +394,7 @@ LANGUAGE sql IMMUTABLE AS $$
 $$;
 
 /* ======================================================================
- * 4. Users, groups, members (sql-surface.md section 3)
+ * 4. Users, groups, members (called by 003's User.User)
  *    Reading users and groups: the system, administrators and signed-in
  *    users; Guest sees only itself.  Changing them: administrators, and a
  *    user may change its own password, question/answer and details.
@@ -795,7 +796,7 @@ LANGUAGE sql STABLE AS $$
 $$;
 
 /* ======================================================================
- * 5. Site settings (sql-surface.md section 9; names fixed by the brief)
+ * 5. Site settings (called by 003's SystemConfig.SystemConfig, which names them)
  *    Anyone may read them (every page loads them, Guest too); only
  *    administrators may change them.
  * ====================================================================== */
@@ -827,7 +828,7 @@ BEGIN
 END $$;
 
 /* ======================================================================
- * 6. Logs (sql-surface.md section 10)
+ * 6. Logs (called by 003's Log.Log)
  *    Anyone may add an entry and read the save flags; reading and
  *    removing entries and changing the settings is for administrators.
  * ====================================================================== */
@@ -956,7 +957,7 @@ BEGIN
 END $$;
 
 /* ======================================================================
- * 7. Site keywords (sql-surface.md section 7)
+ * 7. Site keywords (called by 003's News.NewsKey)
  *    Anyone may read them; administrators and the NewsKeys group
  *    (4ea71f72-…) may change them.  The field-list argument is ignored:
  *    every column is returned.
@@ -1061,7 +1062,7 @@ BEGIN
 END $$;
 
 /* ======================================================================
- * 8. Uploaded files and folders (sql-surface.md section 12)
+ * 8. Uploaded files and folders (called by 003's Files.File and Files.FileClass)
  *    No actor: the owner is passed explicitly.  A NULL folder ID means
  *    the top level (stored as the zero GUID); a NULL owner means any owner.
  *    The site's own inline SQL works on the two tables directly.
@@ -1193,7 +1194,7 @@ BEGIN
 END $$;
 
 /* ======================================================================
- * 9. News harvesting configurations (sql-surface.md section 13)
+ * 9. News harvesting configurations (called by 003's News.PickConfig)
  *    Reading: anyone; adding, changing, removing: administrators.
  * ====================================================================== */
 
@@ -1340,7 +1341,7 @@ LANGUAGE sql AS $$
 $$;
 
 /* ======================================================================
- * 10. News classes and their security (sql-surface.md section 4)
+ * 10. News classes and their security (called by 003's News.NewsClass)
  *    Rights come from the class's security rows whose member is the
  *    actor, one of its groups, or Everyone (35c45b40-…); AllSecurity
  *    gives every right; administrators (and the NULL actor) have all.
@@ -1785,7 +1786,7 @@ LANGUAGE sql STABLE AS $$
 $$;
 
 /* ======================================================================
- * 11. News, recycle bin, approval, scores (sql-surface.md section 5)
+ * 11. News, recycle bin, approval, scores (called by 003's News.News)
  *    Rights per class (section 10): listing needs ListNews (and
  *    ListOtherNews for others' items), reading ReadNews (ReadOtherNews),
  *    changing ModifyNews (ModifyOtherNews), deleting DeleteNews
@@ -2168,7 +2169,7 @@ BEGIN
 END $$;
 
 /* ======================================================================
- * 12. Reviews (sql-surface.md section 6)
+ * 12. Reviews (called by 003's News.NewsReview)
  *    Reading: anyone (the pages ask for Approved = 1 on the public side).
  *    Posting: the class must allow reviews.  Approving, and changing or
  *    removing others' reviews: VerifyNews on the class; a signed-in user
@@ -2360,7 +2361,7 @@ BEGIN
 END $$;
 
 /* ======================================================================
- * 13. Site visit counters (sql-surface.md section 11)
+ * 13. Site visit counters (called by 003's Counter.Counter)
  *    The code never names the counter tables; these are this schema's:
  *    news_counter (one row per counted site), news_counter_hour (one row
  *    per counter and hour: hourcount = visits, i.e. first accesses, the

@@ -6,7 +6,7 @@ using System.Text;
 namespace Alrolix.Website.IP
 {
 	/// <summary>
-	/// 根据IP地址查询所在地区（读取纯真IP数据库文件 QQWry.Dat）。
+	/// 根据IP地址查询所在地区（读取IP数据库文件 QQWry.Dat）。
 	/// </summary>
 	/// <remarks>
 	/// 文件格式（整数均为小端序）：
