@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Specialized;
-using System.Data.SqlClient;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -30,13 +29,7 @@ public class CounterTests
     /// <summary>Counts visits as the 004 Counter control does: through Counter.AddCount's routine.</summary>
     static void Count(int counterId, bool firstAccess, string region)
     {
-        using (SqlConnection c = new SqlConnection(DataToolsTests.ConnectionString()))
-        {
-            c.Open();
-            SqlCommand cmd = new SqlCommand("News_Counter_AddCount " + counterId + ", " + (firstAccess ? "1" : "0") + ", @Region", c);
-            cmd.Parameters.AddWithValue("@Region", region);
-            cmd.ExecuteNonQuery();
-        }
+        DataToolsTests.Execute("News_Counter_AddCount " + counterId + ", " + (firstAccess ? "1" : "0") + ", @Region", "@Region", region);
     }
 
     // M63, M62: a new counter is listed and found by search; a second one of the same name is refused.

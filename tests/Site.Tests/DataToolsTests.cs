@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Specialized;
+using System.Data.SqlClient;
 using System.IO;
 using System.Text.RegularExpressions;
 using System.Xml;
@@ -22,6 +23,20 @@ public class DataToolsTests
         XmlDocument config = new XmlDocument();
         config.Load(Path.Combine(SiteRoot(), "Web.config"));
         return config.SelectSingleNode("//appSettings/add[@key='SQLDataBaseConnectionString']/@value").Value;
+    }
+
+    /// <summary>Runs one statement on the site's database with the given @name/value pairs bound;
+    /// returns the rows it touched.</summary>
+    public static int Execute(string sql, params string[] parameters)
+    {
+        using (SqlConnection c = new SqlConnection(ConnectionString()))
+        {
+            c.Open();
+            SqlCommand cmd = new SqlCommand(sql, c);
+            for (int i = 0; i + 1 < parameters.Length; i += 2)
+                cmd.Parameters.AddWithValue(parameters[i], parameters[i + 1]);
+            return cmd.ExecuteNonQuery();
+        }
     }
 
     static void Export(Browser b, string file, string description, params string[] parts)

@@ -1,5 +1,4 @@
 using System;
-using System.Data.SqlClient;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -31,12 +30,12 @@ public class PickTests
         return id.Groups[1].Value;
     }
 
-    // The category's news list (its end time widened past the page's load time) shows the picked link.
-    static void AssertPicked(Browser b, Guid classID)
+    // Whether the category's news list (its end time widened past the page's load time) shows the picked link.
+    static bool Picked(Browser b, Guid classID)
     {
         b.Get(Wmp + "newsmanage.aspx?id=" + classID);
         NewsSite.Submit(b, "btnSearch", "搜索");
-        Assert.Contains("以默认的方法打开指定文件</a>", b.Html);
+        return b.Html.Contains("以默认的方法打开指定文件</a>");
     }
 
     static void Search(Browser b, string text)
@@ -60,7 +59,7 @@ public class PickTests
         NewsSite.ClickInRow(b, prefix, "立即采集");
         Assert.Contains("alert('导入操作执行完成！')", b.Html);
         Assert.Matches("<td>1</td>", NewsSite.Row(b.Html, prefix));
-        AssertPicked(b, classID);
+        Assert.True(Picked(b, classID));
 
         Search(b, prefix);
         NewsSite.ClickInRow(b, prefix, "删除");
@@ -129,25 +128,15 @@ public class PickTests
         AddSource(b, byHandClass, byHand, "0");
         Browser visitor = new Browser();
         Assert.DoesNotContain("<", visitor.Get(Wmp + "pick.aspx").Trim());
-        b.Get(Wmp + "newsmanage.aspx?id=" + dueClass);
-        NewsSite.Submit(b, "btnSearch", "搜索");
-        Assert.DoesNotContain("以默认的方法打开指定文件</a>", b.Html);
+        Assert.False(Picked(b, dueClass));
 
         // A day later both are past their interval.
-        using (SqlConnection c = new SqlConnection(DataToolsTests.ConnectionString()))
-        {
-            c.Open();
-            SqlCommand back = new SqlCommand("update twmp_newspickconfig set lastpicktime = lastpicktime - interval '1 day' where urlprefix in (@Due, @ByHand)", c);
-            back.Parameters.AddWithValue("@Due", Browser.Root + Wmp + due);
-            back.Parameters.AddWithValue("@ByHand", Browser.Root + Wmp + byHand);
-            Assert.Equal(2, back.ExecuteNonQuery());
-        }
+        Assert.Equal(2, DataToolsTests.Execute("update twmp_newspickconfig set lastpicktime = lastpicktime - interval '1 day' where urlprefix in (@Due, @ByHand)",
+            "@Due", Browser.Root + Wmp + due, "@ByHand", Browser.Root + Wmp + byHand));
         visitor.Get(Wmp + "pick.aspx");
         visitor.Get(Wmp + "pick.aspx");
-        AssertPicked(b, dueClass);
-        b.Get(Wmp + "newsmanage.aspx?id=" + byHandClass);
-        NewsSite.Submit(b, "btnSearch", "搜索");
-        Assert.DoesNotContain("以默认的方法打开指定文件</a>", b.Html);
+        Assert.True(Picked(b, dueClass));
+        Assert.False(Picked(b, byHandClass));
 
         foreach (string name in new[] { due, byHand })
         {

@@ -57,13 +57,8 @@ public class UserTests
         CreateUser(admin, prefix + "a", "secret1");
         CreateUser(admin, prefix + "b", "secret1");
         // The first view of the list starts far back: an account from days ago is listed.
-        using (SqlConnection c = new SqlConnection(DataToolsTests.ConnectionString()))
-        {
-            c.Open();
-            SqlCommand back = new SqlCommand("update twmp_user set registertime = registertime - interval '3 days', lastlogintime = lastlogintime - interval '3 days' where username = @Name", c);
-            back.Parameters.AddWithValue("@Name", prefix + "b");
-            Assert.Equal(1, back.ExecuteNonQuery());
-        }
+        Assert.Equal(1, DataToolsTests.Execute("update twmp_user set registertime = registertime - interval '3 days', lastlogintime = lastlogintime - interval '3 days' where username = @Name",
+            "@Name", prefix + "b"));
         admin.Get(Wmp + "usermanage.aspx");
         Assert.True(PagesContain(admin, "<td>" + prefix + "b</td>"));
         SearchUsers(admin, prefix);
