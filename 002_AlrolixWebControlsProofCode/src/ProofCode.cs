@@ -225,7 +225,12 @@ namespace Alrolix.WebControls.ProofCode
             // case-sensitive and no trimming is done, so the text must match the generated
             // characters exactly.
             if (this.GetProofCode() == EncryptPassword(ProofCode))
+            {
+                this._ProofCode = "";
+                if (this.IsTrackingViewState == true)
+                    this.Page.Session.Remove("ProofCode" + this.ID);
                 return true;
+            }
             else
                 return false;
         }
@@ -243,7 +248,10 @@ namespace Alrolix.WebControls.ProofCode
             {
                 string _ProofCode = (string)o;
                 if (_ProofCode == EncryptPassword(ProofCode))
+                {
+                    System.Web.HttpContext.Current.Session.Remove("ProofCode" + ProofCodeControlID);
                     return true;
+                }
             }
             return false;
         }
@@ -348,7 +356,7 @@ namespace Alrolix.WebControls.ProofCode
             if (Page.Request["ProofCodeRefreshTime"] == null || Page.Request["ProofCodeRefreshTime"] == "")
             {//首次加载控件，则发出一个要求刷新此控件的请求
                 string Url = Web.SetUriParameter(Page.Request.Url.ToString(), "ProofCodeRefreshTime", System.DateTime.Now.Ticks.ToString());
-                Page.Response.Write("<img src='" + Url + "' />");
+                Page.Response.Write("<img src='" + HttpUtility.HtmlAttributeEncode(Url) + "' />");
                 return;
             }
             else

@@ -275,6 +275,10 @@ public class UserTests
             b.PostBack(form);
             Assert.Contains("机密问题答案错误", b.Html);
             form["editAnswer"] = "我的答案";
+            // A code is good for one post: the page shows a new one.
+            b.PostBack(form);
+            Assert.Contains("您输入的验证码错误", b.Html);
+            form["editProofCode"] = CaptchaReader.Read(b);
             b.PostBack(form);
             string password = Regex.Match(b.Html, "您的新密码是“([a-z0-9]{8})”").Groups[1].Value;
             Assert.True(password != "", b.Html);
