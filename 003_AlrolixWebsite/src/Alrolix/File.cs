@@ -33,7 +33,7 @@ namespace Files
                 // Keeps the directory ending in a separator so later code can join it to a stored
                 // file name by plain concatenation: "D:\Uploads" becomes "D:\Uploads\", while
                 // "D:\Uploads\" and "D:/Uploads/" are kept as they are. A null value throws here.
-                if (value.EndsWith(Path.DirectorySeparatorChar.ToString()) || value.EndsWith(Path.AltDirectorySeparatorChar.ToString()))
+                if (value.Length == 0 || value.EndsWith(Path.DirectorySeparatorChar.ToString()) || value.EndsWith(Path.AltDirectorySeparatorChar.ToString()))
                 {
                     _FileSavePath = value;
                 }
@@ -583,9 +583,8 @@ namespace Files
             }
             if (MinCreateTime != DateTime.MinValue)
             {
-                // DateTime.ToString uses the current culture's format, so SQL Server must be able
-                // to read the date in that format.
-                string SQLStr = "[CreateTime] >= '" + MinCreateTime.ToString() + "'";
+                // The sortable ISO 8601 form reads the same whatever SQL Server's date setting.
+                string SQLStr = "[CreateTime] >= '" + MinCreateTime.ToString("s") + "'";
                 if (WhereString == "")
                 {
                     WhereString = SQLStr;
@@ -597,7 +596,7 @@ namespace Files
             }
             if (MaxCreateTime != DateTime.MaxValue)
             {
-                string SQLStr = "[CreateTime] <= '" + MaxCreateTime.ToString() + "'";
+                string SQLStr = "[CreateTime] <= '" + MaxCreateTime.ToString("s") + "'";
                 if (WhereString == "")
                 {
                     WhereString = SQLStr;
@@ -1052,6 +1051,8 @@ namespace Files
                 bmp = new Bitmap(img.Width, img.Height);
                 System.Drawing.Graphics gi = System.Drawing.Graphics.FromImage(bmp);
                 gi.DrawImage(img, 0, 0, img.Width, img.Height);
+                gi.Dispose();
+                img.Dispose();
             }
             catch
             {
@@ -1081,6 +1082,8 @@ namespace Files
                 bmp = new Bitmap(img.Width, img.Height);
                 System.Drawing.Graphics gi = System.Drawing.Graphics.FromImage(bmp);
                 gi.DrawImage(img, 0, 0, img.Width, img.Height);
+                gi.Dispose();
+                img.Dispose();
             }
             catch
             {
@@ -1104,6 +1107,7 @@ namespace Files
             // The background colour fills the space around a centred or letterboxed image.
             g.Clear(BackGroundColor);
             g.DrawImage(image, ImagePaintRectangle);
+            g.Dispose();
             return bmp;
         }
         /// <summary>
@@ -1117,7 +1121,10 @@ namespace Files
         {
             // The full-size copy from GetImageFromFile is only used to draw the thumbnail, and is
             // not returned.
-            return Files.File.GetThumbnailImage(Files.File.GetImageFromFile(FileName), Width, Height, BackGroundColor);
+            using (System.Drawing.Image image = Files.File.GetImageFromFile(FileName))
+            {
+                return Files.File.GetThumbnailImage(image, Width, Height, BackGroundColor);
+            }
         }
         /// <summary>
         /// 由文件流获得缩略图。
@@ -1128,7 +1135,10 @@ namespace Files
         /// <param name="BackGroundColor">背景颜色。</param>
         public static System.Drawing.Bitmap GetThumbnailImage(Stream stream, int Width, int Height, Color BackGroundColor)
         {
-            return Files.File.GetThumbnailImage(Files.File.GetImageFromStream(stream), Width, Height, BackGroundColor);
+            using (System.Drawing.Image image = Files.File.GetImageFromStream(stream))
+            {
+                return Files.File.GetThumbnailImage(image, Width, Height, BackGroundColor);
+            }
         }
         #endregion
     }
