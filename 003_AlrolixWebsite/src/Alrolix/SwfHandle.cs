@@ -202,7 +202,7 @@ namespace Alrolix
                 Byte Version = bytes[3];
                 if (Mark == "CWS")
                 {
-                    if (Version == 6 || Version == 7)
+                    if (Version >= 6)
                     {
                         //压缩SWF
                         int intFileLength = Convert.ToInt32(
@@ -337,11 +337,13 @@ namespace Alrolix
             Height = (short)(nBitArray >> 64 - nBits);
 
             //获取FrameProportion
-            ushort FrameProportion = (ushort)((ushort)bytes[17] << 8 | (ushort)bytes[18]);
+            // rectangle 结构之后紧接着帧比例和帧数
+            int RateIndex = Math.Min(8 + (5 + 4 * nBits + 7) / 8, 17);
+            ushort FrameProportion = (ushort)((ushort)bytes[RateIndex] << 8 | (ushort)bytes[RateIndex + 1]);
 
             // 获取帧数
             ushort FrameCount =
-                (ushort)((ushort)bytes[20] << 8 | (ushort)bytes[19]);
+                (ushort)((ushort)bytes[RateIndex + 3] << 8 | (ushort)bytes[RateIndex + 2]);
             return new SwfHandle(Version, Length,
                 (short)(MinWidth / 20), (short)(MinHeight / 20),
                 (short)(Width / 20), (short)(Height / 20),
