@@ -504,10 +504,10 @@ namespace Alrolix.Website.Files
 			{
 				TargetIDFileClassPath += "\r\n";
 			}
-			// A target equal to, or below, the moved folder contains its path; moving there would
-			// create a cycle. A root target has an empty path, which never contains a non-empty
+			// A target equal to, or below, the moved folder starts with its path; moving there would
+			// create a cycle. A root target has an empty path, which never starts with a non-empty
 			// one.
-			if(TargetIDFileClassPath.IndexOf(IDFileClassPath)!=-1)
+			if(TargetIDFileClassPath.StartsWith(IDFileClassPath, StringComparison.Ordinal))
 			{
 				throw new MoveException("目的文件类别位于待移动文件类别之下！");
 			}
