@@ -284,9 +284,9 @@ namespace Alrolix.Website.News
 			for( int i=0; i<dependentNewsInfo.Length; i++){
 				if(i==((this.Count)-1)){
 					//这里区分最后一个信息只是为了使解析时方便。
-					text += dependentNewsInfo[i].ID.ToString() + NewLine + dependentNewsInfo[i].Subject + NewLine + dependentNewsInfo[i].CreateTime;
+					text += dependentNewsInfo[i].ID.ToString() + NewLine + (dependentNewsInfo[i].Subject + "").Replace('\n', ' ') + NewLine + dependentNewsInfo[i].CreateTime;
 				}else{
-					text += dependentNewsInfo[i].ID.ToString() + NewLine + dependentNewsInfo[i].Subject + NewLine + dependentNewsInfo[i].CreateTime + NewLine;
+					text += dependentNewsInfo[i].ID.ToString() + NewLine + (dependentNewsInfo[i].Subject + "").Replace('\n', ' ') + NewLine + dependentNewsInfo[i].CreateTime + NewLine;
 				}
 			}
 			return text;
