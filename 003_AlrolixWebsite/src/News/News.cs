@@ -247,12 +247,12 @@ namespace Alrolix.Website.News
 			myString+=", "+((myKeyword==null||myKeyword=="")?"NULL":"@SearchKeyword");
 			if(!(myKeyword==null||myKeyword=="")) AddTextParameter(myCommand,"@SearchKeyword",myKeyword);
 			// DateTime.MinValue for a begin time and DateTime.MaxValue for an end time mean no
-			// bound and are sent as NULL. Other values are written with DateTime.ToString(), so
-			// their text follows the current culture.
-			myString+=", "+(BeginCreateTime==DateTime.MinValue?"NULL":"'"+BeginCreateTime.ToString()+"'");
-			myString+=", "+(EndCreateTime==DateTime.MaxValue?"NULL":"'"+EndCreateTime.ToString()+"'");
-			myString+=", "+(BeginEventTime==DateTime.MinValue?"NULL":"'"+BeginEventTime.ToString()+"'");
-			myString+=", "+(EndEventTime==DateTime.MaxValue?"NULL":"'"+EndEventTime.ToString()+"'");
+			// bound and are sent as NULL. Other values are written in the ISO 8601 form, so
+			// their text does not depend on the current culture.
+			myString+=", "+(BeginCreateTime==DateTime.MinValue?"NULL":"'"+BeginCreateTime.ToString("s")+"'");
+			myString+=", "+(EndCreateTime==DateTime.MaxValue?"NULL":"'"+EndCreateTime.ToString("s")+"'");
+			myString+=", "+(BeginEventTime==DateTime.MinValue?"NULL":"'"+BeginEventTime.ToString("s")+"'");
+			myString+=", "+(EndEventTime==DateTime.MaxValue?"NULL":"'"+EndEventTime.ToString("s")+"'");
 			// The tri-state filters map Yes to 1, No to 0 and YesOrNo to NULL, where NULL means
 			// either. A value outside these three appends nothing and leaves the argument list one
 			// short.
@@ -536,10 +536,10 @@ namespace Alrolix.Website.News
 			myString+="TWMP_News_SearchNewsPage "+(NewsClassID==NewsClass.RootID?"NULL":"'"+NewsClassID.ToString()+"'")+", "+(UserID==Guid.Empty?"NULL":"'"+UserID.ToString()+"'");
 			myString+=", "+((myKeyword==null||myKeyword=="")?"NULL":"@SearchKeyword");
 			if(!(myKeyword==null||myKeyword=="")) AddTextParameter(myCommand,"@SearchKeyword",myKeyword);
-			myString+=", "+(BeginCreateTime==DateTime.MinValue?"NULL":"'"+BeginCreateTime.ToString()+"'");
-			myString+=", "+(EndCreateTime==DateTime.MaxValue?"NULL":"'"+EndCreateTime.ToString()+"'");
-			myString+=", "+(BeginEventTime==DateTime.MinValue?"NULL":"'"+BeginEventTime.ToString()+"'");
-			myString+=", "+(EndEventTime==DateTime.MaxValue?"NULL":"'"+EndEventTime.ToString()+"'");
+			myString+=", "+(BeginCreateTime==DateTime.MinValue?"NULL":"'"+BeginCreateTime.ToString("s")+"'");
+			myString+=", "+(EndCreateTime==DateTime.MaxValue?"NULL":"'"+EndCreateTime.ToString("s")+"'");
+			myString+=", "+(BeginEventTime==DateTime.MinValue?"NULL":"'"+BeginEventTime.ToString("s")+"'");
+			myString+=", "+(EndEventTime==DateTime.MaxValue?"NULL":"'"+EndEventTime.ToString("s")+"'");
 			switch(Approve)
 			{
 				case TrinomialType.Yes:
