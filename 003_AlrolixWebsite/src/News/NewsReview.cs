@@ -244,12 +244,12 @@ namespace Alrolix.Website.News
                 oDBCommand.Parameters.AddWithValue("@SearchKeyword", SearchKeyword);
             }
             // DateTime.MinValue means there is no lower bound and is sent as NULL. Any other value
-            // is sent as quoted text in the current culture's date format, and the server has to
-            // be able to read that format.
-            sCmdText += ", " + (BeginTime == DateTime.MinValue ? "NULL" : "'" + BeginTime.ToString() + "'");
+            // is sent as quoted text in the sortable ISO 8601 form, which the server reads the
+            // same way whatever its date setting.
+            sCmdText += ", " + (BeginTime == DateTime.MinValue ? "NULL" : "'" + BeginTime.ToString("s") + "'");
             // DateTime.MaxValue means there is no upper bound. Passing MinValue as the end time
             // does not count as no bound, because only MaxValue is checked here.
-            sCmdText += ", " + (EndTime == DateTime.MaxValue ? "NULL" : "'" + EndTime.ToString() + "'");
+            sCmdText += ", " + (EndTime == DateTime.MaxValue ? "NULL" : "'" + EndTime.ToString("s") + "'");
             // The approval filter maps Yes to 1, No to 0 and YesOrNo to NULL, which means approved
             // and unapproved comments are both returned.
             switch (Approve)
@@ -437,8 +437,8 @@ namespace Alrolix.Website.News
             {
                 oDBCommand.Parameters.AddWithValue("@SearchKeyword", SearchKeyword);
             }
-            sCmdText += ", " + (BeginTime == DateTime.MinValue ? "NULL" : "'" + BeginTime.ToString() + "'");
-            sCmdText += ", " + (EndTime == DateTime.MaxValue ? "NULL" : "'" + EndTime.ToString() + "'");
+            sCmdText += ", " + (BeginTime == DateTime.MinValue ? "NULL" : "'" + BeginTime.ToString("s") + "'");
+            sCmdText += ", " + (EndTime == DateTime.MaxValue ? "NULL" : "'" + EndTime.ToString("s") + "'");
             switch (Approve)
             {
                 case TrinomialType.Yes:
@@ -622,8 +622,8 @@ namespace Alrolix.Website.News
             {
                 oDBCommand.Parameters.AddWithValue("@SearchKeyword", SearchKeyword);
             }
-            sCmdText += ", " + (BeginTime == DateTime.MinValue ? "NULL" : "'" + BeginTime.ToString() + "'");
-            sCmdText += ", " + (EndTime == DateTime.MaxValue ? "NULL" : "'" + EndTime.ToString() + "'");
+            sCmdText += ", " + (BeginTime == DateTime.MinValue ? "NULL" : "'" + BeginTime.ToString("s") + "'");
+            sCmdText += ", " + (EndTime == DateTime.MaxValue ? "NULL" : "'" + EndTime.ToString("s") + "'");
             switch (Approve)
             {
                 case TrinomialType.Yes:
@@ -800,8 +800,8 @@ namespace Alrolix.Website.News
             {
                 oDBCommand.Parameters.AddWithValue("@SearchKeyword", SearchKeyword);
             }
-            sCmdText += ", " + (BeginTime == DateTime.MinValue ? "NULL" : "'" + BeginTime.ToString() + "'");
-            sCmdText += ", " + (EndTime == DateTime.MaxValue ? "NULL" : "'" + EndTime.ToString() + "'");
+            sCmdText += ", " + (BeginTime == DateTime.MinValue ? "NULL" : "'" + BeginTime.ToString("s") + "'");
+            sCmdText += ", " + (EndTime == DateTime.MaxValue ? "NULL" : "'" + EndTime.ToString("s") + "'");
             switch (Approve)
             {
                 case TrinomialType.Yes:
