@@ -646,9 +646,10 @@ namespace Alrolix.Website.News
 									else
 									{
 										// In full-article mode, an empty list subject or a page
-										// that fails to resolve only skips that item. An empty
-										// parsed subject or a subject already stored stops the
-										// whole list.
+										// that fails to resolve, or whose patterns find no subject
+										// or body, only skips that item. A subject already stored,
+										// or an empty one where no subject pattern is set, stops
+										// the whole list.
 										break;
 									}
 								}

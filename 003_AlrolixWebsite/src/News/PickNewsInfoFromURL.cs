@@ -124,6 +124,8 @@ namespace Alrolix.Website.News
             // Success is reset first so that every early return and every exception leaves it
             // false.
             _Success = false;
+            // Each page starts from empty fields, so nothing of the last page is taken for this one.
+            newsInfo = new NewsInfo();
             if (URL == null || URL == "")
             { return; }
             _FromURL = URL;
@@ -224,6 +226,9 @@ namespace Alrolix.Website.News
                 webClient.Dispose();
             }
             // Reached only when nothing threw inside the try block.
+            if ((_SubjectRegularExpressions != null && _SubjectRegularExpressions != "" && string.IsNullOrEmpty(newsInfo.Subject))
+                || (_BodyRegularExpressions != null && _BodyRegularExpressions != "" && string.IsNullOrEmpty(newsInfo.Body)))
+            { return; }
             _Success = true;
 		}
 	}
