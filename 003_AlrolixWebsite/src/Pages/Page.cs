@@ -391,9 +391,9 @@ namespace Alrolix.Website.Pages
 			// time.
 			TimeSpan _days = new TimeSpan(Days,0,0,0);
 			DateTime beginCreateTime = ((endCreateTime) < DateTime.MinValue + _days) ? DateTime.MinValue : endCreateTime - _days ;
-			// SearchKeyword is ignored and the search always uses an empty keyword. Results are
+			// SearchKeyword is passed through to the search. Results are
 			// sorted by browse count, highest first.
-			return this.SearchNews(NewsClassID,"",beginCreateTime,endCreateTime,BeginEventTime,EndEventTime,IsTopNews,IsSubjectImage,MinBrowseCount,MaxBrowseCount,MinScore,MaxScore,StartRecord,Count,Alrolix.Website.News.NewsSortFieldType.BrowseCount,false);
+			return this.SearchNews(NewsClassID,SearchKeyword,beginCreateTime,endCreateTime,BeginEventTime,EndEventTime,IsTopNews,IsSubjectImage,MinBrowseCount,MaxBrowseCount,MinScore,MaxScore,StartRecord,Count,Alrolix.Website.News.NewsSortFieldType.BrowseCount,false);
 		}
 		/// <summary>
 		/// 搜索新闻分页。
@@ -457,8 +457,8 @@ namespace Alrolix.Website.Pages
 			TimeSpan _days = new TimeSpan(Days,0,0,0);
 			// The date window is the same as in SearchHotNews. Only the paging differs.
 			DateTime beginCreateTime = ((endCreateTime) < DateTime.MinValue + _days) ? DateTime.MinValue : endCreateTime - _days ;
-			// SearchKeyword is ignored here as well.
-			return this.SearchNewsPage(NewsClassID,"",beginCreateTime,endCreateTime,BeginEventTime,EndEventTime,IsTopNews,IsSubjectImage,MinBrowseCount,MaxBrowseCount,MinScore,MaxScore,PageIndex,PageSize,Alrolix.Website.News.NewsSortFieldType.BrowseCount,false,out RecordsCount,out PageCount);
+			// SearchKeyword is passed through here as well.
+			return this.SearchNewsPage(NewsClassID,SearchKeyword,beginCreateTime,endCreateTime,BeginEventTime,EndEventTime,IsTopNews,IsSubjectImage,MinBrowseCount,MaxBrowseCount,MinScore,MaxScore,PageIndex,PageSize,Alrolix.Website.News.NewsSortFieldType.BrowseCount,false,out RecordsCount,out PageCount);
 		}
 		#endregion
 		#region 获得/修改/添加/退回/发送E-mail/获得回复总数 新闻评论
