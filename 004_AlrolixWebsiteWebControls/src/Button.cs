@@ -182,6 +182,7 @@ namespace Alrolix.Website.WebControls
 				default:
 					ImageButton.ImageUrl = ImageUrl;
 					ImageButton.AlternateText = Text;
+					ImageButton.ImageAlign = ImageAlign;
 					ImageButton.ApplyStyle(ControlStyle);
 					ImageButton.CopyBaseAttributes(this);
 					ImageButton.RenderControl(output);
