@@ -506,8 +506,12 @@ namespace Alrolix.Website.WebControls.Design
 		}
 		private void miDelete_Click(object sender, System.EventArgs e)
 		{
-			// Assigning an empty string removes the selection. With no selection, nothing is
-			// removed.
+			// Assigning an empty string removes the selection. With no selection, the character
+			// after the caret is removed, as the Delete key does.
+			if(this.rtbTemplateText.SelectionLength == 0 && this.rtbTemplateText.SelectionStart < this.rtbTemplateText.Text.Length)
+			{
+				this.rtbTemplateText.SelectionLength = 1;
+			}
 			this.rtbTemplateText.SelectedText = "";
 		}
 		private void miSelectAll_Click(object sender, System.EventArgs e)
