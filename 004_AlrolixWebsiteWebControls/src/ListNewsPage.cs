@@ -449,20 +449,22 @@ namespace Alrolix.Website.WebControls
 
 
             #region 确定查询参数值(Determine the query parameter values)
-            if (Page.Request["PageIndex"] != null && Page.Request["PageIndex"] != "")
-                this.PageIndex = int.Parse(Page.Request["PageIndex"]);
-            if (Page.Request["PageSize"] != null && Page.Request["PageSize"] != "")
-                this.PageSize = int.Parse(Page.Request["PageSize"]);
-            if (Page.Request["SearchKeyword"] != null && Page.Request["SearchKeyword"] != "")
-                this.SearchKeyword = Page.Request["SearchKeyword"];
-            if (Page.Request["BeginCreateTime"] != null && Page.Request["BeginCreateTime"] != "")
-                this.BeginCreateTime = DateTime.Parse(Page.Request["BeginCreateTime"]);
-            if (Page.Request["EndCreateTime"] != null && Page.Request["EndCreateTime"] != "")
-                this.EndCreateTime = DateTime.Parse(Page.Request["EndCreateTime"]);
-            if (Page.Request["BeginEventTime"] != null && Page.Request["BeginEventTime"] != "")
-                this.BeginEventTime = DateTime.Parse(Page.Request["BeginEventTime"]);
-            if (Page.Request["EndEventTime"] != null && Page.Request["EndEventTime"] != "")
-                this.EndEventTime = DateTime.Parse(Page.Request["EndEventTime"]);
+            int intValue;
+            DateTime dateValue;
+            if (Page.Request[PageIndexParameterName] != null && Page.Request[PageIndexParameterName] != "" && int.TryParse(Page.Request[PageIndexParameterName], out intValue))
+                this.PageIndex = intValue;
+            if (Page.Request[PageSizeParameterName] != null && Page.Request[PageSizeParameterName] != "" && int.TryParse(Page.Request[PageSizeParameterName], out intValue))
+                this.PageSize = intValue;
+            if (Page.Request[SearchKeywordParameterName] != null && Page.Request[SearchKeywordParameterName] != "")
+                this.SearchKeyword = Page.Request[SearchKeywordParameterName];
+            if (Page.Request[BeginPushTimeParameterName] != null && Page.Request[BeginPushTimeParameterName] != "" && DateTime.TryParse(Page.Request[BeginPushTimeParameterName], out dateValue))
+                this.BeginCreateTime = dateValue;
+            if (Page.Request[EndPushTimeParameterName] != null && Page.Request[EndPushTimeParameterName] != "" && DateTime.TryParse(Page.Request[EndPushTimeParameterName], out dateValue))
+                this.EndCreateTime = dateValue;
+            if (Page.Request[BeginEventTimeParameterName] != null && Page.Request[BeginEventTimeParameterName] != "" && DateTime.TryParse(Page.Request[BeginEventTimeParameterName], out dateValue))
+                this.BeginEventTime = dateValue;
+            if (Page.Request[EndEventTimeParameterName] != null && Page.Request[EndEventTimeParameterName] != "" && DateTime.TryParse(Page.Request[EndEventTimeParameterName], out dateValue))
+                this.EndEventTime = dateValue;
             #endregion
 
 
