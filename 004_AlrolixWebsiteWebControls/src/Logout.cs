@@ -220,6 +220,7 @@ namespace Alrolix.Website.WebControls
 			}
 			catch(Exception ex)
 			{
+				System.Web.Security.FormsAuthentication.SignOut();
 				if(_LogoutError!=null) _LogoutError(this,new ErrorEventArgs(ex.Message));
 				else Alrolix.Website.MessageBox.Show(ex.Message,"","",0,MessageBox.MessageBoxIcon.Error,"关闭");
 				return;
