@@ -202,7 +202,7 @@ function Search_Check_"+this.ClientID+@"( SearchKeywordTextBoxID )
 ");
 
 			//为“搜索按钮”添加脚本
-			SubmitButton.Attributes["onclick"]="return Search_Check_"+this.ClientID+"('"+this.SearchKeywordTextBox.ID+@"');";
+			SubmitButton.Attributes["onclick"]="return Search_Check_"+this.ClientID+"('"+this.SearchKeywordTextBox.ClientID+@"');";
 			// Before this call, OnLoad registers a per-ClientID check function and hooks it to the
 			// button's onclick. The script rejects a whitespace-only keyword with an alert and
 			// refocuses the box. A valid keyword opens the search URL in Target, and both paths
