@@ -590,6 +590,7 @@ namespace Alrolix.Website.WebControls
                                 {
                                     ErrorMessageLabel.Text = "在上传文件时发生一处错误，该错误导致上传文件操作失败！";
                                 }
+                                return;
                             }
                             if (_IsUploadFileError == true)
                             {
@@ -819,7 +820,20 @@ namespace Alrolix.Website.WebControls
         {
             if (this.UseParameter == true)
             {
-                this.NewsClassID = new Guid((string)this.Page.Request[this.NewsClassIDParameterName]);
+                string _ClassIDParameter = (string)this.Page.Request[this.NewsClassIDParameterName];
+                if (_ClassIDParameter != null)
+                {
+                    try
+                    {
+                        this.NewsClassID = new Guid(_ClassIDParameter);
+                    }
+                    catch (System.FormatException)
+                    {
+                    }
+                    catch (System.OverflowException)
+                    {
+                    }
+                }
             }
             if (!this.Page.IsClientScriptBlockRegistered("SendNewsPanel_Check"))
             {
@@ -863,7 +877,7 @@ function SendNewsPanel_Check( SubjectTextBoxID, AuthorTextBoxID, ErrorMessageLab
 </script>
 ");
             }
-            this.SubmitButton.Attributes["onclick"] = "return SendNewsPanel_Check('" + SubjectTextBox.ID + "', '" + this.AuthorTextBox.ID + "', '" + ErrorMessageLabel.ID + "');";
+            this.SubmitButton.Attributes["onclick"] = "return SendNewsPanel_Check('" + SubjectTextBox.ID + "', '" + (this.AuthorTextBox != null ? this.AuthorTextBox.ID : "") + "', '" + ErrorMessageLabel.ID + "');";
             Upload up = new Upload();
             up.RegisterProgressBar(SubmitButton);
             up.UploadPath = FilesRootPath;
@@ -872,7 +886,8 @@ function SendNewsPanel_Check( SubjectTextBoxID, AuthorTextBoxID, ErrorMessageLab
             {
                 if (this.Page.User.Identity.IsAuthenticated == true
                     && this.Page.LoginUserInfo != null
-                    && this.Page.LoginUserInfo.ID != Alrolix.Website.User.User.Guest)
+                    && this.Page.LoginUserInfo.ID != Alrolix.Website.User.User.Guest
+                    && this.AuthorTextBox != null)
                 {
                     this.AuthorTextBox.Text = this.Page.LoginUserInfo.Name;
                 }
