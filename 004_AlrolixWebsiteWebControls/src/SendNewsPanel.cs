@@ -485,9 +485,9 @@ function SendNewsPanel_Check( SubjectTextBoxID, AuthorTextBoxID, BodyTextBoxID, 
 // ]]>
 </script>
 ");
-			SubmitButton.Attributes["onclick"] = "return SendNewsPanel_Check('" + SubjectTextBox.ID + @"', '" + AuthorTextBox.ID + @"', '" + BodyTextBoxID + @"', '" + ErrorMessageLabel.ID + @"');";
+			SubmitButton.Attributes["onclick"] = "return SendNewsPanel_Check('" + SubjectTextBox.ID + @"', '" + AuthorTextBoxID + @"', '" + BodyTextBoxID + @"', '" + ErrorMessageLabelID + @"');";
 			SubmitButton.Click += new System.EventHandler(this.TextButton_Click);
-			if(!((System.Web.UI.Page)Page).IsPostBack && ((System.Web.UI.Page)Page).User.Identity.IsAuthenticated && Page.LoginUserInfo != null && Page.LoginUserInfo.ID != Alrolix.Website.User.User.Guest)
+			if(AuthorTextBox != null && !((System.Web.UI.Page)Page).IsPostBack && ((System.Web.UI.Page)Page).User.Identity.IsAuthenticated && Page.LoginUserInfo != null && Page.LoginUserInfo.ID != Alrolix.Website.User.User.Guest)
 			{
 				AuthorTextBox.Text = Page.LoginUserInfo.Name;
 			}
