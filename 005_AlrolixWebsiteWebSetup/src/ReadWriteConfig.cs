@@ -70,9 +70,8 @@ namespace Alrolix.Website.WebSetup
 				return false;
 			}
 
-			// The path starts with //, so it searches the whole document, not just this
-			// appSettings node; any add element with this key anywhere counts.
-			XmlElement element = (XmlElement)node.SelectSingleNode("//add[@key=" + ToXPathLiteral(key) + "]");
+			// Only add elements directly under appSettings count.
+			XmlElement element = (XmlElement)node.SelectSingleNode("add[@key=" + ToXPathLiteral(key) + "]");
 			if (element != null)
 			{
 				return true;
@@ -99,7 +98,7 @@ namespace Alrolix.Website.WebSetup
 				throw new InvalidOperationException( "没有找到 appSettings 元素。");
 			}
 
-			XmlElement element = (XmlElement)node.SelectSingleNode("//add[@key=" + ToXPathLiteral(key) + "]");
+			XmlElement element = (XmlElement)node.SelectSingleNode("add[@key=" + ToXPathLiteral(key) + "]");
 
 			if(element != null)
 			{
@@ -127,9 +126,9 @@ namespace Alrolix.Website.WebSetup
 
 			if(node != null)
 			{
-				// Because of the // search, the match may lie outside appSettings, and RemoveChild
-				// then throws ArgumentException since it is not a child of node.
-				XmlNode element = node.SelectSingleNode("//add[@key=" + ToXPathLiteral(key) + "]");
+				// Only add elements directly under appSettings are matched, so the found element
+				// is always a child of node.
+				XmlNode element = node.SelectSingleNode("add[@key=" + ToXPathLiteral(key) + "]");
 				if (element == null)
 				{
 					return false;
