@@ -390,7 +390,7 @@ namespace Alrolix.Website.WebSetup
                                 #region 删除文件夹
                                 case "Delete":
                                     {
-                                        string dirName = element.Attributes["Name"].Value;
+                                        string dirName = Path.Combine(InstallPath, element.Attributes["Name"].Value);
                                         if (null != dirName)
                                         {
                                             if (File.Exists(dirName))
@@ -399,7 +399,7 @@ namespace Alrolix.Website.WebSetup
                                             }
                                             else if (Directory.Exists(dirName))
                                             {
-                                                Directory.Delete(dirName);
+                                                Directory.Delete(dirName, true);
                                             }
                                             else
                                             {
