@@ -153,7 +153,7 @@ namespace Alrolix.Website.Counter
                     return;
                 }
                 SiteID.Text = info.CounterId.ToString();
-                lSiteUrl.Text = info.SiteUrl.Replace("http://", "");
+                lSiteUrl.Text = HttpUtility.HtmlEncode(info.SiteUrl.Replace("http://", ""));
                 CounterName.Text = info.CounterName;
                 SiteUrl.Text = info.SiteUrl;
             }
