@@ -291,6 +291,8 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 				GalleryPanel.Controls.Add(new LiteralControl("没有文件"));
 				return;
 			}
+			if (fi==null) fi=new Alrolix.Website.Files.FileInfo[0];
+			if (fci==null) fci=new Alrolix.Website.Files.FileClassInfo[0];
 			switch ((ViewType)int.Parse(this.ddlViewType.SelectedValue))
 			{
 				case ViewType.ThumbnailImage://大图标视图：大图标＋底部显示文件名
@@ -947,7 +949,9 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 									fromStream.Dispose();
 								}
 								catch
-								{}
+								{
+									throw;
+								}
 							}
 							catch
 							{
