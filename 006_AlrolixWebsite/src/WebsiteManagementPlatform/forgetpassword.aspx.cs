@@ -201,6 +201,7 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 				strMailBody = strMailBody.Replace("{Password}",strNewPassword);
 				strMailBody = strMailBody.Replace("{Email}",usr.Email);
 				Jmail.MessageClass _Jmail = new Jmail.MessageClass();
+				bool mailSent = false;
 				try
 				{
 					_Jmail.Silent = true;				// 如果为真发送失败也可继续运行，默认为假
@@ -221,7 +222,7 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 					_Jmail.MailServerPassWord = SystemConfigInfo.SendMailServerPassword;
 
 					string strSmtpServer = SystemConfigInfo.SendMailSmtpServer;
-					_Jmail.Send(strSmtpServer, false);		// 发送
+					mailSent = _Jmail.Send(strSmtpServer, false);		// 发送
 				}
 				catch(Exception exp)
 				{
@@ -230,6 +231,11 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 				finally
 				{
 					_Jmail.Close();
+				}
+				if (!mailSent)
+				{
+					MessageBox.Show("尊敬的用户 " + usr.UserName + "，您的新密码是“" + strNewPassword + "”。","",(Request["ReturnUrl"] != null && Request["ReturnUrl"] != "" && IsLocalReturnUrl(Request["ReturnUrl"])) ? Request["ReturnUrl"] : "login.aspx",0,MessageBox.MessageBoxIcon.Successfully);
+					return;
 				}
 				if (Request["ReturnUrl"] != null && Request["ReturnUrl"] != "" && IsLocalReturnUrl(Request["ReturnUrl"]))
 				{
