@@ -514,32 +514,56 @@ using System.Web.UI.HtmlControls;
 			switch ( GetFrameType(li) )
 			{
 				case "text":
-					TextFrame Text = new TextFrame(new Guid(hidFrameID.Value),
-						editText.Text,
-						ddlFont.SelectedValue,
-						Color.Text,
-						Font.ParseToEffectType(ddlEffect.SelectedValue),
-						int.Parse(editFontSize.Text),
-						0,
-						int.Parse(editTextX.Text),
-						int.Parse(editTextY.Text),
-						cbBold.Checked,
-						cbItalic.Checked,
-						cbStrikeout.Checked,
-						cbUnderline.Checked,
-						cbVertical.Checked);
+					TextFrame Text = null;
+					try
+					{
+						Text = new TextFrame(new Guid(hidFrameID.Value),
+							editText.Text,
+							ddlFont.SelectedValue,
+							Color.Text,
+							Font.ParseToEffectType(ddlEffect.SelectedValue),
+							int.Parse(editFontSize.Text),
+							0,
+							int.Parse(editTextX.Text),
+							int.Parse(editTextY.Text),
+							cbBold.Checked,
+							cbItalic.Checked,
+							cbStrikeout.Checked,
+							cbUnderline.Checked,
+							cbVertical.Checked);
+					}
+					catch (System.FormatException)
+					{
+						break;
+					}
+					catch (System.OverflowException)
+					{
+						break;
+					}
 					li.Text = Text.GetListItemText();
 					li.Value = Text.GetListItemValue();
 					break;
 				case "picture":
-					PictureFrame pic = new PictureFrame(new Guid(hidFrameID.Value),
-						new Guid(hidFramePictureID.Value),
-						editPictureName.Text,
-						int.Parse(editPictureX.Text),
-						int.Parse(editPictureY.Text),
-						int.Parse(editPictureWidth.Text),
-						int.Parse(editPictureHeight.Text)
-						);
+					PictureFrame pic = null;
+					try
+					{
+						pic = new PictureFrame(new Guid(hidFrameID.Value),
+							new Guid(hidFramePictureID.Value),
+							editPictureName.Text,
+							int.Parse(editPictureX.Text),
+							int.Parse(editPictureY.Text),
+							int.Parse(editPictureWidth.Text),
+							int.Parse(editPictureHeight.Text)
+							);
+					}
+					catch (System.FormatException)
+					{
+						break;
+					}
+					catch (System.OverflowException)
+					{
+						break;
+					}
 					li.Text = pic.GetListItemText();
 					li.Value = pic.GetListItemValue();
 					break;
@@ -556,8 +580,11 @@ using System.Web.UI.HtmlControls;
 			// 通过缓、保证一直能加载图片
 			imgPreview.ImageUrl = "ftb.imagedit.aspx?bgid=" + System.DateTime.Now.Ticks;
 			// 获取宽高
-			imgPreview.Width = img.Width;
-			imgPreview.Height = img.Height;
+			if ( img != null )
+			{
+				imgPreview.Width = img.Width;
+				imgPreview.Height = img.Height;
+			}
 
 			// 设置按钮颜色
 			btnBackGroundColor.Style["background-color"] = BackGroundColor.Text;
