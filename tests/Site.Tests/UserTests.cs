@@ -65,8 +65,12 @@ public class UserTests
         Assert.Contains("<td>" + prefix + "a</td>", admin.Html);
         Assert.Contains("<td>" + prefix + "b</td>", admin.Html);
 
+        Browser deleted = ManagementSignInTests.SignIn(prefix + "a", "secret1");
         NewsSite.ClickInRow(admin, prefix + "a", "删除");
         Assert.DoesNotContain("<td>" + prefix + "a</td>", admin.Html);
+        // The deleted account's holder can still sign out.
+        deleted.Get(Wmp + "logout.aspx");
+        Assert.Contains("您未登陆或登陆已经超时", deleted.Get(Wmp + "main.aspx"));
         Assert.Contains("<td>" + prefix + "b</td>", admin.Html);
 
         string box = Regex.Match(admin.Html, @"name=""([^""]+\$cbSelect)""[^\n]*\n\s*</td><td>" + prefix + "b</td>").Groups[1].Value;

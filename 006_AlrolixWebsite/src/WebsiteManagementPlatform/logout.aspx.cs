@@ -67,6 +67,7 @@ namespace Alrolix.Website.WebsiteManagementPlatform
                 }
                 catch(Exception ex)
                 {
+                    FormsAuthentication.SignOut();
                     MessageBox.Show(ex.Message,"","",(int)MessageBox.TargetType.TopWindow,MessageBox.MessageBoxIcon.Error,"确定");
                     return;
                 }
@@ -74,8 +75,11 @@ namespace Alrolix.Website.WebsiteManagementPlatform
                 {
                     Connection.Close();
                 }
-                UserConnection.UserID = LoginUserInfo.ID;
-                NewsSystemConfigConnection.UserID = LoginUserInfo.ID;
+                if(LoginUserInfo != null)
+                {
+                    UserConnection.UserID = LoginUserInfo.ID;
+                    NewsSystemConfigConnection.UserID = LoginUserInfo.ID;
+                }
             }
             FormsAuthentication.SignOut();
 
