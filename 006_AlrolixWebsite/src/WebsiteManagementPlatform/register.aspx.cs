@@ -203,6 +203,11 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 			{
 				return false;
 			}
+			// A leading space is dropped by browsers before parsing, so it rejects the address.
+			if(url[0]==' ')
+			{
+				return false;
+			}
 			// Any control character (below space) or backslash rejects the whole address.
 			foreach(char _c in url)
 			{
