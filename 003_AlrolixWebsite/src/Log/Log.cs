@@ -182,10 +182,10 @@ namespace Alrolix.Website.Log
 			if(UserName!=null && UserName!="")
 			{	Command.Parameters.Add(new System.Data.SqlClient.SqlParameter("@UserName",UserName));	}
 			// DateTime.MinValue and DateTime.MaxValue are sentinels for an open start or end and
-			// are sent as NULL. Other times are formatted with the current culture, so the
-			// database must be able to parse that format.
-			CommandText+=", "+((BeginTime==System.DateTime.MinValue)?"NULL":"'"+BeginTime.ToString()+"'");
-			CommandText+=", "+((EndTime==System.DateTime.MaxValue)?"NULL":"'"+EndTime.ToString()+"'");
+			// are sent as NULL. Other times are sent in the sortable ISO 8601 form, which the
+			// database reads the same way whatever its date setting.
+			CommandText+=", "+((BeginTime==System.DateTime.MinValue)?"NULL":"'"+BeginTime.ToString("s")+"'");
+			CommandText+=", "+((EndTime==System.DateTime.MaxValue)?"NULL":"'"+EndTime.ToString("s")+"'");
 			// LogSearchType.All means no type filter. Any other value is sent as its integer.
 			CommandText+=", "+((LogType==LogSearchType.All)?"NULL":((int)LogType).ToString());
 			CommandText+=", "+PageIndex.ToString()+", "+PageSize.ToString();

@@ -366,10 +366,10 @@ namespace Alrolix.Website.User
 				case TrinomialType.No:		SQLCommand+=", 0"; break;
 				case TrinomialType.YesOrNo:	SQLCommand+=", NULL"; break;
 			}
-			SQLCommand+=", "+(BeginRegisterTime==DateTime.MinValue ? "NULL" : "'"+BeginRegisterTime.ToString()+"'"); //注册起始日期
-			SQLCommand+=", "+(EndRegisterTime==DateTime.MaxValue ? "NULL" : "'"+EndRegisterTime.ToString()+"'"); //注册截止日期
-			SQLCommand+=", "+(BeginLastLoginTime==DateTime.MinValue ? "NULL" : "'"+BeginLastLoginTime.ToString()+"'"); //最后登录时间
-			SQLCommand+=", "+(EndLastLoginTime==DateTime.MaxValue ? "NULL" : "'"+EndLastLoginTime.ToString()+"'"); //最后登录时间
+			SQLCommand+=", "+(BeginRegisterTime==DateTime.MinValue ? "NULL" : "'"+BeginRegisterTime.ToString("s")+"'"); //注册起始日期
+			SQLCommand+=", "+(EndRegisterTime==DateTime.MaxValue ? "NULL" : "'"+EndRegisterTime.ToString("s")+"'"); //注册截止日期
+			SQLCommand+=", "+(BeginLastLoginTime==DateTime.MinValue ? "NULL" : "'"+BeginLastLoginTime.ToString("s")+"'"); //最后登录时间
+			SQLCommand+=", "+(EndLastLoginTime==DateTime.MaxValue ? "NULL" : "'"+EndLastLoginTime.ToString("s")+"'"); //最后登录时间
 			switch(IsOnline)
 			{
 				case TrinomialType.Yes:		SQLCommand+=", 1"; break;
