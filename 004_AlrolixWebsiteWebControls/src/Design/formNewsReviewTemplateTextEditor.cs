@@ -497,7 +497,11 @@ namespace Alrolix.Website.WebControls.Design
         private void miDelete_Click(object sender, System.EventArgs e)
         {
             // Assigning an empty string replaces the selection with nothing; with no selection the
-            // text stays the same.
+            // character after the caret is removed, as the Delete key does.
+            if (this.rtbTemplateText.SelectionLength == 0 && this.rtbTemplateText.SelectionStart < this.rtbTemplateText.Text.Length)
+            {
+                this.rtbTemplateText.SelectionLength = 1;
+            }
             this.rtbTemplateText.SelectedText = "";
         }
         #endregion miDelete_Click
