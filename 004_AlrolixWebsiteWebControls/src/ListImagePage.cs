@@ -839,20 +839,24 @@ namespace Alrolix.Website.WebControls
 				this.PageNavigate.PageNumberDataBound+=new PageNavigate.PageNumberEventHandler(PageNavigate_PageNumberDataBound);
 			}
 
+			int intValue;
+			DateTime dateValue;
 			//如果传递了分页索引，则使用传递进来的值
 			if(this.PageIndexParameterName != "" &&
 				Page.Request[this.PageIndexParameterName] != null &&
-				Page.Request[this.PageIndexParameterName] != "")
+				Page.Request[this.PageIndexParameterName] != "" &&
+				int.TryParse(Page.Request[this.PageIndexParameterName], out intValue))
 			{
-				this.PageIndex = int.Parse(Page.Request[this.PageIndexParameterName]);
+				this.PageIndex = intValue;
 			}
 
 			//如果传递了每页大小，则使用传递进来的值
 			if(this.PageSizeParameterName != "" &&
 				Page.Request[this.PageSizeParameterName] != null &&
-				Page.Request[this.PageSizeParameterName] != "")
+				Page.Request[this.PageSizeParameterName] != "" &&
+				int.TryParse(Page.Request[this.PageSizeParameterName], out intValue))
 			{
-				this.PageSize = int.Parse(Page.Request[this.PageSizeParameterName]);
+				this.PageSize = intValue;
 			}
 
 			//如果传递了关键字，则使用传递进来的值
@@ -866,33 +870,37 @@ namespace Alrolix.Website.WebControls
 			//如果传递了起始日期，则使用传递进来的值
 			if(this.BeginPushTimeParameterName != "" &&
 				Page.Request[this.BeginPushTimeParameterName] != null &&
-				Page.Request[this.BeginPushTimeParameterName] != "")
+				Page.Request[this.BeginPushTimeParameterName] != "" &&
+				DateTime.TryParse(Page.Request[this.BeginPushTimeParameterName], out dateValue))
 			{
-				this.BeginCreateTime = DateTime.Parse(Page.Request[this.BeginPushTimeParameterName]);
+				this.BeginCreateTime = dateValue;
 			}
 
 			//如果传递了截至日期，则使用传递进来的值
 			if(this.EndPushTimeParameterName != "" &&
 				Page.Request[this.EndPushTimeParameterName] != null &&
-				Page.Request[this.EndPushTimeParameterName] != "")
+				Page.Request[this.EndPushTimeParameterName] != "" &&
+				DateTime.TryParse(Page.Request[this.EndPushTimeParameterName], out dateValue))
 			{
-				this.EndCreateTime = DateTime.Parse(Page.Request[this.EndPushTimeParameterName]);
+				this.EndCreateTime = dateValue;
 			}
 
 			//如果传递了起始日期，则使用传递进来的值
 			if(this.BeginEventTimeParameterName != "" &&
 				Page.Request[this.BeginEventTimeParameterName] != null &&
-				Page.Request[this.BeginEventTimeParameterName] != "")
+				Page.Request[this.BeginEventTimeParameterName] != "" &&
+				DateTime.TryParse(Page.Request[this.BeginEventTimeParameterName], out dateValue))
 			{
-				this.BeginEventTime = DateTime.Parse(Page.Request[this.BeginEventTimeParameterName]);
+				this.BeginEventTime = dateValue;
 			}
 
 			//如果传递了截至日期，则使用传递进来的值
 			if(this.EndEventTimeParameterName != "" &&
 				Page.Request[this.EndEventTimeParameterName] != null &&
-				Page.Request[this.EndEventTimeParameterName] != "")
+				Page.Request[this.EndEventTimeParameterName] != "" &&
+				DateTime.TryParse(Page.Request[this.EndEventTimeParameterName], out dateValue))
 			{
-				this.EndEventTime = DateTime.Parse(Page.Request[this.EndEventTimeParameterName]);
+				this.EndEventTime = dateValue;
 			}
 
 			int iTotalRecords=0;

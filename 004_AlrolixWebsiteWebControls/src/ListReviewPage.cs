@@ -516,16 +516,18 @@ namespace Alrolix.Website.WebControls
 				this.PageNavigate.PageNumberDataBound += new Alrolix.WebControls.PageNavigate.PageNavigate.PageNumberEventHandler(this.PageNavigate_PageNumberDataBound);
 
 			//处理查询参数。
-			if(this.PageIndexParameterName != "" && Page.Request[this.PageIndexParameterName] != null && Page.Request[this.PageIndexParameterName] != "")
-				this.PageIndex = int.Parse(this.Page.Request[this.PageIndexParameterName]);
-			if(this.PageSizeParameterName != "" && Page.Request[this.PageSizeParameterName] != null && Page.Request[this.PageSizeParameterName] != "")
-				this.PageSize = int.Parse(this.Page.Request[this.PageSizeParameterName]);
+			int intValue;
+			DateTime dateValue;
+			if(this.PageIndexParameterName != "" && Page.Request[this.PageIndexParameterName] != null && Page.Request[this.PageIndexParameterName] != "" && int.TryParse(this.Page.Request[this.PageIndexParameterName], out intValue))
+				this.PageIndex = intValue;
+			if(this.PageSizeParameterName != "" && Page.Request[this.PageSizeParameterName] != null && Page.Request[this.PageSizeParameterName] != "" && int.TryParse(this.Page.Request[this.PageSizeParameterName], out intValue))
+				this.PageSize = intValue;
 			if(this.SearchKeywordParameterName != ""&& Page.Request[this.SearchKeywordParameterName] != null && Page.Request[this.SearchKeywordParameterName] != "")
 				this.SearchKeyword = this.Page.Request[this.SearchKeywordParameterName];
-			if(this.BeginTimeParameterName != ""&& Page.Request[this.BeginTimeParameterName] != null && Page.Request[this.BeginTimeParameterName] != "")
-				this.BeginTime = DateTime.Parse(this.Page.Request[this.BeginTimeParameterName]);
-			if(this.EndTimeParameterName != ""&& Page.Request[this.EndTimeParameterName] != null && Page.Request[this.EndTimeParameterName] != "")
-				this.EndTime = DateTime.Parse(this.Page.Request[this.EndTimeParameterName]);
+			if(this.BeginTimeParameterName != ""&& Page.Request[this.BeginTimeParameterName] != null && Page.Request[this.BeginTimeParameterName] != "" && DateTime.TryParse(this.Page.Request[this.BeginTimeParameterName], out dateValue))
+				this.BeginTime = dateValue;
+			if(this.EndTimeParameterName != ""&& Page.Request[this.EndTimeParameterName] != null && Page.Request[this.EndTimeParameterName] != "" && DateTime.TryParse(this.Page.Request[this.EndTimeParameterName], out dateValue))
+				this.EndTime = dateValue;
 
 			//读取记录
 			int recordCount = 0;
