@@ -159,10 +159,11 @@ namespace Alrolix.Website.Counter
 				|| e.Item.ItemType == ListItemType.Item
 				|| e.Item.ItemType == ListItemType.EditItem)
 			{
-				// The link text is HTML-encoded before rendering, so site names containing < or &
-				// display as text.
+				// The link text and the site address are HTML-encoded before rendering, so names
+				// and addresses containing < or & display as text.
 				HyperLink ctrlLink = ((HyperLink)e.Item.Cells[2].Controls[0]);
 				ctrlLink.Text = this.Server.HtmlEncode(ctrlLink.Text);
+				e.Item.Cells[3].Text = this.Server.HtmlEncode(e.Item.Cells[3].Text);
 				LinkButton del = (LinkButton)e.Item.Cells[5].Controls[0];
 				// Returning false from the onclick script cancels the postback, so remove()
 				// decides whether the delete runs.
