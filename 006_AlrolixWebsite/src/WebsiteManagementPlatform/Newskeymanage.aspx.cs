@@ -97,19 +97,19 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 		private void ReDataBindUser()
 		{
 			Alrolix.Website.News.NewsKeyInfo[] arrNewsKey = null;
-			int nPageCount = 0;
+			int nRecordsCount = 0;
 
 			newsKey.Open();
 			try
 			{
-				int nRecordsCount;
-				arrNewsKey = newsKey.SearchNewsKeyPage(this.editSearchText.Text,this.PageNavigate1.PageIndex,this.PageNavigate1.PageSize,out nPageCount,out nRecordsCount);
+				int nPageCount;
+				arrNewsKey = newsKey.SearchNewsKeyPage(this.editSearchText.Text,this.PageNavigate1.PageIndex,this.PageNavigate1.PageSize,out nRecordsCount,out nPageCount);
 			}
 			finally
 			{
 				newsKey.Close();
 			}
-			PageNavigate1.RecordsCount = nPageCount; 
+			PageNavigate1.RecordsCount = nRecordsCount; 
 
 			DataTable mydt=Alrolix.Website.News.NewsKeyInfo.ConvertToDataTable(arrNewsKey);
 

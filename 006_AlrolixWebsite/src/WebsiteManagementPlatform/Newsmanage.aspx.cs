@@ -169,8 +169,8 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 					true,
 					nsftNewsSortFieldType,
 					boolAscendingSort,
-					out nPageCount,
-					out nRecordsCount);
+					out nRecordsCount,
+					out nPageCount);
 			}
 			catch(System.Exception ex)
 			{
@@ -182,7 +182,7 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 			{
 				this.Connection.Close();
 			}
-			PageNavigate1.RecordsCount = nPageCount; 
+			PageNavigate1.RecordsCount = nRecordsCount; 
 			
 			DataTable mydt=Alrolix.Website.News.NewsInfo.ConvertToDataTable(arrNews);
 	
