@@ -3,7 +3,7 @@ using System.Collections.Specialized;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// M62–M69: counters (create, list, search, modify, delete) and their statistics pages and charts.
+// Counters (create, list, search, modify, delete) and their statistics pages and charts.
 public class CounterTests
 {
     const string Counter = "WebsiteManagementPlatform/Counter/";
@@ -32,7 +32,7 @@ public class CounterTests
         DataToolsTests.Execute("News_Counter_AddCount " + counterId + ", " + (firstAccess ? "1" : "0") + ", @Region", "@Region", region);
     }
 
-    // M63, M62: a new counter is listed and found by search; a second one of the same name is refused.
+    // A new counter is listed and found by search; a second one of the same name is refused.
     [Fact]
     public void ACounterIsCreatedListedAndFoundBySearch()
     {
@@ -49,7 +49,7 @@ public class CounterTests
         Assert.Contains("已经存在", b.Html);
     }
 
-    // M64: a counter's name and address are changed; another counter's name is refused.
+    // A counter's name and address are changed; another counter's name is refused.
     [Fact]
     public void ACounterIsModified()
     {
@@ -71,7 +71,7 @@ public class CounterTests
         Assert.Contains("http://new.example.com/", b.Html);
     }
 
-    // M62: deleting a counter from the list removes it.
+    // Deleting a counter from the list removes it.
     [Fact]
     public void ACounterIsDeletedFromTheList()
     {
@@ -86,7 +86,7 @@ public class CounterTests
         Assert.DoesNotContain(">" + name + "<", b.Html);
     }
 
-    // M65: counted visits and page views show in the totals, today's figures and the regions.
+    // Counted visits and page views show in the totals, today's figures and the regions.
     [Fact]
     public void TheOverallStatisticsShowTheCountedVisits()
     {
@@ -105,7 +105,7 @@ public class CounterTests
         Assert.Matches(@"<td>测试地区乙</td><td>1</td>", b.Html);
     }
 
-    // M66–M69: each statistics page shows its two charts, and each chart is a JPEG picture.
+    // Each statistics page shows its two charts, and each chart is a JPEG picture.
     [Fact]
     public void TheDayHourWeekAndMonthPagesShowTheirCharts()
     {

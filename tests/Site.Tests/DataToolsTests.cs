@@ -6,7 +6,7 @@ using System.Text.RegularExpressions;
 using System.Xml;
 using Xunit;
 
-// M58–M61: data backup to a server file, restore from it, and the server file dialogs.
+// Data backup to a server file, restore from it, and the server file dialogs.
 public class DataToolsTests
 {
     const string Tools = "WebsiteManagementPlatform/Tools/";
@@ -56,7 +56,7 @@ public class DataToolsTests
         b.PostBack(new NameValueCollection { { "editSaveFile", file }, { "step1_btnNext", "下一步" } });
     }
 
-    // M58: the chosen parts are written to a new file inside the site; an existing file is not overwritten.
+    // The chosen parts are written to a new file inside the site; an existing file is not overwritten.
     [Fact]
     public void TheAdministratorExportsTheChosenDataToANewServerFile()
     {
@@ -88,7 +88,7 @@ public class DataToolsTests
         }
     }
 
-    // M59: the wizard shows the backup's date and description, then restores the chosen part from it.
+    // The wizard shows the backup's date and description, then restores the chosen part from it.
     [Fact]
     public void TheAdministratorRestoresAPartFromABackupFile()
     {
@@ -132,7 +132,7 @@ public class DataToolsTests
         }
     }
 
-    // M59 refusals: a missing file, a file that is no backup, and a backup of a newer version.
+    // Refusals: a missing file, a file that is no backup, and a backup of a newer version.
     [Fact]
     public void TheImportRefusesMissingForeignAndNewerFiles()
     {
@@ -156,7 +156,7 @@ public class DataToolsTests
         }
     }
 
-    // M60, M61: the dialogs list the folders and files of a site folder, and never leave the site.
+    // The dialogs list the folders and files of a site folder, and never leave the site.
     [Fact]
     public void TheFileDialogsBrowseTheSiteFolders()
     {

@@ -7,7 +7,7 @@ using System.Text.RegularExpressions;
 using System.Web;
 using Xunit;
 
-// M48–M53: the uploaded-file store, its upload and download pages, the folder picker and the image editor.
+// The uploaded-file store, its upload and download pages, the folder picker and the image editor.
 public class FileTests
 {
     const string Wmp = "WebsiteManagementPlatform/";
@@ -54,7 +54,7 @@ public class FileTests
         return Regex.Match(HttpUtility.HtmlDecode(b.Html), @"divDClick\(this,'([0-9a-f-]{36})', '" + name + "'").Groups[1].Value;
     }
 
-    // M48: a folder is created, renamed and deleted; empty and invalid names are refused.
+    // A folder is created, renamed and deleted; empty and invalid names are refused.
     [Fact]
     public void AFolderIsCreatedRenamedAndDeleted()
     {
@@ -82,7 +82,7 @@ public class FileTests
         Assert.Equal("", FolderID(b, name + "新"));
     }
 
-    // M48: the date folders are made (or reused) and opened; "up" goes back to the month.
+    // The date folders are made (or reused) and opened; "up" goes back to the month.
     [Fact]
     public void DateFoldersAreCreatedAndOpened()
     {
@@ -96,7 +96,7 @@ public class FileTests
         Assert.Contains("'" + now.ToString("dd") + "'", HttpUtility.HtmlDecode(b.Html));
     }
 
-    // M52: a picture is uploaded into a folder of the editor's gallery; a second one of the same name is
+    // A picture is uploaded into a folder of the editor's gallery; a second one of the same name is
     // refused unless renaming is allowed; a forbidden type is refused.
     [Fact]
     public void TheEditorGalleryUploadsPictures()
@@ -120,7 +120,7 @@ public class FileTests
         Assert.Contains("20x10", b.Html);
     }
 
-    // M50: a stored picture is served as a thumbnail, as a download and by its address; a wrong id and no id are answered.
+    // A stored picture is served as a thumbnail, as a download and by its address; a wrong id and no id are answered.
     [Fact]
     public void AStoredFileIsOpenedDownloadedAndThumbnailed()
     {
@@ -142,7 +142,7 @@ public class FileTests
         Assert.Contains("<table", visitor.Get(Wmp + "fileimport.aspx"));
     }
 
-    // M49: the upload page is for licensed sites only; the licence stand-in refuses, so it offers registration.
+    // The upload page is for licensed sites only; the licence stand-in refuses, so it offers registration.
     [Fact]
     public void TheUploadPageAsksForRegistration()
     {
@@ -153,7 +153,7 @@ public class FileTests
         Assert.DoesNotContain("btn_upload", b.Html);
     }
 
-    // M51: the folder picker lists the user's folders with the root, opens a folder and links back up.
+    // The folder picker lists the user's folders with the root, opens a folder and links back up.
     [Fact]
     public void TheFolderPickerListsAndOpensFolders()
     {
@@ -176,7 +176,7 @@ public class FileTests
         Assert.Contains("href=\"fileclassselect2.aspx?showroot=true&fileclassid=" + Root + "\"", html);
     }
 
-    // M53: the editor draws its preview, takes a text layer and saves the picture to the store; a name in use is refused.
+    // The editor draws its preview, takes a text layer and saves the picture to the store; a name in use is refused.
     [Fact]
     public void TheImageEditorSavesAPicture()
     {

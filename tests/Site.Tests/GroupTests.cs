@@ -2,7 +2,7 @@ using System.Collections.Specialized;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// M33–M37: user groups and their members.
+// User groups and their members.
 public class GroupTests
 {
     const string Wmp = "WebsiteManagementPlatform/";
@@ -20,7 +20,6 @@ public class GroupTests
         return Regex.Match(admin.Html, "<td>" + name + @"</td>[^\n]*?groupmodify\.aspx\?id=([0-9a-f-]{36})").Groups[1].Value;
     }
 
-    // M34, M35
     [Fact]
     public void AGroupIsCreatedListedAndDeleted()
     {
@@ -50,7 +49,6 @@ public class GroupTests
         Assert.Contains("组名“" + name + "”已经存在。", admin.Html);
     }
 
-    // M36
     [Fact]
     public void AGroupIsRenamed()
     {
@@ -67,7 +65,6 @@ public class GroupTests
         Assert.Contains("新说明</textarea>", admin.Html);
     }
 
-    // M37
     [Fact]
     public void MembersAreAddedByNameAndRemovedSinglyOrBySelection()
     {
@@ -95,7 +92,6 @@ public class GroupTests
         Assert.Contains("共 0 条记录", admin.Html);
     }
 
-    // M33
     [Fact]
     public void AUserJoinsAndLeavesAGroupByName()
     {

@@ -1,7 +1,7 @@
 using System.Collections.Specialized;
 using Xunit;
 
-// M1, M4, M5, M6: signing in to the management platform, its frameset and menu, and signing out.
+// Signing in to the management platform, its frameset and menu, and signing out.
 public class ManagementSignInTests
 {
     public static Browser SignIn(string userName, string password)

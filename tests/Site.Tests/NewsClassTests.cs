@@ -2,7 +2,7 @@ using System;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// M17–M22: the news category tree, adding, changing, ordering, rights and the category dialog.
+// The news category tree, adding, changing, ordering, rights and the category dialog.
 public class NewsClassTests
 {
     static Browser b = ManagementSignInTests.SignIn("admin", "admin");

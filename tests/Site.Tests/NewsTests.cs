@@ -122,7 +122,7 @@ public static class NewsSite
     }
 }
 
-// M10–M16: news lists, editing, related news, approval, moving, scores and the recycle bin.
+// News lists, editing, related news, approval, moving, scores and the recycle bin.
 public class NewsTests
 {
     static Browser b = ManagementSignInTests.SignIn("admin", "admin");
@@ -322,7 +322,7 @@ public class NewsTests
     }
 }
 
-// M23–M25: the site's keywords (link words in news text).
+// The site's keywords (link words in news text).
 public class NewsKeyTests
 {
     static Browser b = ManagementSignInTests.SignIn("admin", "admin");

@@ -2,7 +2,7 @@ using System;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// M54–M57: news picking sources: add, list, search, modify, delete, run now, and the background picker.
+// News picking sources: add, list, search, modify, delete, run now, and the background picker.
 // A source reads the help page fileimport.aspx writes for a request without an id (a page of this site),
 // taking its first example as a news link; the unique prefix makes each run's link new.
 public class PickTests
@@ -11,7 +11,7 @@ public class PickTests
     // No "<" in it: the site's request validation (ASP.NET 4 mode) refuses form values with markup.
     const string ListPattern = "(?'url'fileimport\\.aspx\\?id=[0-9a-f-]{36})[^&\\u4e00-\\u9fff]{1,20}(?'subject'以默认的方法打开指定文件)";
 
-    // M55: posts the add form for a source; the unique name is in its address and prefix.
+    // Posts the add form for a source; the unique name is in its address and prefix.
     static void PostSource(Browser b, Guid classID, string name, string intervalTime)
     {
         b.Get(Wmp + "pickconfigadd.aspx");
@@ -19,7 +19,7 @@ public class PickTests
             "editURLPrefix", Browser.Root + Wmp + name, "editURLRegularExpressions", ListPattern, "ddlURLOnly", "True", "editIntervalTime", intervalTime, "btnAccept", "添加");
     }
 
-    // M55: adds a source through the form and returns its id from the list.
+    // Adds a source through the form and returns its id from the list.
     static string AddSource(Browser b, Guid classID, string name, string intervalTime = "0")
     {
         PostSource(b, classID, name, intervalTime);
@@ -44,7 +44,7 @@ public class PickTests
         NewsSite.Submit(b, "editSearchText", text, "btnSearch", "搜索");
     }
 
-    // M54, M55: a source is added, found by search with its category, run at once (its page is fetched
+    // A source is added, found by search with its category, run at once (its page is fetched
     // and the link becomes a news item of the category), and deleted.
     [Fact]
     public void ASourceIsAddedRunAndDeleted()
@@ -66,7 +66,7 @@ public class PickTests
         Assert.Equal("", NewsSite.Row(b.Html, prefix));
     }
 
-    // M55: a source needs a category and an address.
+    // A source needs a category and an address.
     [Fact]
     public void ASourceWithoutCategoryOrAddressIsRefused()
     {
@@ -79,7 +79,7 @@ public class PickTests
         Assert.Contains("必须填写新闻来源。", b.Html);
     }
 
-    // M56: the form shows the stored source; the change is saved; a missing, malformed or unknown id is refused.
+    // The form shows the stored source; the change is saved; a missing, malformed or unknown id is refused.
     [Fact]
     public void ASourceIsModified()
     {
@@ -116,7 +116,7 @@ public class PickTests
         NewsSite.ClickInRow(b, prefix, "删除");
     }
 
-    // M57: pick.aspx, requested by anyone, picks the least recently picked source that is due (its
+    // pick.aspx, requested by anyone, picks the least recently picked source that is due (its
     // interval in minutes passed since its last pick); a source of interval 0 is picked by hand only.
     [Fact]
     public void TheBackgroundPickerPicksTheSourcesThatAreDue()

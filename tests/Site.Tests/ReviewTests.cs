@@ -2,7 +2,7 @@ using System;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// M26–M28: reviews of news items: approving, listing, deleting and editing them.
+// Reviews of news items: approving, listing, deleting and editing them.
 public class ReviewTests
 {
     static Browser b = ManagementSignInTests.SignIn("admin", "admin");

@@ -6,7 +6,7 @@ using System.IO;
 using System.Xml;
 using Xunit;
 
-// S1: the setup wizard (WebSetup.aspx) with the package the build puts beside it (site/WebSetup.ZIP).
+// The setup wizard (WebSetup.aspx) with the package the build puts beside it (site/WebSetup.ZIP).
 public class SetupTests
 {
     // Accepts the licence and fills in the database; returns on the install-folder step.

@@ -5,12 +5,12 @@ using System.Text.RegularExpressions;
 using System.Xml;
 using Xunit;
 
-// M39–M47: logs, system configuration, menu, product registration, update and environment pages.
+// Logs, system configuration, menu, product registration, update and environment pages.
 public class SystemTests
 {
     const string Wmp = "WebsiteManagementPlatform/";
 
-    // M39: the administrator's sign-in is logged; the log list shows it and deletes a selected entry.
+    // The administrator's sign-in is logged; the log list shows it and deletes a selected entry.
     [Fact]
     public void TheLogListShowsSignInsAndDeletesASelectedEntry()
     {
@@ -27,7 +27,7 @@ public class SystemTests
         Assert.DoesNotContain(row.Groups[1].Value, b.Html);
     }
 
-    // M40: the retention span and a log switch are saved, then shown again (and put back as they were).
+    // The retention span and a log switch are saved, then shown again (and put back as they were).
     [Fact]
     public void TheLogSettingsAreSavedAndShownAgain()
     {
@@ -61,7 +61,7 @@ public class SystemTests
         b.PostBack(fields);
     }
 
-    // M41: a changed setting is saved and shown again; every other setting is posted back as it was.
+    // A changed setting is saved and shown again; every other setting is posted back as it was.
     [Fact]
     public void TheSystemConfigurationIsSavedAndShownAgain()
     {
@@ -87,7 +87,7 @@ public class SystemTests
         Assert.Contains("保存配置完成。", b.Html);
     }
 
-    // M42, M43: a new menu group and an item in it (seen by admin alone) appear in the menu;
+    // A new menu group and an item in it (seen by admin alone) appear in the menu;
     // both pages then go to menumanage.aspx, a page no file holds.
     [Fact]
     public void AMenuGroupAndAnItemAreAddedToTheMenu()
@@ -139,7 +139,7 @@ public class SystemTests
         }
     }
 
-    // M44: the registration form is filled with the host and the user; the licence stand-in refuses every key.
+    // The registration form is filled with the host and the user; the licence stand-in refuses every key.
     [Fact]
     public void ProductRegistrationIsRefused()
     {
@@ -154,7 +154,7 @@ public class SystemTests
         Assert.DoesNotContain("注册成功", b.Html);
     }
 
-    // M45, M46: with no update address set (Web.config ServicePackInfoURL) there is no update; the outcome pages show.
+    // With no update address set (Web.config ServicePackInfoURL) there is no update; the outcome pages show.
     [Fact]
     public void NoUpdateIsOfferedWithoutAnUpdateAddress()
     {
@@ -166,7 +166,7 @@ public class SystemTests
         Assert.Contains("更新失败", new Browser().Get(Wmp + "updateFailure.aspx"));
     }
 
-    // M47: administrators see the server environment; without a sign-in the page refuses.
+    // Administrators see the server environment; without a sign-in the page refuses.
     [Fact]
     public void TheEnvironmentPageShowsTheServerToAdministrators()
     {
@@ -177,7 +177,7 @@ public class SystemTests
         Assert.Contains("您未登陆或登陆已经超时", new Browser().Get(Wmp + "detect.aspx"));
     }
 
-    // M42–M45, M47: the menu, registration, update and environment pages are for the administrators group only.
+    // The menu, registration, update and environment pages are for the administrators group only.
     [Fact]
     public void OtherUsersAreRefusedTheAdministratorsPages()
     {

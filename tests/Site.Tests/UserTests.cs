@@ -4,12 +4,12 @@ using System.Data.SqlClient;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// M2, M3, M7–M9, M29–M32, M38: own account, password recovery, registration and user accounts.
+// Own account, password recovery, registration and user accounts.
 public class UserTests
 {
     const string Wmp = "WebsiteManagementPlatform/";
 
-    // M30: the administrator creates an account through useradd.aspx.
+    // The administrator creates an account through useradd.aspx.
     internal static void CreateUser(Browser admin, string name, string password, string email = "", string question = "", string answer = "")
     {
         admin.Get(Wmp + "useradd.aspx");
@@ -20,7 +20,7 @@ public class UserTests
         Assert.Contains("charset=utf-8", admin.ContentType);
     }
 
-    // M29: searches usermanage.aspx for a keyword (any registration or login date).
+    // Searches usermanage.aspx for a keyword (any registration or login date).
     internal static void SearchUsers(Browser admin, string keyword, string isDisable = "YesOrNo")
     {
         admin.Get(Wmp + "usermanage.aspx");
@@ -116,7 +116,6 @@ public class UserTests
         Assert.Contains("新建账户失败。权限不足", user.Html);
     }
 
-    // M31
     [Fact]
     public void AnAccountIsRenamedEditedAndDisabled()
     {
@@ -139,7 +138,6 @@ public class UserTests
         Assert.Contains("已被禁用", ManagementSignInTests.SignIn(name + "x", "secret1").Html);
     }
 
-    // M32
     [Fact]
     public void TheAdministratorResetsAPasswordOfSixOrMoreMatchingCharacters()
     {
@@ -160,7 +158,6 @@ public class UserTests
         Assert.EndsWith("/main.aspx", ManagementSignInTests.SignIn(name, "secret2").Url.AbsolutePath);
     }
 
-    // M7
     [Fact]
     public void AUserEditsItsOwnProfile()
     {
@@ -178,7 +175,6 @@ public class UserTests
         Assert.Contains("value=\"me@example.com\"", user.Html);
     }
 
-    // M8
     [Fact]
     public void AUserChangesItsPasswordAfterGivingTheOldOne()
     {
@@ -196,7 +192,6 @@ public class UserTests
         Assert.EndsWith("/main.aspx", ManagementSignInTests.SignIn(name, "secret2").Url.AbsolutePath);
     }
 
-    // M9
     [Fact]
     public void AUserChangesItsSecretQuestionAfterGivingItsPassword()
     {
@@ -215,7 +210,6 @@ public class UserTests
         Assert.Contains("value=\"新问题\"", user.Html);
     }
 
-    // M3
     [Fact]
     public void AVisitorChecksANameAndRegistersWithTheCaptcha()
     {
@@ -260,7 +254,7 @@ public class UserTests
         }
     }
 
-    // M2: a user without e-mail gets the new password on the page (with e-mail it goes to the SMTP
+    // A user without e-mail gets the new password on the page (with e-mail it goes to the SMTP
     // server of the settings, which this machine lacks).
     [Fact]
     public void AForgottenPasswordIsResetAfterTheSecretAnswer()
@@ -297,7 +291,6 @@ public class UserTests
         }
     }
 
-    // M38
     [Fact]
     public void ASignedInUserIsListedOnline()
     {
