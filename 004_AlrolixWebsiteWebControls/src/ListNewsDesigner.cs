@@ -107,9 +107,9 @@ namespace Alrolix.Website.WebControls
                     }
 
                     //补足空格
-                    if (rowCell > 0 && rowCell < Convert.ToByte(listNews.MaxCell))
+                    if (rowCell > 0 && rowCell < listNews.MaxCell)
                     {
-                        for (; rowCell < Convert.ToByte(listNews.MaxCell); rowCell++)
+                        for (; rowCell < listNews.MaxCell; rowCell++)
                         {
                             TableCell tc = new TableCell();
                             tr.Cells.Add(tc);

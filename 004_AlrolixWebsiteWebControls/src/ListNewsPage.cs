@@ -569,9 +569,9 @@ namespace Alrolix.Website.WebControls
                     }
 
                     //补足空格
-                    if (rowCell > 0 && rowCell < Convert.ToByte(MaxCell))
+                    if (rowCell > 0 && rowCell < MaxCell)
                     {
-                        for (; rowCell < Convert.ToByte(MaxCell); rowCell++)
+                        for (; rowCell < MaxCell; rowCell++)
                         {
                             TableCell tc = new TableCell();
                             tr.Cells.Add(tc);

@@ -820,7 +820,7 @@ namespace Alrolix.Website.WebControls
         {
             if (this.UseParameter == true)
             {
-                string _ClassIDParameter = (string)this.Page.Request[this.NewsClassIDParameterName];
+                string _ClassIDParameter = this.Page.Request[this.NewsClassIDParameterName];
                 if (_ClassIDParameter != null)
                 {
                     try

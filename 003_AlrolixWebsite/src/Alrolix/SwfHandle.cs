@@ -265,7 +265,7 @@ namespace Alrolix
                     // 从流中获取数据
                     System.IO.BinaryReader ImportReader = new System.IO.BinaryReader(DecompStream, System.Text.Encoding.Default);
                     DecompStream.Position = 0;
-                    bytes = ImportReader.ReadBytes((int)21);
+                    bytes = ImportReader.ReadBytes(21);
                 }
                 finally
                 {
@@ -279,7 +279,7 @@ namespace Alrolix
                 {
                     // 从流中获取数据
                     System.IO.BinaryReader ImportReader = new System.IO.BinaryReader(srcStream, System.Text.Encoding.Default);
-                    bytes = ImportReader.ReadBytes((int)21);
+                    bytes = ImportReader.ReadBytes(21);
                 }
                 finally
                 {

@@ -102,7 +102,7 @@ namespace Alrolix.Website.News
 		{
 			// Returns true at the first shared ID. If either collection is empty, the result is
 			// false.
-			foreach( DependentNewsInfo ci in (DependentNewsAssembly.DependentNewsInfo[])a.DependentNewsInfos )
+			foreach( DependentNewsInfo ci in a.DependentNewsInfos )
 			{
 				foreach( DependentNewsInfo i in (DependentNewsAssembly.DependentNewsInfo[])this._dependentNewsInfo.ToArray(typeof(DependentNewsAssembly.DependentNewsInfo)) )
 				{

@@ -223,7 +223,7 @@ using System.Web.UI.HtmlControls;
 				arrListItem.Add(new ListItem(ff.Name));
 			}						
 			ddlFont.Items.Clear();
-			ddlFont.Items.AddRange((ListItem[])((System.Collections.ArrayList)arrListItem).ToArray(typeof(ListItem)));
+			ddlFont.Items.AddRange((ListItem[])arrListItem.ToArray(typeof(ListItem)));
 		}
 	
 		/// <summary>

@@ -154,9 +154,9 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 				}
 				// The icon markup is added after the title is encoded, so only the img tags reach
 				// the page as raw HTML.
-				hl.Text = IconaString + this.Server.HtmlEncode((string)hl.Text);/*正文*/
-				e.Item.Cells[3].Text = this.Server.HtmlEncode((string)(e.Item.Cells[3].Text));/*签发人*/
-				e.Item.Cells[5].Text = this.Server.HtmlEncode((string)(e.Item.Cells[5].Text));/*公布日*/
+				hl.Text = IconaString + this.Server.HtmlEncode(hl.Text);/*正文*/
+				e.Item.Cells[3].Text = this.Server.HtmlEncode(e.Item.Cells[3].Text);/*签发人*/
+				e.Item.Cells[5].Text = this.Server.HtmlEncode(e.Item.Cells[5].Text);/*公布日*/
 				//单击“通过审核”按钮时，要求用户确认。
 				System.Web.UI.WebControls.LinkButton btn = ((System.Web.UI.WebControls.LinkButton)(e.Item.Cells[7]).Controls[0]);
 				btn.Attributes.Add("onclick","return approve();");

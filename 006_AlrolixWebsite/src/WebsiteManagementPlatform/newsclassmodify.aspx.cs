@@ -178,7 +178,7 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 			}
 			// The category ID is read again from the "id" query value on postback. A missing or
 			// malformed id throws here, outside the try.
-			System.Guid ClassID = new System.Guid((string)Request["id"]);//取得新闻分类编号。
+			System.Guid ClassID = new System.Guid(Request["id"]);//取得新闻分类编号。
 			//修改新闻分类
 			this.newsClass.Open();
 			Alrolix.Website.News.NewsClassInfo OldParentCI;

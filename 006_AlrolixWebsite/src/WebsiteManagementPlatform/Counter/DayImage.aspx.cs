@@ -157,8 +157,8 @@ namespace Alrolix.Website.WebsiteManagementPlatform.Counter
 				DateTime date = monthCountInfo.FromCountTime.AddDays(i);
 				int h = monthCountInfo.GetDayH(date.Day);
 				int s = monthCountInfo.GetDayS(date.Day);
-				cChart.Data.Add(new ChartPoint(((int)date.Day).ToString(),h));
-				cChart2.Data.Add(new ChartPoint(((int)date.Day).ToString(),s));
+				cChart.Data.Add(new ChartPoint(date.Day.ToString(),h));
+				cChart2.Data.Add(new ChartPoint(date.Day.ToString(),s));
 			}
 
 			// Drops any buffered page output so the stream holds only the image.
@@ -173,7 +173,7 @@ namespace Alrolix.Website.WebsiteManagementPlatform.Counter
 				+ " 到 "
 				+ monthCountInfo.ToCountTime.AddDays(-1).ToShortDateString()
 				+ "  ("
-				+ ((int)monthCountInfo.DayOfMonth).ToString()
+				+ monthCountInfo.DayOfMonth.ToString()
 				+ " 天)，访问量：" + monthCountInfo.GetSumH()
 				+ " 浏览量：" + monthCountInfo.GetSumS()
 				,60)

@@ -149,8 +149,8 @@ namespace Alrolix.Website.WebsiteManagementPlatform.Counter
 			{
 				int h = monthsCountInfo.GetDayH(i);
 				int s = monthsCountInfo.GetDayS(i);
-				cChart.Data.Add(new ChartPoint(((int)i).ToString(),h));
-				cChart2.Data.Add(new ChartPoint(((int)i).ToString(),s));
+				cChart.Data.Add(new ChartPoint(i.ToString(),h));
+				cChart2.Data.Add(new ChartPoint(i.ToString(),s));
 			}
 
 			// Clears buffered output so only the JPEG is written.
