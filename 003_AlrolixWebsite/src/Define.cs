@@ -370,8 +370,7 @@ namespace Alrolix.Website
 		{
 			// Each call returns a new connection that has not been opened. The caller owns it and
 			// must open and close it.
-			SqlConnection conn = new SqlConnection(_ConnectionString);
-			return conn;
+			return new SqlConnection(_ConnectionString);
 		}
 
 		/// <summary>

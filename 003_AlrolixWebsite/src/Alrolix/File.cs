@@ -358,8 +358,7 @@ namespace Files
             }
             // FileShare.Read lets other readers open the same file at the same time, but blocks
             // writers while this stream is open. The caller owns the stream and must close it.
-            System.IO.FileStream fs = new System.IO.FileStream(FileSavePath, FileMode.Open, FileAccess.Read, FileShare.Read, BufferSize);
-            return fs;
+            return new System.IO.FileStream(FileSavePath, FileMode.Open, FileAccess.Read, FileShare.Read, BufferSize);
         }
         /// <summary>
         /// 以写入方式打开指定的文件。
@@ -382,8 +381,7 @@ namespace Files
             }
             // FileMode.Create empties an existing file to zero length before writing.
             // FileShare.None blocks every other open until this stream is closed.
-            System.IO.FileStream fs = new System.IO.FileStream(FileSavePath, FileMode.Create, FileAccess.Write, FileShare.None, BufferSize);
-            return fs;
+            return new System.IO.FileStream(FileSavePath, FileMode.Create, FileAccess.Write, FileShare.None, BufferSize);
         }
 
         /// <summary>

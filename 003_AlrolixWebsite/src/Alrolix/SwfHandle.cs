@@ -127,8 +127,7 @@ namespace Alrolix
         static System.IO.Stream OpenFile(string FileUrl)
         {
             System.Net.WebClient wc = new WebClient();
-            System.IO.Stream stream = wc.OpenRead(FileUrl);
-            return stream;
+            return wc.OpenRead(FileUrl);
         }
         /// <summary>
         /// 获取Flash流的类型

@@ -170,7 +170,7 @@ namespace Alrolix.Website.Counter
             {
                 if (dr.Read())
                 {
-                    SiteCountInfo sci = new SiteCountInfo(
+                    return new SiteCountInfo(
                         CounterId,
                         dr["CounterName"].ToString(),
                         dr["SiteUrl"].ToString(),
@@ -194,7 +194,6 @@ namespace Alrolix.Website.Counter
                         double.Parse(dr["PredictionCount"].ToString()),
                         double.Parse(dr["PredictionPageCount"].ToString())
                         );
-                    return sci;
                 }
                 else
                 {
@@ -224,11 +223,10 @@ namespace Alrolix.Website.Counter
             {
                 if (dr.Read())
                 {
-                    CounterInfo ci = new CounterInfo(
+                    return new CounterInfo(
                         int.Parse(dr["CounterId"].ToString()),
                         dr["CounterName"].ToString(),
                         dr["SiteUrl"].ToString());
-                    return ci;
                 }
             }
             finally
@@ -256,11 +254,10 @@ namespace Alrolix.Website.Counter
             {
                 if (dr.Read())
                 {
-                    CounterInfo ci = new CounterInfo(
+                    return new CounterInfo(
                         int.Parse(dr["CounterId"].ToString()),
                         dr["CounterName"].ToString(),
                         dr["SiteUrl"].ToString());
-                    return ci;
                 }
             }
             finally

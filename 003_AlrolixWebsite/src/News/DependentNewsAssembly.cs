@@ -303,8 +303,7 @@ namespace Alrolix.Website.News
 			{
 				if( target.AllowAdd(i.ID) )
 				{
-					DependentNewsAssembly.DependentNewsInfo di = i;
-					target._dependentNewsInfo.Add(di);
+					target._dependentNewsInfo.Add(i);
 				}
 			}
 			return target;
@@ -322,8 +321,7 @@ namespace Alrolix.Website.News
 			{
 				if( a.AllowAdd(i.ID) )
 				{
-					DependentNewsAssembly.DependentNewsInfo di = i;
-					a._dependentNewsInfo.Add(di);
+					a._dependentNewsInfo.Add(i);
 				}
 			}
 		}

@@ -128,8 +128,7 @@ namespace Alrolix.Website.News
             // A closing bracket is doubled so that the name can be wrapped in [ ] as a quoted
             // identifier without ending it early. For example, "a]b" becomes "a]]b", which is
             // written as [a]]b].
-            FieldName = FieldName.Replace("]", "]]");
-            return FieldName;
+            return FieldName.Replace("]", "]]");
         }
         #endregion
 

@@ -477,8 +477,7 @@ namespace Alrolix.Website.Pages
 		public News.NewsReviewInfo[] SearchReviewByNewsID(Guid NewsID,string SearchKeyword,DateTime BeginTime,DateTime EndTime,int startRecord,int Count,News.NewsReviewSortFieldType OrderField,bool Order)
 		{
 			// Only reviews matching TrinomialType.Yes on the fixed filter are returned.
-			News.NewsReviewInfo[] _newsReview = this.NewsReviewConnection.SearchNewsReviewByNewsID(NewsID,SearchKeyword,BeginTime,EndTime,TrinomialType.Yes,startRecord,Count,OrderField,Order);
-			return _newsReview;
+			return this.NewsReviewConnection.SearchNewsReviewByNewsID(NewsID,SearchKeyword,BeginTime,EndTime,TrinomialType.Yes,startRecord,Count,OrderField,Order);
 		}
 		/// <summary>
 		/// 搜索新闻评论分页。
@@ -496,8 +495,7 @@ namespace Alrolix.Website.Pages
 		/// <returns>新闻对象集合。</returns>
 		public News.NewsReviewInfo[] SearchReviewPageByNewsID(Guid NewsID,string SearchKeyword,DateTime BeginTime,DateTime EndTime,int PageIndex,int PageSize,News.NewsReviewSortFieldType OrderField,bool Order,out int RecordsCount,out int PageCount)
 		{
-			News.NewsReviewInfo[] _newsReview = this.NewsReviewConnection.SearchNewsReviewPageByNewsID(NewsID,SearchKeyword,BeginTime,EndTime,TrinomialType.Yes,PageIndex,PageSize,OrderField,Order,out RecordsCount,out PageCount);
-			return _newsReview;
+			return this.NewsReviewConnection.SearchNewsReviewPageByNewsID(NewsID,SearchKeyword,BeginTime,EndTime,TrinomialType.Yes,PageIndex,PageSize,OrderField,Order,out RecordsCount,out PageCount);
 		}
 		/// <summary>
 		/// 搜索新闻评论。
@@ -515,8 +513,7 @@ namespace Alrolix.Website.Pages
 		{
 			// The trailing true flag is fixed, unlike the per-news search above, which has no such
 			// argument.
-			News.NewsReviewInfo[] _newsReview = this.NewsReviewConnection.SearchNewsReview(NewsClassID,SearchKeyword,BeginTime,EndTime,TrinomialType.Yes,startRecord,Count,true,OrderField,Order);
-			return _newsReview;
+			return this.NewsReviewConnection.SearchNewsReview(NewsClassID,SearchKeyword,BeginTime,EndTime,TrinomialType.Yes,startRecord,Count,true,OrderField,Order);
 
 		}
 		/// <summary>
@@ -535,8 +532,7 @@ namespace Alrolix.Website.Pages
 		/// <returns>新闻对象集合。</returns>
 		public News.NewsReviewInfo[] SearchReviewPage(Guid NewsClassID,string SearchKeyword,DateTime BeginTime,DateTime EndTime,int PageIndex,int PageSize,News.NewsReviewSortFieldType OrderField,bool Order,out int RecordsCount,out int PageCount)
 		{
-			News.NewsReviewInfo[] _newsReview = this.NewsReviewConnection.SearchNewsReviewPage(NewsClassID,SearchKeyword,BeginTime,EndTime,TrinomialType.Yes,PageIndex,PageSize,true,OrderField,Order,out RecordsCount,out PageCount);
-			return _newsReview;
+			return this.NewsReviewConnection.SearchNewsReviewPage(NewsClassID,SearchKeyword,BeginTime,EndTime,TrinomialType.Yes,PageIndex,PageSize,true,OrderField,Order,out RecordsCount,out PageCount);
 		}
 		#endregion
 		#region 显示新闻

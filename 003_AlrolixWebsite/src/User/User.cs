@@ -707,13 +707,12 @@ namespace Alrolix.Website.User
 			{
 				while(DataReader.Read())
 				{
-					GroupInfo Group=new GroupInfo(new Guid(DataReader["ID"].ToString()),
+					return new GroupInfo(new Guid(DataReader["ID"].ToString()),
 						DataReader["GroupName"].ToString(),
 						bool.Parse(DataReader["AllowDelete"].ToString()),
 						DataReader["Declaration"].ToString(),
 						DateTime.Parse(DataReader["CreateTime"].ToString())
 						);
-					return Group;
 				}
 				return null;
 			}

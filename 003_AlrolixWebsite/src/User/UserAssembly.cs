@@ -47,8 +47,7 @@ namespace Alrolix.Website.User {
 		public bool Contains(UserInfo a) {
 			// Matches by ID only, so a different object with the same ID counts as contained; a
 			// null argument throws.
-			UserInfo[] user = this.Users;
-			foreach (UserInfo _user in user) {
+			foreach (UserInfo _user in this.Users) {
 				if (_user.ID==a.ID) {
 					return true;
 				}
@@ -60,8 +59,7 @@ namespace Alrolix.Website.User {
 		/// "Admin" blocks "ADMIN". A null UserName on either side throws.
 		/// </summary>
 		private bool AllowAdd(UserInfo a) {
-			UserInfo[] user = this.Users;
-			foreach(UserInfo _user in user) {
+			foreach(UserInfo _user in this.Users) {
 				if(_user.ID == a.ID || _user.UserName.ToUpper() == a.UserName.ToUpper()) {
 					return false;
 				}

@@ -168,8 +168,7 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 			file.Open();
 			try
 			{
-				Alrolix.Website.Files.FileInfo[] fi=file.GetFileInfoOfClassID(this.LoginUserID,new Guid(CurrentFolder.Value));
-				return fi;
+				return file.GetFileInfoOfClassID(this.LoginUserID,new Guid(CurrentFolder.Value));
 			}
 			catch
 			{
@@ -186,8 +185,7 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 			fileClass.Open();
 			try
 			{
-				Alrolix.Website.Files.FileClassInfo[] fi=fileClass.GetSubFileClassInfo(this.LoginUserID,new Guid(CurrentFolder.Value));
-				return fi;
+				return fileClass.GetSubFileClassInfo(this.LoginUserID,new Guid(CurrentFolder.Value));
 			}
 			catch
 			{

@@ -892,10 +892,8 @@ using System.Web.UI.HtmlControls;
 		public string GetListItemValue()
 		{
 			string ThisSplitChar = this.SplitChar.ToString();
-            string str;
             string[] Text = new string[] {this.ID.ToString(), ThisSplitChar, "text", ThisSplitChar, this.Text, ThisSplitChar, this.FontName, ThisSplitChar, this.FontColor, ThisSplitChar, this.FontEffect.ToString(), ThisSplitChar, this.FontSize.ToString(), ThisSplitChar, this.CharacterWidth.ToString(), ThisSplitChar, this.X.ToString(), ThisSplitChar, this.Y.ToString(), ThisSplitChar, this.Bold.ToString(), ThisSplitChar, this.Italic.ToString(), ThisSplitChar, this.Strikeout.ToString(), ThisSplitChar, this.Underline.ToString(), ThisSplitChar, this.DirectionVertical.ToString()};
-            str = string.Concat(Text);
-			return str;
+			return string.Concat(Text);
 		}
 		#endregion
 
@@ -1009,11 +1007,9 @@ using System.Web.UI.HtmlControls;
 		/// <returns></returns>
 		public string GetListItemValue()
 		{
-			string str;
 			string ThisSplitChar = this.SplitChar.ToString();
             string[] Text = new string[] {this.ID.ToString(), ThisSplitChar, "picture", ThisSplitChar, this.PictureID.ToString(), ThisSplitChar, this.X.ToString(), ThisSplitChar, this.Y.ToString(), ThisSplitChar, this.Width.ToString(), ThisSplitChar, this.Height.ToString()};
-			str = string.Concat(Text);
-			return str;
+			return string.Concat(Text);
 		}
 		#endregion
 			

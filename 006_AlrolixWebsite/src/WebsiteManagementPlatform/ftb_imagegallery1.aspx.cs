@@ -363,8 +363,7 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 			file.Open();
 			try
 			{
-				Alrolix.Website.Files.FileInfo[] fileInfos=file.GetFileInfoOfClassID(this.LoginUserID,new Guid(this.CurrentFolder.Value));
-				return fileInfos;
+				return file.GetFileInfoOfClassID(this.LoginUserID,new Guid(this.CurrentFolder.Value));
 			}
 			catch
 			{
@@ -417,8 +416,7 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 			fileClass.Open();
 			try
 			{
-				Alrolix.Website.Files.FileClassInfo[] fileClassInfos=fileClass.GetSubFileClassInfo(this.LoginUserID,new Guid(this.CurrentFolder.Value));
-				return fileClassInfos;
+				return fileClass.GetSubFileClassInfo(this.LoginUserID,new Guid(this.CurrentFolder.Value));
 			}
 			catch
 			{
