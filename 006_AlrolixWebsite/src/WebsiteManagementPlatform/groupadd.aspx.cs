@@ -81,7 +81,7 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 			{
 				if(LogConnection.GetSaveConfig("UserGroup_Create"))
 				{
-					LogConnection.AddLog(LoginUserInfo.ID,LoginUserInfo.UserName,0,"创建用户组：组名称="+editGroupName.Text.Trim());
+					LogConnection.AddLog(LoginUserInfo.ID,LoginUserInfo.UserName,Alrolix.Website.Log.LogType.Normal,"创建用户组：组名称="+editGroupName.Text.Trim());
 				}
 
 				UserConnection.CreateGroup(editGroupName.Text,editDeclaration.Text);

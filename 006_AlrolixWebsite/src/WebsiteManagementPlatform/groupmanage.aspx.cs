@@ -148,7 +148,7 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 			{
 				if(LogConnection.GetSaveConfig("UserGroup_Delete"))
 				{
-					LogConnection.AddLog(LoginUserInfo.ID,LoginUserInfo.UserName,0,"删除用户组：ID="+id.ToString()+"；组名称="+e.Item.Cells[1].Text);
+					LogConnection.AddLog(LoginUserInfo.ID,LoginUserInfo.UserName,Alrolix.Website.Log.LogType.Normal,"删除用户组：ID="+id.ToString()+"；组名称="+e.Item.Cells[1].Text);
 				}
 				UserConnection.DeleteGroup(id);
 			}

@@ -125,7 +125,7 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 			{
 				if(LogConnection.GetSaveConfig("UserGroup_Modify"))
 				{
-					LogConnection.AddLog(LoginUserInfo.ID,LoginUserInfo.UserName,0,"更改用户组：ID="+Request.QueryString["id"]+"；组名称="+editGroupName.Text.Trim());
+					LogConnection.AddLog(LoginUserInfo.ID,LoginUserInfo.UserName,Alrolix.Website.Log.LogType.Normal,"更改用户组：ID="+Request.QueryString["id"]+"；组名称="+editGroupName.Text.Trim());
 				}
 
 				UserConnection.ModifyGroup(new Guid(Request.QueryString["id"]),editGroupName.Text,editDeclaration.Text);
