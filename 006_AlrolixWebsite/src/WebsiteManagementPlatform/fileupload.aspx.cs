@@ -154,9 +154,9 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 
 			string CheckFileEx;
 			CheckFileEx = ExtensionName.ToLower().Trim(new char[]{'.'});
-			foreach( string _Referer in AcceptedUploadFileTypes )
+			foreach( string _FileType in AcceptedUploadFileTypes )
 			{
-				if( CheckFileEx == _Referer.ToLower() )
+				if( CheckFileEx == _FileType.ToLower() )
 				{
 					return true;
 				}

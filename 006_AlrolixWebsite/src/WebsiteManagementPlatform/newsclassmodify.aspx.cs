@@ -68,18 +68,18 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 			// view state.
 			if(this.IsPostBack == false)
 			{
-				string UID = Request["id"];
+				string ClassIDText = Request["id"];
 				// Only a missing id is caught here. An empty or malformed value fails the Guid
 				// parse below and shows the format message.
-				if(UID == null)
+				if(ClassIDText == null)
 				{
 					Alrolix.Website.MessageBox.Show("没有指定新闻分类，应该指定参数“id”。","","",Alrolix.Website.MessageBox.MessageBoxButtons.OK,Alrolix.Website.MessageBox.MessageBoxIcon.Warning);
 					return;
 				}
-				Guid UserGuid;
+				Guid ClassGuid;
 				try
 				{
-					UserGuid = new Guid(UID);
+					ClassGuid = new Guid(ClassIDText);
 				}
 				catch
 				{
@@ -90,7 +90,7 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 				this.Connection.Open();
 				try
 				{
-					this.CurrentNewsClassNode = newsClass.GetNewsClass(UserGuid);//获取新闻分类信息。
+					this.CurrentNewsClassNode = newsClass.GetNewsClass(ClassGuid);//获取新闻分类信息。
 					// 取父级分类。
 					if(this.CurrentNewsClassNode != null && this.CurrentNewsClassNode.ParentNewsClassID != Alrolix.Website.News.NewsClass.RootID)
 					{
@@ -112,7 +112,7 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 
 				if(this.CurrentNewsClassNode == null)
 				{
-					Alrolix.Website.MessageBox.Show("没有找到指定的分类信息，编号=“" + UserGuid.ToString() + "”","","",Alrolix.Website.MessageBox.MessageBoxButtons.OK,Alrolix.Website.MessageBox.MessageBoxIcon.Warning);
+					Alrolix.Website.MessageBox.Show("没有找到指定的分类信息，编号=“" + ClassGuid.ToString() + "”","","",Alrolix.Website.MessageBox.MessageBoxButtons.OK,Alrolix.Website.MessageBox.MessageBoxIcon.Warning);
 					return;
 				}
 				// 给输入对象赋值。

@@ -155,10 +155,10 @@ namespace Alrolix.Website.WebsiteManagementPlatform.Counter
             for (int i = 0; i < 12; i++)
             {
                 DateTime t = this.yearCountInfo.FromCountTime.AddMonths(i);
-                int vHourH = yearCountInfo.GetMonthH(t.Month);
-                int vHourS = yearCountInfo.GetMonthS(t.Month);
-                h.Data.Add(new ChartPoint(t.Month.ToString(), vHourH));
-                s.Data.Add(new ChartPoint(t.Month.ToString(), vHourS));
+                int vMonthH = yearCountInfo.GetMonthH(t.Month);
+                int vMonthS = yearCountInfo.GetMonthS(t.Month);
+                h.Data.Add(new ChartPoint(t.Month.ToString(), vMonthH));
+                s.Data.Add(new ChartPoint(t.Month.ToString(), vMonthS));
             }
             this.Response.Clear();
             // The end label is ToCountTime minus one month, so ToCountTime is treated as just past

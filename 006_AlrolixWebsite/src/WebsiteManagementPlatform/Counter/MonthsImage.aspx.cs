@@ -149,10 +149,10 @@ namespace Alrolix.Website.WebsiteManagementPlatform.Counter
             // FromCountTime.
             for (int i = 1; i <= 12; i++)
             {
-                int vHourH = yearsCountInfo.GetMonthH(i);
-                int vHourS = yearsCountInfo.GetMonthS(i);
-                h.Data.Add(new ChartPoint(i.ToString(), vHourH));
-                s.Data.Add(new ChartPoint(i.ToString(), vHourS));
+                int vMonthH = yearsCountInfo.GetMonthH(i);
+                int vMonthS = yearsCountInfo.GetMonthS(i);
+                h.Data.Add(new ChartPoint(i.ToString(), vMonthH));
+                s.Data.Add(new ChartPoint(i.ToString(), vMonthS));
             }
             // Cleared so no buffered output precedes the image bytes.
             this.Response.Clear();
