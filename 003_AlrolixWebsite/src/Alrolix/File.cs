@@ -700,15 +700,15 @@ namespace Files
             // The length and time come from the file on disk, so SaveFile must already exist
             // there. A missing file makes the Length read throw inside the try, which then runs
             // the cleanup below.
-            System.IO.FileInfo filioinfo = new System.IO.FileInfo(SaveFile);
+            System.IO.FileInfo savedFile = new System.IO.FileInfo(SaveFile);
             try
             {
-                command.CommandText = "INSERT INTO [TWMP_UploadFile] ([ID], [ClassID], [OwnerID], [Name], [Extension], [SavePath], [Length], [CreateTime]) VALUES ( '" + ID.ToString() + "', '" + ClassID.ToString() + "', '" + OwnerID.ToString() + "', @Name, @Extension, @SavePath, " + filioinfo.Length.ToString() + ", '" + filioinfo.LastWriteTime.ToString() + "')";
+                command.CommandText = "INSERT INTO [TWMP_UploadFile] ([ID], [ClassID], [OwnerID], [Name], [Extension], [SavePath], [Length], [CreateTime]) VALUES ( '" + ID.ToString() + "', '" + ClassID.ToString() + "', '" + OwnerID.ToString() + "', @Name, @Extension, @SavePath, " + savedFile.Length.ToString() + ", '" + savedFile.LastWriteTime.ToString() + "')";
                 command.Parameters.AddWithValue("@Name", Name);
                 command.Parameters.AddWithValue("@Extension", Extension);
                 // Only the bare file name is stored, without the directory. Later reads rebuild
                 // the full path from the save directory, so the file must be in that directory.
-                command.Parameters.AddWithValue("@SavePath", filioinfo.Name);
+                command.Parameters.AddWithValue("@SavePath", savedFile.Name);
                 command.ExecuteNonQuery();
             }
             catch
@@ -718,9 +718,9 @@ namespace Files
                 // original exception.
                 try
                 {
-                    if (filioinfo.Exists)
+                    if (savedFile.Exists)
                     {
-                        filioinfo.Delete();
+                        savedFile.Delete();
                     }
                 }
                 catch
@@ -754,11 +754,11 @@ namespace Files
             {
                 //开始存储文件
                 byte[] btr = new Byte[OutPutStream.Length > BufferSize ? BufferSize : OutPutStream.Length];
-                int nStart = OutPutStream.Read(btr, 0, btr.Length);
-                while (nStart > 0)
+                int nRead = OutPutStream.Read(btr, 0, btr.Length);
+                while (nRead > 0)
                 {
-                    FileStream.Write(btr, 0, nStart);
-                    nStart = OutPutStream.Read(btr, 0, btr.Length);
+                    FileStream.Write(btr, 0, nRead);
+                    nRead = OutPutStream.Read(btr, 0, btr.Length);
                 }
             }
             catch

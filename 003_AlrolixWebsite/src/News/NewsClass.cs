@@ -1022,9 +1022,9 @@ namespace Alrolix.Website.News
 				else
 				{
 					//注意，这里不含自己。
-					ArrayList lparentids=new ArrayList();
+					ArrayList parentRows=new ArrayList();
 					//上级节点ID
-					Guid noded=parentNewsClassID;
+					Guid nodeID=parentNewsClassID;
 					bool isok=true;
 					// This walks up through the table rows until a parent is not found. Nodes
 					// above the queried subtree are not in the table, so they add no characters.
@@ -1033,18 +1033,18 @@ namespace Alrolix.Website.News
 						isok=false;
 						foreach(DataRow dr1 in dt1.Rows)
 						{
-							if(new Guid(dr1["ID"].ToString())==noded)
+							if(new Guid(dr1["ID"].ToString())==nodeID)
 							{
 								// Each found ancestor is inserted at the front, so the list runs
 								// from the outermost ancestor to the direct parent.
-								lparentids.Insert(0,dr1);
-								noded=new Guid(dr1["ParentNewsClassID"].ToString());
+								parentRows.Insert(0,dr1);
+								nodeID=new Guid(dr1["ParentNewsClassID"].ToString());
 								isok=true;
 								break;
 							}
 						}
 					}
-					foreach(DataRow dr1 in lparentids)
+					foreach(DataRow dr1 in parentRows)
 					{
 						if(bool.Parse(dr1["HasNextNode"].ToString())) linetype+="|"; else linetype+=" ";
 					}
