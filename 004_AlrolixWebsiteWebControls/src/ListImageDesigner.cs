@@ -220,20 +220,20 @@ namespace Alrolix.Website.WebControls
             td2.HorizontalAlign = HorizontalAlign.Center;
             td2.VerticalAlign = VerticalAlign.Middle;
             tr3.Cells.Add(td2);
-            System.Web.UI.WebControls.Image imageIndex = new System.Web.UI.WebControls.Image();
+            System.Web.UI.WebControls.Image image = new System.Web.UI.WebControls.Image();
             // Resolve Width
             if (listFile.ImageWidth != System.Web.UI.WebControls.Unit.Empty)
-                imageIndex.Width = listFile.ImageWidth;
+                image.Width = listFile.ImageWidth;
             // Resolve Height
             if (listFile.ImageHeight != System.Web.UI.WebControls.Unit.Empty)
-                imageIndex.Height = listFile.ImageHeight;
-            imageIndex.BorderColor = listFile.ImageBorderColor;
-            imageIndex.BorderWidth = listFile.ImageBorderWidth;
-            imageIndex.BorderStyle = listFile.ImageBorderStyle;
+                image.Height = listFile.ImageHeight;
+            image.BorderColor = listFile.ImageBorderColor;
+            image.BorderWidth = listFile.ImageBorderWidth;
+            image.BorderStyle = listFile.ImageBorderStyle;
             // The preview always shows NoImageURL, since no real subject picture is available at
             // design time; the alternate text comes from the sample item.
-            imageIndex.ImageUrl = listFile.NoImageURL;
-            imageIndex.AlternateText = newsInfo.SubjectImageInstruction;
+            image.ImageUrl = listFile.NoImageURL;
+            image.AlternateText = newsInfo.SubjectImageInstruction;
 
 
             // Trim() is called on ImageLinkTemplateText, so that property must not be null.
@@ -248,11 +248,11 @@ namespace Alrolix.Website.WebControls
                 td2.Controls.Add(imageLink);
 
                 // The image goes inside the link so that the whole picture can be clicked.
-                imageLink.Controls.Add(imageIndex);
+                imageLink.Controls.Add(image);
             }
             else
             {
-                td2.Controls.Add(imageIndex);
+                td2.Controls.Add(image);
             }
 
             if (listFile.BorderImageRightURL != "")

@@ -909,9 +909,9 @@ namespace Alrolix.Website.WebControls
 			switch(this.PageType)
 			{
 				case PageType.List:
-					Alrolix.Website.Pages.List PageInfo = (Alrolix.Website.Pages.List)this.Page;
-					this.NewsInfoList = ((Alrolix.Website.Pages.Page)PageInfo).SearchNewsPage(
-						PageInfo.NewsClassInfo.ID,this.SearchKeyword,this.BeginCreateTime,this.EndCreateTime,
+					Alrolix.Website.Pages.List listPage = (Alrolix.Website.Pages.List)this.Page;
+					this.NewsInfoList = ((Alrolix.Website.Pages.Page)listPage).SearchNewsPage(
+						listPage.NewsClassInfo.ID,this.SearchKeyword,this.BeginCreateTime,this.EndCreateTime,
 						this.BeginEventTime,this.EndEventTime,this.IsTopNews,this.IsSubjectImage,0,int.MaxValue,0,int.MaxValue,
 						this.PageIndex,this.PageSize,this.OrderField,this.Order,out iTotalRecords,out iIgnored);
 					break;

@@ -216,13 +216,13 @@ namespace Alrolix.Website.WebControls
 				htmlTable.ApplyStyle(listFile.ControlStyle);
 				htmlTable.CopyBaseAttributes(listFile);
 				TableRow htmlRow = null;
-				int maxCell = 0;
-				// Cells are placed row by row, with MaxCell cells per row. maxCell holds the
+				int cell = 0;
+				// Cells are placed row by row, with MaxCell cells per row. cell holds the
 				// position within the current row and goes back to 0 when a row fills, which
 				// starts a new TableRow on the next pass. For example, PageSize 5 and MaxCell 2
 				// give rows of 2, 2 and 1 cells.
 				for(int i = 0; i < listFile.PageSize; i++) {
-					if(maxCell == 0) {
+					if(cell == 0) {
 						htmlRow = new TableRow();
 						htmlTable.Rows.Add(htmlRow);
 					}
@@ -231,15 +231,15 @@ namespace Alrolix.Website.WebControls
 					htmlCell.Controls.Add(
 						this.GetImageHtml(ResolverNewsInfo.newsInfoList));
 					this.ResolverInfo.NextOrderNumber();
-					maxCell++;
-					if(maxCell >= listFile.MaxCell) {
-						maxCell = 0;
+					cell++;
+					if(cell >= listFile.MaxCell) {
+						cell = 0;
 					}
 				}
 				// The last row is padded with empty cells so it has as many columns as the full
 				// rows. In the example above, one empty cell is added.
-				if(maxCell > 0 && maxCell < this.listFile.MaxCell) {
-					for(; maxCell < this.listFile.MaxCell; maxCell++) {
+				if(cell > 0 && cell < this.listFile.MaxCell) {
+					for(; cell < this.listFile.MaxCell; cell++) {
 						TableCell htmlCell = new TableCell();
 						htmlRow.Cells.Add(htmlCell);
 					}

@@ -447,9 +447,9 @@ namespace Alrolix.Website.WebControls
 				} else {
 					// With several columns, each item gets its own cell, wrapped in both Prefix
 					// and Suffix, and Separator is not used. htmlCellCount is the position in the
-					// current row. maxCell counts completed rows.
+					// current row. row counts completed rows.
 					TableRow htmlRow = null;
-					int maxCell = 0;
+					int row = 0;
 					int htmlCellCount = 0;
 					for(int i = 0; i < ary.Length; i++) {
 						if(htmlCellCount == 0) {
@@ -464,7 +464,7 @@ namespace Alrolix.Website.WebControls
 							this.Prefix,
 							this.ResolverInfo.ResolveNewsInfo(
 								ary[i],
-								maxCell % 2 == 1 && null != this.AlternatingTemplateText && "" != this.AlternatingTemplateText ?
+								row % 2 == 1 && null != this.AlternatingTemplateText && "" != this.AlternatingTemplateText ?
 								    this.AlternatingTemplateText :
 								    this.TemplateText),
 							this.Suffix);
@@ -473,7 +473,7 @@ namespace Alrolix.Website.WebControls
 						// When a row fills, the row counter goes up and the next item starts a new
 						// TableRow.
 						if(htmlCellCount >= this.MaxCell) {
-							maxCell++;
+							row++;
 							htmlCellCount = 0;
 						}
 					}

@@ -519,38 +519,38 @@ namespace Alrolix.Website.WebControls
                     TableCell tc = new TableCell();
                     ctrl.Rows.Add(tr);
                     tr.Cells.Add(tc);
-                    string llngText = "";
+                    string text = "";
                     if (this.NewsInfoList != null && this.NewsInfoList.Length > 0)
                     {
 
-                        llngText = this.Prefix;
-                        bool completeflag = true;
+                        text = this.Prefix;
+                        bool isFirst = true;
                         for (int i = 0; i < this.NewsInfoList.Length; i++)
                         {
                             NewsInfo info = this.NewsInfoList[i];
-                            if (completeflag)
+                            if (isFirst)
                             {
-                                llngText += ResolverInfo.ResolveNewsInfo(info, ((i % 2) == 1 && this.AlternatingTemplateText != "") ? this.AlternatingTemplateText : this.TemplateText);
-                                completeflag = false;
+                                text += ResolverInfo.ResolveNewsInfo(info, ((i % 2) == 1 && this.AlternatingTemplateText != "") ? this.AlternatingTemplateText : this.TemplateText);
+                                isFirst = false;
                             }
                             else
                             {
-                                llngText += this.Separator + ResolverInfo.ResolveNewsInfo(info, ((i % 2) == 1 && this.AlternatingTemplateText != "") ? this.AlternatingTemplateText : this.TemplateText);
+                                text += this.Separator + ResolverInfo.ResolveNewsInfo(info, ((i % 2) == 1 && this.AlternatingTemplateText != "") ? this.AlternatingTemplateText : this.TemplateText);
                             }
                             ResolverInfo.NextOrderNumber();
                         }
-                        llngText += this.Suffix;
+                        text += this.Suffix;
                     }
-                    tc.Text = llngText;
+                    tc.Text = text;
                 }else
                 {
                     TableRow tr = null;
+                    int row = 0;
                     int cell = 0;
-                    int rowCell = 0;
                     //按行列布局
                     for (int i = 0; i < this.NewsInfoList.Length; i++)
                     {
-                        if (rowCell == 0)
+                        if (cell == 0)
                         {
                             tr = new TableRow();
                             ctrl.Rows.Add(tr);
@@ -558,20 +558,20 @@ namespace Alrolix.Website.WebControls
                         TableCell tc = new TableCell();
                         tr.Cells.Add(tc);
                         tc.VerticalAlign=VerticalAlign.Top;
-                        tc.Text = this.Prefix + ResolverInfo.ResolveNewsInfo(this.NewsInfoList[i], ((cell % 2) == 1 && this.AlternatingTemplateText != "") ? this.AlternatingTemplateText : this.TemplateText) + this.Suffix;
+                        tc.Text = this.Prefix + ResolverInfo.ResolveNewsInfo(this.NewsInfoList[i], ((row % 2) == 1 && this.AlternatingTemplateText != "") ? this.AlternatingTemplateText : this.TemplateText) + this.Suffix;
                         ResolverInfo.NextOrderNumber();
-                        rowCell ++;
-                        if (rowCell >= MaxCell)
+                        cell ++;
+                        if (cell >= MaxCell)
                         {
-                            cell++;
-                            rowCell = 0;
+                            row++;
+                            cell = 0;
                         }
                     }
 
                     //补足空格
-                    if (rowCell > 0 && rowCell < MaxCell)
+                    if (cell > 0 && cell < MaxCell)
                     {
-                        for (; rowCell < MaxCell; rowCell++)
+                        for (; cell < MaxCell; cell++)
                         {
                             TableCell tc = new TableCell();
                             tr.Cells.Add(tc);

@@ -50,58 +50,58 @@ namespace Alrolix.Website.WebControls
                     TableCell tc = new TableCell();
                     ctrl.Rows.Add(tr);
                     tr.Cells.Add(tc);
-                    string llngText = "";
+                    string text = "";
                     if (listNews.PageSize > 0)
                     {
 
-                        llngText = listNews.Prefix;
-                        bool completeflag = true;
+                        text = listNews.Prefix;
+                        bool isFirst = true;
                         for (int i = 0; i < listNews.PageSize; i++)
                         {
-                            if (completeflag)
+                            if (isFirst)
                             {
-                                llngText += ResolverInfo.ResolveNewsInfo(Alrolix.Website.WebControls.Designer.ResolverNewsInfo.newsInfoList, ((i%2) == 1 && listNews.AlternatingTemplateText != "") ? listNews.AlternatingTemplateText : listNews.TemplateText);
-                                completeflag = false;
+                                text += ResolverInfo.ResolveNewsInfo(Alrolix.Website.WebControls.Designer.ResolverNewsInfo.newsInfoList, ((i%2) == 1 && listNews.AlternatingTemplateText != "") ? listNews.AlternatingTemplateText : listNews.TemplateText);
+                                isFirst = false;
                             }
                             else
                             {
-                                llngText += listNews.Separator + ResolverInfo.ResolveNewsInfo(Alrolix.Website.WebControls.Designer.ResolverNewsInfo.newsInfoList, ((i % 2) == 1 && listNews.AlternatingTemplateText != "") ? listNews.AlternatingTemplateText : listNews.TemplateText);
+                                text += listNews.Separator + ResolverInfo.ResolveNewsInfo(Alrolix.Website.WebControls.Designer.ResolverNewsInfo.newsInfoList, ((i % 2) == 1 && listNews.AlternatingTemplateText != "") ? listNews.AlternatingTemplateText : listNews.TemplateText);
                             }
                             ResolverInfo.NextOrderNumber();
                         }
-                        llngText += listNews.Suffix;
+                        text += listNews.Suffix;
                     }
-                    tc.Text = llngText;
+                    tc.Text = text;
                 }
                 else
                 {
                     TableRow tr = null;
+                    int row = 0;
                     int cell = 0;
-                    int rowCell = 0;
                     //按行列布局
                     for (int i = 0; i < listNews.PageSize; i++)
                     {
-                        if (rowCell == 0)
+                        if (cell == 0)
                         {
                             tr = new TableRow();
                             ctrl.Rows.Add(tr);
                         }
                         TableCell tc = new TableCell();
                         tr.Cells.Add(tc);
-                        tc.Text = listNews.Prefix + ResolverInfo.ResolveNewsInfo(Alrolix.Website.WebControls.Designer.ResolverNewsInfo.newsInfoList, ((cell % 2) == 1 && listNews.AlternatingTemplateText != "") ? listNews.AlternatingTemplateText : listNews.TemplateText) + listNews.Suffix;
+                        tc.Text = listNews.Prefix + ResolverInfo.ResolveNewsInfo(Alrolix.Website.WebControls.Designer.ResolverNewsInfo.newsInfoList, ((row % 2) == 1 && listNews.AlternatingTemplateText != "") ? listNews.AlternatingTemplateText : listNews.TemplateText) + listNews.Suffix;
                         ResolverInfo.NextOrderNumber();
-                        rowCell ++;
-                        if (rowCell >= listNews.MaxCell)
+                        cell ++;
+                        if (cell >= listNews.MaxCell)
                         {
-                            cell++;
-                            rowCell = 0;
+                            row++;
+                            cell = 0;
                         }
                     }
 
                     //补足空格
-                    if (rowCell > 0 && rowCell < listNews.MaxCell)
+                    if (cell > 0 && cell < listNews.MaxCell)
                     {
-                        for (; rowCell < listNews.MaxCell; rowCell++)
+                        for (; cell < listNews.MaxCell; cell++)
                         {
                             TableCell tc = new TableCell();
                             tr.Cells.Add(tc);

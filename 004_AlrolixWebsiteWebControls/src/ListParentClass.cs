@@ -291,9 +291,9 @@ namespace Alrolix.Website.WebControls
                 // The markup is built in a fresh Table that copies this control's style and
                 // attributes, and only that table is rendered. The control's own rows are never
                 // written.
-                Table p = new Table();
-                p.ApplyStyle(this.ControlStyle);
-                p.CopyBaseAttributes(this);
+                Table table = new Table();
+                table.ApplyStyle(this.ControlStyle);
+                table.CopyBaseAttributes(this);
                 // With a single column, all entries share one cell. Prefix and Suffix wrap the
                 // whole list once, and Separator goes only between entries.
                 if (this.MaxCell == 1)
@@ -307,19 +307,19 @@ namespace Alrolix.Website.WebControls
                     if (nsList != null && nsList.Length > 0)
                     {
                         t = Prefix;
-                        bool tb = true;
+                        bool isFirst = true;
                         for (int k = 0; k < nsList.Length; k++)
                         {
                             Alrolix.Website.News.NewsClassInfo item = nsList[k];
                             // The first entry gets no Separator in front of it. Every later entry
                             // is preceded by one, so n entries get n-1 separators.
-                            if (tb)
+                            if (isFirst)
                             {
                                 // The alternating template is chosen by entry index, so entries 1,
                                 // 3, 5... use it, but only when it is non-empty. Otherwise
                                 // TemplateText is used.
                                 t += ResolverInfo.ResolveNewsClassInfo(item, k % 2 == 1 && AlternatingTemplateText != "" ? AlternatingTemplateText : TemplateText);
-                                tb = false;
+                                isFirst = false;
                             }
                             else
                                 t += Separator + ResolverInfo.ResolveNewsClassInfo(item, k % 2 == 1 && AlternatingTemplateText != "" ? AlternatingTemplateText : TemplateText);
@@ -330,52 +330,52 @@ namespace Alrolix.Website.WebControls
                         t += Suffix;
                     }
                     c.Text = t;
-                    p.Rows.Add(r);
+                    table.Rows.Add(r);
                 }
                 else
                 {
                     // In grid mode each entry gets its own cell, wrapped in Prefix and Suffix.
                     // Separator is not used here.
                     TableRow r = null;
-                    int tj1 = 0;
-                    int tj2 = 0;
-                    for (int tj3 = 0; tj3 < nsList.Length; tj3++)
+                    int row = 0;
+                    int cell = 0;
+                    for (int i = 0; i < nsList.Length; i++)
                     {
                         // A new row starts whenever the column counter wraps to 0.
-                        if (tj2 == 0)
+                        if (cell == 0)
                         {
                             r = new TableRow();
-                            p.Rows.Add(r);
+                            table.Rows.Add(r);
                         }
                         TableCell c = new TableCell();
                         r.Cells.Add(c);
                         c.Wrap = CellWrap;
                         c.VerticalAlign = VerticalAlign.Top;
-                        // The alternating template is chosen by row index tj1, not entry index, so
+                        // The alternating template is chosen by the row index, not the entry index, so
                         // every cell in a row shares the same template.
-                        c.Text = this.Prefix + ResolverInfo.ResolveNewsClassInfo(nsList[tj3], tj1 % 2 == 1 && AlternatingTemplateText != "" ? AlternatingTemplateText : TemplateText) + this.Suffix;
+                        c.Text = this.Prefix + ResolverInfo.ResolveNewsClassInfo(nsList[i], row % 2 == 1 && AlternatingTemplateText != "" ? AlternatingTemplateText : TemplateText) + this.Suffix;
                         this.ResolverInfo.NextOrderNumber();
-                        tj2++;
+                        cell++;
                         // For example, 7 entries with MaxCell 3 give rows of 3, 3 and 1 cells, and
-                        // tj1 runs 0, 1, 2.
-                        if (tj2 >= this.MaxCell)
+                        // row runs 0, 1, 2.
+                        if (cell >= this.MaxCell)
                         {
-                            tj1++;
-                            tj2 = 0;
+                            row++;
+                            cell = 0;
                         }
                     }
                     // Pads the last partial row with empty cells so all rows have MaxCell cells.
                     // In the 7-entry, 3-column example, 2 empty cells are added.
-                    if (tj2 > 0 && tj2 < MaxCell)
+                    if (cell > 0 && cell < MaxCell)
                     {
-                        for (; tj2 < MaxCell; tj2++)
+                        for (; cell < MaxCell; cell++)
                         {
                             TableCell c = new TableCell();
                             r.Cells.Add(c);
                         }
                     }
                 }
-                p.RenderControl(output);
+                table.RenderControl(output);
                 //------------------------------------------------
             }
             else
@@ -426,9 +426,9 @@ namespace Alrolix.Website.WebControls
                 this.ResolverInfo.DescOrderNumber = Count;
                 System.IO.StringWriter output = new System.IO.StringWriter();
                 System.Web.UI.HtmlTextWriter writer = new HtmlTextWriter(output);
-                Table p = new Table();
-                p.ApplyStyle(this.listClass.ControlStyle);
-                p.CopyBaseAttributes(this.listClass);
+                Table table = new Table();
+                table.ApplyStyle(this.listClass.ControlStyle);
+                table.CopyBaseAttributes(this.listClass);
                 // Mirrors the layout in Render, using the same sample record for every entry.
                 // Unlike Render, grid cells here get no top vertical alignment.
                 if (this.listClass.MaxCell == 1)
@@ -441,15 +441,15 @@ namespace Alrolix.Website.WebControls
                     if (this.Count > 0)
                     {
                         t = this.listClass.Prefix;
-                        bool tb = true;
+                        bool isFirst = true;
                         for (int k = 0; k < this.Count; k++)
                         {
-                            if (tb)
+                            if (isFirst)
                             {
                                 // The alternating template is chosen by entry index, the same way
                                 // as the single-cell branch of Render.
                                 t += ResolverInfo.ResolveNewsClassInfo(Designer.ResolverNewsClassInfo.newsClassInfoList, k % 2 == 1 && listClass.AlternatingTemplateText != "" ? listClass.AlternatingTemplateText : listClass.TemplateText);
-                                tb = false;
+                                isFirst = false;
                             }
                             else
                                 t += this.listClass.Separator + this.ResolverInfo.ResolveNewsClassInfo(Designer.ResolverNewsClassInfo.newsClassInfoList, k % 2 == 1 && listClass.AlternatingTemplateText != "" ? listClass.AlternatingTemplateText : listClass.TemplateText);
@@ -458,45 +458,45 @@ namespace Alrolix.Website.WebControls
                         t += this.listClass.Suffix;
                     }
                     c.Text = t;
-                    p.Rows.Add(r);
+                    table.Rows.Add(r);
                 }
                 else
                 {
                     TableRow r = null;
-                    int tj1 = 0;
-                    int tj2 = 0;
-                    for (int tj3 = 0; tj3 < this.Count; tj3++)
+                    int row = 0;
+                    int cell = 0;
+                    for (int i = 0; i < this.Count; i++)
                     {
-                        if (tj2 == 0)
+                        if (cell == 0)
                         {
                             r = new TableRow();
-                            p.Rows.Add(r);
+                            table.Rows.Add(r);
                         }
                         TableCell c = new TableCell();
                         r.Cells.Add(c);
                         c.Wrap = this.listClass.CellWrap;
                         // The alternating template is chosen by row index, matching Render's grid
                         // mode.
-                        c.Text = this.listClass.Prefix + this.ResolverInfo.ResolveNewsClassInfo(Designer.ResolverNewsClassInfo.newsClassInfoList, tj1 % 2 == 1 && listClass.AlternatingTemplateText != "" ? listClass.AlternatingTemplateText : listClass.TemplateText) + this.listClass.Suffix;
+                        c.Text = this.listClass.Prefix + this.ResolverInfo.ResolveNewsClassInfo(Designer.ResolverNewsClassInfo.newsClassInfoList, row % 2 == 1 && listClass.AlternatingTemplateText != "" ? listClass.AlternatingTemplateText : listClass.TemplateText) + this.listClass.Suffix;
                         this.ResolverInfo.NextOrderNumber();
-                        tj2++;
-                        if (tj2 >= this.listClass.MaxCell)
+                        cell++;
+                        if (cell >= this.listClass.MaxCell)
                         {
-                            tj1++;
-                            tj2 = 0;
+                            row++;
+                            cell = 0;
                         }
                     }
                     // Pads the last partial row, for the same reason as in Render.
-                    if (tj2 > 0 && tj2 < this.listClass.MaxCell)
+                    if (cell > 0 && cell < this.listClass.MaxCell)
                     {
-                        for (; tj2 < listClass.MaxCell; tj2++)
+                        for (; cell < listClass.MaxCell; cell++)
                         {
                             TableCell c = new TableCell();
                             r.Cells.Add(c);
                         }
                     }
                 }
-                p.RenderControl(writer);
+                table.RenderControl(writer);
                 //------------------------------------------------
                 return output.ToString();
             }

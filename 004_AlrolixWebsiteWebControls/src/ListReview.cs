@@ -444,9 +444,9 @@ namespace Alrolix.Website.WebControls
             {
                 //------------------------------------------------
                 ResolverInfo.DescOrderNumber = nsList.Length;
-                Table p = new Table();
-                p.ApplyStyle(this.ControlStyle);
-                p.CopyBaseAttributes(this);
+                Table table = new Table();
+                table.ApplyStyle(this.ControlStyle);
+                table.CopyBaseAttributes(this);
                 // In single-cell mode, Prefix and Suffix wrap the whole list once and Separator
                 // goes between entries. Unlike ListParentClass, no Wrap setting is applied to
                 // cells.
@@ -459,18 +459,18 @@ namespace Alrolix.Website.WebControls
                     if (nsList != null && nsList.Length > 0)
                     {
                         t = Prefix;
-                        bool tb = true;
+                        bool isFirst = true;
                         for (int k = 0; k < nsList.Length; k++)
                         {
                             Alrolix.Website.News.NewsReviewInfo item = nsList[k];
                             // Separator is placed before every entry except the first, so n
                             // reviews get n-1 separators.
-                            if (tb)
+                            if (isFirst)
                             {
                                 // Entries at odd index use the alternating template, but only when
                                 // it is non-empty.
                                 t += ResolverInfo.ResolveNewsReviewInfo(item, k % 2 == 1 && AlternatingTemplateText != "" ? AlternatingTemplateText : TemplateText);
-                                tb = false;
+                                isFirst = false;
                             }
                             else
                                 t += Separator + ResolverInfo.ResolveNewsReviewInfo(item, k % 2 == 1 && AlternatingTemplateText != "" ? AlternatingTemplateText : TemplateText);
@@ -481,49 +481,49 @@ namespace Alrolix.Website.WebControls
                         t += Suffix;
                     }
                     c.Text = t;
-                    p.Rows.Add(r);
+                    table.Rows.Add(r);
                 }
                 else
                 {
                     // In grid mode every cell gets its own Prefix and Suffix, and Separator is not
                     // used.
                     TableRow r = null;
-                    int tj1 = 0;
-                    int tj2 = 0;
-                    for (int tj3 = 0; tj3 < nsList.Length; tj3++)
+                    int row = 0;
+                    int cell = 0;
+                    for (int i = 0; i < nsList.Length; i++)
                     {
-                        if (tj2 == 0)
+                        if (cell == 0)
                         {
                             r = new TableRow();
-                            p.Rows.Add(r);
+                            table.Rows.Add(r);
                         }
                         TableCell c = new TableCell();
                         r.Cells.Add(c);
                         c.VerticalAlign = VerticalAlign.Top;
-                        // The alternating template is chosen by row index tj1, so a whole row
+                        // The alternating template is chosen by the row index, so a whole row
                         // shares one template.
-                        c.Text = this.Prefix + ResolverInfo.ResolveNewsReviewInfo(nsList[tj3], tj1 % 2 == 1 && AlternatingTemplateText != "" ? AlternatingTemplateText : TemplateText) + this.Suffix;
+                        c.Text = this.Prefix + ResolverInfo.ResolveNewsReviewInfo(nsList[i], row % 2 == 1 && AlternatingTemplateText != "" ? AlternatingTemplateText : TemplateText) + this.Suffix;
                         this.ResolverInfo.NextOrderNumber();
-                        tj2++;
+                        cell++;
                         // For example, 5 reviews with MaxCell 2 give rows of 2, 2 and 1 cells.
-                        if (tj2 >= this.MaxCell)
+                        if (cell >= this.MaxCell)
                         {
-                            tj1++;
-                            tj2 = 0;
+                            row++;
+                            cell = 0;
                         }
                     }
                     // Pads the last partial row to MaxCell cells. In the 5-review, 2-column
                     // example, one empty cell is added.
-                    if (tj2 > 0 && tj2 < MaxCell)
+                    if (cell > 0 && cell < MaxCell)
                     {
-                        for (; tj2 < MaxCell; tj2++)
+                        for (; cell < MaxCell; cell++)
                         {
                             TableCell c = new TableCell();
                             r.Cells.Add(c);
                         }
                     }
                 }
-                p.RenderControl(output);
+                table.RenderControl(output);
                 //------------------------------------------------
             }
             else

@@ -99,7 +99,7 @@ namespace Alrolix.Website.WebControls
 				}else
 				{//若是多单元格布局
 					TableRow r = null;
-					int cellIndex = 0;
+					int row = 0;
 					int cellColumn = 0;
 
 					for(int i = 0; i< this.Count; i++)
@@ -115,13 +115,13 @@ namespace Alrolix.Website.WebControls
 						c.Text = this.listFile.Prefix
 							+ this.ResolverInfo.ResolveNewsReviewInfo
 							(Alrolix.Website.WebControls.Designer.ResolverNewsReviewInfo.newsReviewInfo
-							, (cellIndex%2==1 && this.listFile.AlternatingTemplateText != "")?this.listFile.AlternatingTemplateText:this.listFile.TemplateText)
+							, (row%2==1 && this.listFile.AlternatingTemplateText != "")?this.listFile.AlternatingTemplateText:this.listFile.TemplateText)
 							+ this.listFile.Suffix;
 						this.ResolverInfo.NextOrderNumber();
 						cellColumn ++;
 						if(cellColumn >= this.listFile.MaxCell)
 						{
-							cellIndex ++;
+							row ++;
 							cellColumn = 0;
 						}
 

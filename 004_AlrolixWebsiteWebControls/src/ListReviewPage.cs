@@ -536,14 +536,14 @@ namespace Alrolix.Website.WebControls
             {
                 case Alrolix.Website.WebControls.PageType.List:
 
-                    Alrolix.Website.Pages.List fileList = (Alrolix.Website.Pages.List)Page;
-                    this.NewsReviewInfoList = fileList.SearchReviewPage(fileList.NewsClassInfo.ID, this.SearchKeyword, this.BeginTime, this.EndTime
+                    Alrolix.Website.Pages.List listPage = (Alrolix.Website.Pages.List)Page;
+                    this.NewsReviewInfoList = listPage.SearchReviewPage(listPage.NewsClassInfo.ID, this.SearchKeyword, this.BeginTime, this.EndTime
                         , this.PageIndex, this.PageSize, this.OrderField, this.Order, out recordCount, out pageCount);
                     break;
                 case Alrolix.Website.WebControls.PageType.Show:
 
-                    Alrolix.Website.Pages.Show filePageShow = (Alrolix.Website.Pages.Show)Page;
-                    this.NewsReviewInfoList = filePageShow.SearchReviewPageByNewsID(filePageShow.NewsInfo.ID, "", this.BeginTime, this.EndTime
+                    Alrolix.Website.Pages.Show showPage = (Alrolix.Website.Pages.Show)Page;
+                    this.NewsReviewInfoList = showPage.SearchReviewPageByNewsID(showPage.NewsInfo.ID, "", this.BeginTime, this.EndTime
                         , this.PageIndex, this.PageSize, this.OrderField, this.Order, out recordCount, out pageCount);
                     break;
             }
@@ -586,15 +586,15 @@ namespace Alrolix.Website.WebControls
 						        bool isFirst = true;
 						        for(int i = 0; i<this.NewsReviewInfoList.Length; i++)
 						        {
-							        Alrolix.Website.News.NewsReviewInfo newsInfo = this.NewsReviewInfoList[i];
+							        Alrolix.Website.News.NewsReviewInfo reviewInfo = this.NewsReviewInfoList[i];
 							        if (isFirst)
 							        {
-								        text += this.ResolverInfo.ResolveNewsReviewInfo(newsInfo, (i%2==1 && this.AlternatingTemplateText != "")?this.AlternatingTemplateText:this.TemplateText);
+								        text += this.ResolverInfo.ResolveNewsReviewInfo(reviewInfo, (i%2==1 && this.AlternatingTemplateText != "")?this.AlternatingTemplateText:this.TemplateText);
 								        isFirst = false;
 							        }
 							        else
 							        {
-								        text += this.Separator + this.ResolverInfo.ResolveNewsReviewInfo(newsInfo, (i%2==1 && this.AlternatingTemplateText != "")?this.AlternatingTemplateText:this.TemplateText);
+								        text += this.Separator + this.ResolverInfo.ResolveNewsReviewInfo(reviewInfo, (i%2==1 && this.AlternatingTemplateText != "")?this.AlternatingTemplateText:this.TemplateText);
 							        }
 							        this.ResolverInfo.NextOrderNumber();
 						        }
@@ -605,7 +605,7 @@ namespace Alrolix.Website.WebControls
 				        }else
 				        {//若是多单元格布局
 					        TableRow r = null;
-					        int cellIndex = 0;
+					        int row = 0;
 					        int cellColumn = 0;
 					        for(int i = 0; i< this.NewsReviewInfoList.Length; i++)
 					        {
@@ -618,12 +618,12 @@ namespace Alrolix.Website.WebControls
 						        TableCell c = new TableCell();
 						        r.Cells.Add(c);
                                 c.VerticalAlign = VerticalAlign.Top;
-						        c.Text = this.Prefix + this.ResolverInfo.ResolveNewsReviewInfo(this.NewsReviewInfoList[i], (cellIndex%2==1 && this.AlternatingTemplateText != "")?this.AlternatingTemplateText:this.TemplateText) + this.Suffix;
+						        c.Text = this.Prefix + this.ResolverInfo.ResolveNewsReviewInfo(this.NewsReviewInfoList[i], (row%2==1 && this.AlternatingTemplateText != "")?this.AlternatingTemplateText:this.TemplateText) + this.Suffix;
 						        this.ResolverInfo.NextOrderNumber();
 						        cellColumn ++;
 						        if(cellColumn >= this.MaxCell)
 						        {
-							        cellIndex ++;
+							        row ++;
 							        cellColumn = 0;
 						        }
 
