@@ -1,7 +1,7 @@
 #!/usr/bin/env bash
 # Starts the site on this machine: builds, starts PostgreSQL, the SQL Server stand-in
 # (stubs/SqlServer), fastcgi-mono-server4 and nginx, loads the database script
-# (005_AlrolixWebsiteWebSetup/src/WebSetup.sql) when the database is new, and prints the address.
+# (Alrolix.Website.WebSetup/src/WebSetup.sql) when the database is new, and prints the address.
 #   bash start.sh          start (build first)
 #   bash start.sh stop     stop what it started, by process id
 # Settings (environment): SITE_PORT (8080), SQLSERVER_PORT (1433), FASTCGI_PORT (9000).
@@ -44,7 +44,7 @@ fi
 if [ -z "$(psql_admin "-c \"select 1 from pg_database where datname='alrolix'\"")" ]; then
   psql_admin "-c 'create database alrolix owner alrolix'" || exit 1
   PGPASSWORD=alrolix psql -v ON_ERROR_STOP=1 -q -h 127.0.0.1 -U alrolix -d alrolix \
-    -f 005_AlrolixWebsiteWebSetup/src/WebSetup.sql >"$run/schema.log" 2>&1 || { cat "$run/schema.log"; exit 1; }
+    -f Alrolix.Website.WebSetup/src/WebSetup.sql >"$run/schema.log" 2>&1 || { cat "$run/schema.log"; exit 1; }
 fi
 
 # The SQL Server stand-in, handing each statement to PostgreSQL on 127.0.0.1:5432.

@@ -1,5 +1,5 @@
 // Small stand-in for the outside FreeTextBox rich-text editor control, written from its callers
-// (004 SendNewsPanel/SendReviewPanel, 006 newsmodify/reviewmodify/newsclassmodify).
+// (Alrolix.Website.WebControls' SendNewsPanel/SendReviewPanel, the management platform's newsmodify/reviewmodify/newsclassmodify).
 // Only the members they use: it renders a text area and posts back its Text.
 using System;
 using System.Collections.ObjectModel;

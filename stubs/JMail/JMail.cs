@@ -1,5 +1,5 @@
 // Small stand-in for the outside JMail mail component (its COM interop class Jmail.MessageClass),
-// written from its callers (004 PasswordRecovery, 006 forgetpassword).
+// written from its callers (Alrolix.Website.WebControls' PasswordRecovery, the management platform's forgetpassword).
 // Only the members they use; the mail goes out through System.Net.Mail to the server given to Send.
 using System;
 using System.Net;

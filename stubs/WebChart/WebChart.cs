@@ -1,5 +1,5 @@
 // Small stand-in for the outside WebChart chart library, written from its callers
-// (006 Counter/define.cs and the chart pages in WebsiteManagementPlatform/Counter).
+// (the management platform's Counter/define.cs and the chart pages in WebsiteManagementPlatform/Counter).
 // Only the members they use; the column charts are drawn with System.Drawing.
 using System;
 using System.Collections.ObjectModel;

@@ -6,7 +6,7 @@ using Xunit;
 
 public class DateTimePickerTests
 {
-    // A search page as 006's logmanage: the first view sets the start time, a postback reads it in Load.
+    // A search page as the management platform's logmanage: the first view sets the start time, a postback reads it in Load.
     class SearchPage : Page
     {
         public DateTimePicker editBeginTime = new DateTimePicker();

@@ -6,7 +6,7 @@ using Xunit;
 
 public class PageNavigateTests
 {
-    // A page holding a pager as the 006 list pages do; the first view binds 95 records.
+    // A page holding a pager as the management platform's list pages do; the first view binds 95 records.
     class ListPage : Page
     {
         public Alrolix.WebControls.PageNavigate.PageNavigate Pager = new Alrolix.WebControls.PageNavigate.PageNavigate();

@@ -8,7 +8,7 @@ using Xunit;
 
 public class UploadTests
 {
-    // An upload page as 006's fileupload: the button's Load registers the form, the click reads the files.
+    // An upload page as the management platform's fileupload: the button's Load registers the form, the click reads the files.
     class UploadPage : Page
     {
         public System.Web.UI.WebControls.Button btn_upload = new System.Web.UI.WebControls.Button();

@@ -26,7 +26,7 @@ public class CounterTests
         b.PostBack(new NameValueCollection { { "editSearchText", text }, { "btnSearch", "搜索" } });
     }
 
-    /// <summary>Counts visits as the 004 Counter control does: through Counter.AddCount's routine.</summary>
+    /// <summary>Counts visits as the Alrolix.Website.WebControls Counter control does: through Counter.AddCount's routine.</summary>
     static void Count(int counterId, bool firstAccess, string region)
     {
         DataToolsTests.Execute("News_Counter_AddCount " + counterId + ", " + (firstAccess ? "1" : "0") + ", @Region", "@Region", region);

@@ -4,10 +4,10 @@ using System.Text.RegularExpressions;
 using Xunit;
 
 // P1–P21: the public template pages (default, list, show, login, register, passwordrecovery,
-// changepassword, sendnews) and the 004 controls on them.
+// changepassword, sendnews) and the Alrolix.Website.WebControls controls on them.
 public class PublicSiteTests
 {
-    // The name of the submit button showing this text (the 004 Button names its inner button itself).
+    // The name of the submit button showing this text (the Alrolix.Website.WebControls Button names its inner button itself).
     static string ButtonName(Browser b, string text)
     {
         Match m = Regex.Match(b.Html, "<input type=\"submit\" name=\"([^\"]+)\" value=\"" + text + "\"");

@@ -1,9 +1,9 @@
 /*
  * WebSetup.sql -- the site's database schema (PostgreSQL 15).
  *
- * The setup's script of part 005: the tables, fixed rows and PL/pgSQL functions
+ * The setup's script (Alrolix.Website.WebSetup): the tables, fixed rows and PL/pgSQL functions
  * that the site's code calls as "stored procedures" (the data classes of part
- * 003 that call them are named at the head of each section).
+ * Alrolix.Website that call them are named at the head of each section).
  * WebSetup.aspx sends this file as one batch through SqlConnection (the SQL
  * Server stand-in passes it unchanged to PostgreSQL); the start command loads the
  * same file with psql into a new database.  Plain SQL and PL/pgSQL only.
@@ -268,7 +268,7 @@ INSERT INTO twmp_member (id, groupid, userid) VALUES
     ('6a0d2f3e-5b1c-4c7e-9f21-0d8a4b7c1e02', 'c5491975-6d73-4e09-a78d-e897cdfce186', '928a0f0b-06c3-45f0-ae76-ab595a6f8a12')
 ON CONFLICT (id) DO NOTHING;
 
--- site settings (every key that 006's newsystemconfig.aspx.cs sets); booleans as "True"/"False"
+-- site settings (every key that the management platform's newsystemconfig.aspx.cs sets); booleans as "True"/"False"
 INSERT INTO twmp_systemconfig (name, value) VALUES
     ('SiteName',               '我的网站'),
     ('SiteUrl',                ''),
@@ -394,7 +394,7 @@ LANGUAGE sql IMMUTABLE AS $$
 $$;
 
 /* ======================================================================
- * 4. Users, groups, members (called by 003's User.User)
+ * 4. Users, groups, members (called by Alrolix.Website's User.User)
  *    Reading users and groups: the system, administrators and signed-in
  *    users; Guest sees only itself.  Changing them: administrators, and a
  *    user may change its own password, question/answer and details.
@@ -796,7 +796,7 @@ LANGUAGE sql STABLE AS $$
 $$;
 
 /* ======================================================================
- * 5. Site settings (called by 003's SystemConfig.SystemConfig, which names them)
+ * 5. Site settings (called by Alrolix.Website's SystemConfig.SystemConfig, which names them)
  *    Anyone may read them (every page loads them, Guest too); only
  *    administrators may change them.
  * ====================================================================== */
@@ -828,7 +828,7 @@ BEGIN
 END $$;
 
 /* ======================================================================
- * 6. Logs (called by 003's Log.Log)
+ * 6. Logs (called by Alrolix.Website's Log.Log)
  *    Anyone may add an entry and read the save flags; reading and
  *    removing entries and changing the settings is for administrators.
  * ====================================================================== */
@@ -957,7 +957,7 @@ BEGIN
 END $$;
 
 /* ======================================================================
- * 7. Site keywords (called by 003's News.NewsKey)
+ * 7. Site keywords (called by Alrolix.Website's News.NewsKey)
  *    Anyone may read them; administrators and the NewsKeys group
  *    (4ea71f72-…) may change them.  The field-list argument is ignored:
  *    every column is returned.
@@ -1062,7 +1062,7 @@ BEGIN
 END $$;
 
 /* ======================================================================
- * 8. Uploaded files and folders (called by 003's Files.File and Files.FileClass)
+ * 8. Uploaded files and folders (called by Alrolix.Website's Files.File and Files.FileClass)
  *    No actor: the owner is passed explicitly.  A NULL folder ID means
  *    the top level (stored as the zero GUID); a NULL owner means any owner.
  *    The site's own inline SQL works on the two tables directly.
@@ -1194,7 +1194,7 @@ BEGIN
 END $$;
 
 /* ======================================================================
- * 9. News harvesting configurations (called by 003's News.PickConfig)
+ * 9. News harvesting configurations (called by Alrolix.Website's News.PickConfig)
  *    Reading: anyone; adding, changing, removing: administrators.
  * ====================================================================== */
 
@@ -1344,7 +1344,7 @@ LANGUAGE sql AS $$
 $$;
 
 /* ======================================================================
- * 10. News classes and their security (called by 003's News.NewsClass)
+ * 10. News classes and their security (called by Alrolix.Website's News.NewsClass)
  *    Rights come from the class's security rows whose member is the
  *    actor, one of its groups, or Everyone (35c45b40-…); AllSecurity
  *    gives every right; administrators (and the NULL actor) have all.
@@ -1789,7 +1789,7 @@ LANGUAGE sql STABLE AS $$
 $$;
 
 /* ======================================================================
- * 11. News, recycle bin, approval, scores (called by 003's News.News)
+ * 11. News, recycle bin, approval, scores (called by Alrolix.Website's News.News)
  *    Rights per class (section 10): listing needs ListNews (and
  *    ListOtherNews for others' items), reading ReadNews (ReadOtherNews),
  *    changing ModifyNews (ModifyOtherNews), deleting DeleteNews
@@ -2172,7 +2172,7 @@ BEGIN
 END $$;
 
 /* ======================================================================
- * 12. Reviews (called by 003's News.NewsReview)
+ * 12. Reviews (called by Alrolix.Website's News.NewsReview)
  *    Reading: anyone (the pages ask for Approved = 1 on the public side).
  *    Posting: the class must allow reviews.  Approving, and changing or
  *    removing others' reviews: VerifyNews on the class; a signed-in user
@@ -2364,7 +2364,7 @@ BEGIN
 END $$;
 
 /* ======================================================================
- * 13. Site visit counters (called by 003's Counter.Counter)
+ * 13. Site visit counters (called by Alrolix.Website's Counter.Counter)
  *    The code never names the counter tables; these are this schema's:
  *    news_counter (one row per counted site), news_counter_hour (one row
  *    per counter and hour: hourcount = visits, i.e. first accesses, the
