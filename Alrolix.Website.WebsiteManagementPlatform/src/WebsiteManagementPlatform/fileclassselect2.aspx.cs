@@ -134,7 +134,7 @@ namespace Alrolix.Website.WebsiteManagementPlatform
 				}
 				//启用＂详细设置＂
 				HyperLink hLink_ShowDetail = (HyperLink)e.Item.Cells[3].Controls[0];
-				hLink_ShowDetail.NavigateUrl = "javascript:selectfileclass('" + e.Item.Cells[0].Text + @"', '" + e.Item.Cells[1].Text.Replace(@"\",@"\\").Replace(@"'",@"\'").Replace(@"""",@"\""") + @"');";
+				hLink_ShowDetail.NavigateUrl = "javascript:selectfileclass('" + e.Item.Cells[0].Text + @"', '" + HttpUtility.JavaScriptStringEncode(e.Item.Cells[1].Text) + @"');";
 				e.Item.Cells[1].Text = Server.HtmlEncode(e.Item.Cells[1].Text);
 				//DataGrid 鼠标滑过效果
 				e.Item.Attributes["onmouseover"]="this.style.backgroundColor='#99ccff'";

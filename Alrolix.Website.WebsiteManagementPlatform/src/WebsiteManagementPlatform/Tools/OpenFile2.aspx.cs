@@ -278,12 +278,12 @@ namespace Alrolix.Website.WebsiteManagementPlatform.Tools
 				// "#" keeps navigation on the page, and the client gotodir script receives the
 				// folder name.
 				nudlink.NavigateUrl = "#";
-				nudlink.Attributes["onclick"] = "return gotodir('" + JsEncode(e.Item.Cells[0].Text) + "');"; 
+				nudlink.Attributes["onclick"] = "return gotodir('" + HttpUtility.JavaScriptStringEncode(e.Item.Cells[0].Text) + "');"; 
 				nudlink.Style.Add("word-break","break-all");
 
 				HyperLink selectlink = (HyperLink)e.Item.Cells[9].Controls[0];
 				selectlink.NavigateUrl = "#";
-				selectlink.Attributes["onclick"] = "return gotodir('" + JsEncode(e.Item.Cells[0].Text) + "');"; 
+				selectlink.Attributes["onclick"] = "return gotodir('" + HttpUtility.JavaScriptStringEncode(e.Item.Cells[0].Text) + "');"; 
 
 				e.Item.Attributes["onmouseover"] = "this.style.backgroundColor='#99ccff'";
 				e.Item.Attributes["onmouseout"] = "this.style.backgroundColor=''";
@@ -313,23 +313,18 @@ namespace Alrolix.Website.WebsiteManagementPlatform.Tools
 
 				HyperLink nudlink = (HyperLink)e.Item.Cells[8].Controls[0];
 				nudlink.NavigateUrl = "#";
-				nudlink.Attributes["onclick"] = "return returnfile('" + JsEncode(e.Item.Cells[0].Text) + "');"; 
+				nudlink.Attributes["onclick"] = "return returnfile('" + HttpUtility.JavaScriptStringEncode(e.Item.Cells[0].Text) + "');"; 
 				nudlink.Style.Add("word-break","break-all");
 
 				// The select link sits in cell 11 of the Files grid.
 				HyperLink selectlink = (HyperLink)e.Item.Cells[11].Controls[0];
 				selectlink.NavigateUrl = "#";
-				selectlink.Attributes["onclick"] = "return returnfile('" + JsEncode(e.Item.Cells[0].Text) + "');"; 
+				selectlink.Attributes["onclick"] = "return returnfile('" + HttpUtility.JavaScriptStringEncode(e.Item.Cells[0].Text) + "');"; 
 
 				e.Item.Attributes["onmouseover"] = "this.style.backgroundColor='#99ccff'";
 				e.Item.Attributes["onmouseout"] = "this.style.backgroundColor=''";
 			}
 		}
 		#endregion
-
-		private static string JsEncode(string s)
-		{
-			return s.Replace("\\", "\\\\").Replace("'", "\\'").Replace("\"", "\\\"").Replace("<", "\\x3C").Replace(">", "\\x3E");
-		}
 	}
 }
