@@ -54,7 +54,7 @@ public class FileTests
         return Regex.Match(HttpUtility.HtmlDecode(b.Html), @"divDClick\(this,'([0-9a-f-]{36})', '" + name + "'").Groups[1].Value;
     }
 
-    // A folder is created, renamed and deleted; empty and invalid names are refused.
+    // A folder is created, renamed and deleted by its owner alone; empty and invalid names are refused.
     [Fact]
     public void AFolderIsCreatedRenamedAndDeleted()
     {
@@ -73,6 +73,15 @@ public class FileTests
         Assert.Contains("项目重命名失败：包含一个或多个无效字符。", b.Html);
         Act(b, Root, "", false, "btnCreatDirectory", " ");
         Assert.Contains("创建文件夹失败：名称不允许为空。", b.Html);
+
+        // Another user's delete of the folder leaves it in place.
+        string other = NewsSite.Unique("fm");
+        UserTests.CreateUser(b, other, "pw" + other);
+        Browser o = ManagementSignInTests.SignIn(other, "pw" + other);
+        o.Get(Wmp + "filemanage.aspx");
+        Act(o, Root, id, true, "DeleteImage");
+        b.Get(Wmp + "filemanage.aspx");
+        Assert.NotEqual("", FolderID(b, name + "新"));
 
         Act(b, Root, "", false, "DeleteImage");
         Assert.Contains("没有选中文件。", b.Html);

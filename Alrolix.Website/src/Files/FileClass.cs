@@ -625,7 +625,8 @@ namespace Alrolix.Website.Files
 				}
 				File f= new File(DataBaseConnection,FileSavePath);
 				f.ClearFileOfClassID(OwnerID,ID);
-				SCommand.CommandText = "DELETE FROM [TWMP_UploadFileClass] WHERE [ID]='"+ID.ToString()+"'";
+				SCommand.CommandText = "DELETE FROM [TWMP_UploadFileClass] WHERE [ID]='"+ID.ToString()+"' AND [OwnerID] = @OwnerID";
+				SCommand.Parameters.AddWithValue("@OwnerID", OwnerID);
 				SCommand.ExecuteNonQuery();
 			}
 		}
