@@ -185,7 +185,7 @@ public class FileTests
         Assert.Contains("href=\"fileclassselect2.aspx?showroot=true&fileclassid=" + Root + "\"", html);
     }
 
-    // The editor draws its preview, takes a text layer and saves the picture to the store; a name in use is refused.
+    // The editor draws its preview, takes a text layer of two lines and saves the picture to the store; a name in use is refused.
     [Fact]
     public void TheImageEditorSavesAPicture()
     {
@@ -201,9 +201,9 @@ public class FileTests
         NewsSite.Submit(b, "btnAddTextFrame", "添加文字");
         Assert.Contains("<option selected=\"selected\" value=", b.Html);
         Assert.Contains("name=\"editText\"", b.Html);
-        NewsSite.Submit(b, "editText", "你好", "editTextX", "10", "editTextY", "20", "SaveFileName", name, "btnAccept", "保存");
+        NewsSite.Submit(b, "editText", "你\r\n好", "editTextX", "10", "editTextY", "20", "SaveFileName", name, "btnAccept", "保存");
         Assert.Contains("<span id=\"lblSaveCompleted\">保存完成。</span>", b.Html);
-        Assert.Equal("你好", b.Form(false)["editText"]);
+        Assert.Equal("你\r\n好", b.Form(false)["editText"]);
         Assert.DoesNotContain("已经存在同名文件", b.Html);
         NewsSite.Submit(b, "SaveFileName", name, "btnAccept", "保存");
         Assert.Contains("已经存在同名文件", b.Html);
